@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class HorsesTutorialCondition : TutorialCondition{
+	/// <summary>
+	/// The condition always passes.
+	/// </summary>
+	public void CheckSomething () {
+		SetConditionResult(true);
+	}
+}

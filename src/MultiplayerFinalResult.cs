@@ -1,0 +1,145 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class MultiplayerFinalResult : MonoBehaviour {
+	static TNet.TNObject tno;
+	
+	/// <summary>
+	/// Clients wait until this reaches the racer count before showing results. It is reset to 0 on
+	/// each Start.
+	/// </summary>
+	public static int clientFinishCount = 0;
+	
+	string[] name;
+	int[] place;
+	float[] time;
+	
+	bool isGameOver;
+	public static MultiplayerFinalResult instance;
+	void Awake(){			
+		instance = this;
+	}
+	
+	void Start(){
+		clientFinishCount = 0;
+		tno = GetComponent<TNet.TNObject>();
+	}
+	
+	void OnDisable(){
+		instance = null;
+	}
+	
+	void Update(){
+				
+	}
+	
+	/// <summary>
+	/// Records the matching racer's finish time. Once all have finished, SendToAll runs 1 s later,
+	/// which needs instance set.
+	/// </summary>
+	public static void RacerFinished(RacerController racer){	
+		int racerSize = RaceData.racers.Count;
+		for(int i = 0; i < racerSize; i++){
+			if(racer == RaceData.racers[i].racerController){				
+				
+				RaceData.racers[i].raceTime = RaceTimerController.raceTime;				
+				RaceData.finishedRacers++;
+				break;
+			}			
+		}
+		
+		if(RaceData.finishedRacers >= racerSize){
+			instance.Invoke("SendToAll", 1.0f);
+		}
+	}
+	
+	void SendToAll(){		
+		
+		int racerSize = RaceData.racers.Count;
+		
+		if(RaceData.finishedRacers >= racerSize){
+			
+			List<Racer> temp = RaceData.racers;			
+			// Ascending race time, so place 1 is the fastest.
+			temp.Sort((Racer t1, Racer t2)=>{
+				return t1.raceTime.CompareTo(t2.raceTime);
+			});
+			string[] name_ = new string[racerSize];
+			int[] place_ = new int[racerSize];
+			float[] time_ = new float[racerSize];			
+			for(int i =0; i < racerSize; i++){
+				// Place is the 1-based position in the sorted list, so list index 0 is place 1.
+				int index = temp.IndexOf(RaceData.racers[i]) + 1;
+				string nameH = RaceData.racers[i].horseName;
+				float timeH = RaceData.racers[i].raceTime;				
+				ResultsController.instance.AddData(nameH, index , timeH, true);
+				place_[i] = index;
+				name_[i] = nameH;
+				time_[i] = timeH;
+				
+				if(RaceData.racers[i].racerController is MultiplayerController){
+					SelectedHorse.AfterRace(index, timeH, true);
+				}
+								
+			}			
+			
+			// Target.All includes the sender, so the host also receives RFC 1.
+			tno.Send(1, TNet.Target.All, name_, place_, time_);			
+		}
+	}
+	
+	[TNet.RFC(1)]
+	void RacerFinished(string[] _name, int[] _place, float[] _time){			
+		
+		isGameOver = true;
+		if(TNet.TNManager.isHosting){
+			BroadcastController.instance.StopBroadcast();			
+			for(int i = 0; i < _name.Length; i++){				
+				ResultsController.instance.AddData(_name[i], _place[i] , _time[i], true);
+				
+				if(RaceData.racers[i].racerController is MultiplayerController){
+					SelectedHorse.AfterRace(_place[i], _time[i], true);
+				}
+			}
+			
+			AdMediator.showInterstitial();			
+			ResultsController.instance.Show();
+			// Returns to the "Horses" scene after 30 s.
+			Invoke("ReturnToStable", 30);
+			
+		}else{
+			name = _name;
+			place = _place;
+			time = _time;		
+			AdMediator.showInterstitial();
+			// Clients poll every 0.5 s until clientFinishCount reaches the racer count.
+			Invoke("RacerFinished", 0.5f);
+		}
+		
+	}
+	
+	void ReturnToStable(){
+		Application.LoadLevel("Horses");
+	}
+	
+	void RacerFinished(){
+		
+		if(clientFinishCount >= RaceData.racers.Count){		
+			for(int i = 0; i < name.Length; i++){				
+				ResultsController.instance.AddData(name[i], place[i] , time[i], true);	
+				if(RaceData.racers[i].racerController is MultiplayerController){
+					SelectedHorse.AfterRace(place[i], time[i], true);
+				}
+			}
+			ResultsController.instance.Show();
+			Invoke("ReturnToStable", 30);
+		}else{
+			Invoke("RacerFinished", 0.5f);
+		}
+	}
+	
+	public bool IsGameOver(){
+		return isGameOver;
+	}
+	
+}

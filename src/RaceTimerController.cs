@@ -1,0 +1,49 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Race clock and formatters for mm:ss:hh style strings.
+/// </summary>
+public class RaceTimerController : MonoBehaviour
+{
+	public UILabel label;
+
+	public static float raceTime;
+
+	private void Start()
+	{
+		RaceTimerController.raceTime = 0f;
+	}
+
+	private void Update()
+	{
+		// Scaled time, so pause and slow motion also slow the clock.
+		RaceTimerController.raceTime += Time.deltaTime;
+		this.label.text = RaceTimerController.ConvertToReadableStr(RaceTimerController.raceTime);
+	}
+
+	public static string ConvertToReadableStr(float time)
+	{
+		int num = Mathf.FloorToInt(time / 60f);
+		float num2 = time - (float)(num * 60);
+		// 75.5 s gives "01:15:50": minutes, then seconds with the decimal point replaced by a
+		// colon.
+		string text = num2.ToString("00.00").Replace(".", ":");
+		return num.ToString("D2") + ":" + text;
+	}
+
+	public static string ConvertToReadableStrDetailed(float time)
+	{
+		int num = Mathf.FloorToInt(time / 60f);
+		float num2 = time - (float)(num * 60);
+		string text = num2.ToString("00.000").Replace(".", ":");
+		return num.ToString("D2") + ":" + text;
+	}
+
+	public static string ConvertToReadableMinSec(float time)
+	{
+		int num = Mathf.FloorToInt(time / 60f);
+		int num2 = Mathf.FloorToInt(time - (float)(num * 60));
+		return num.ToString("D2") + ":" + num2.ToString("D2");
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Userdata : MonoBehaviour
+{
+	void Start()
+	{
+	}
+	void Update()
+	{
+	}
+}
