@@ -45,7 +45,7 @@ public class JockeyItems_TabController : MonoBehaviour {
 		// slots are recorded but skip the durability and duplicate checks.
 		itemSpecific.lastItemSlot = int.Parse(itemBox.itemData.transform.name);
 		itemSpecific.lastItemType = itemBox.itemData.itemType;		
-		if(itemBox.itemData.itemType != JockeyItemData.JockeyItemType.Empty){
+		if(itemBox.itemData.itemType != JockeyItemData.JockeyItemType.None){
 			itemBox.CheckDurability();		
 			itemSpecific.CheckDuplicates();		
 		}	

@@ -79,6 +79,7 @@ public class UIInput : MonoBehaviour
 	[SerializeField] string mText = "";
 	public UILabel label;
 	public int maxChars;
+	public bool selected;
 	public virtual string text
 	{
 		get { return mText; }
