@@ -272,7 +272,7 @@ public class CampaignController : MonoBehaviour {
                 Texture jockeyTexture = Resources.Load("jockey textures/jock" + jkt + "/" + clr) as Texture;
                 RaceStats stats = new RaceStats(SelectedHorse.GetCombinedStats());
 
-                RaceInitializer.AddPreRaceData(SelectedHorse.data.name, GameInitializer.playerName, horseTexture, jockeyTexture, stats);
+                RaceInitializer.AddPreRaceData(SelectedHorse.data.name, GameInitializer.playerName, horseTexture, jockeyTexture, stats, i);
             }
             else
             {
@@ -312,7 +312,7 @@ public class CampaignController : MonoBehaviour {
                 horseCombinedStats = HorseStats.CombineStats(horseCombinedStats, aiFeedStats);
                 horseCombinedStats = HorseStats.CombineStats(horseCombinedStats, aiStats);
 
-                RaceInitializer.AddPreRaceData(aiName, data, horseTexture, jockeyTexture, new RaceStats(horseCombinedStats));
+                RaceInitializer.AddPreRaceData(aiName, data, horseTexture, jockeyTexture, new RaceStats(horseCombinedStats), i);
             }
         }
     }

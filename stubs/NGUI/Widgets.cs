@@ -71,6 +71,7 @@ public class UISlider : MonoBehaviour
 		get { return numberOfSteps > 1 ? Mathf.Round(rawValue * (numberOfSteps - 1)) / (numberOfSteps - 1) : rawValue; }
 		set { rawValue = Mathf.Clamp01(value); }
 	}
+	public void ForceUpdate() { }
 }
 
 /// A text field; the host types by setting text and submits by sending "OnSubmit" with it.

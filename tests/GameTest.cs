@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts as a fresh install: a clean engine and an empty data folder. The folder is
+/// the same for the whole run, since the game keeps its documents path in a static field.
+/// </summary>
+public abstract class GameTest
+{
+	protected static readonly string DataFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
+
+	protected GameTest()
+	{
+		if (Directory.Exists(DataFolder))
+			Directory.Delete(DataFolder, true);
+		Host.Reset(DataFolder);
+	}
+
+	protected static string Documents { get { return DQData.GetOldDocumentsPath(); } }
+
+	/// Loads a level as Unity does at the end of a frame; the host then builds the screen.
+	protected static void Load(string level)
+	{
+		Application.LoadLevel(level);
+		Host.Step();
+	}
+
+	protected static T Make<T>(string name = null, GameObject parent = null) where T : Component
+	{
+		GameObject go = new GameObject(name ?? typeof(T).Name);
+		if (parent != null)
+			go.transform.parent = parent.transform;
+		return go.AddComponent<T>();
+	}
+
+	/// The coin and diamond counters of the top bar, as every screen has them.
+	protected static void MakeCounters()
+	{
+		GameObject coins = new GameObject("Coins");
+		coins.AddComponent<UILabel>();
+		coins.AddComponent<CoinsController>();
+		GameObject diamonds = new GameObject("Diamonds");
+		diamonds.AddComponent<UILabel>();
+		diamonds.AddComponent<DiamondsController>();
+	}
+
+	/// A foal saved by the breeding screen's own saver.
+	protected static string Breed(string name, string gender = "Male", int stat = 10)
+	{
+		HorseStats stats = new HorseStats(stat);
+		return new BreedingNewHorse().SaveNewBredHorse(name, stats, "3", "01/01/2026", gender);
+	}
+
+	protected static void Select(string name)
+	{
+		SelectedHorse.data = new HorseData { name = name };
+		SelectedHorse.RefreshXMLData();
+	}
+}
