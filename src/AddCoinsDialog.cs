@@ -41,6 +41,7 @@ public class AddCoinsDialog : MonoBehaviour
 
 
 		// Adds Event Listeners
+		GoogleIABManager.purchaseSucceededEvent += PurchaseSucceeded;
 		GoogleIABManager.purchaseFailedEvent += FailedPurchase;
 		GoogleIABManager.queryInventorySucceededEvent += ProductListReceived;
 		GoogleIABManager.queryInventoryFailedEvent += ProductListRequestFailed;
@@ -58,6 +59,7 @@ public class AddCoinsDialog : MonoBehaviour
 	void OnDisable()
 	{
 		// Removes Event Listeners
+		GoogleIABManager.purchaseSucceededEvent -= PurchaseSucceeded;
 		GoogleIABManager.purchaseFailedEvent -= FailedPurchase;
 		GoogleIABManager.queryInventorySucceededEvent -= ProductListReceived;
 		GoogleIABManager.queryInventoryFailedEvent -= ProductListRequestFailed;
@@ -133,6 +135,11 @@ public class AddCoinsDialog : MonoBehaviour
 		DQData.UpdateUsersData("purchaseCount", purchaseCount.ToString(), "string");
 
 		HideSpinner();
+	}
+
+	void PurchaseSucceeded (GooglePurchase purchase)
+	{
+		ProductBought(purchase.productId);
 	}
 
 	void CancelPurchase (string error)

@@ -41,6 +41,7 @@ public class AddDiamondsDialog : MonoBehaviour
 
 
 		// Adds Event Listeners
+		GoogleIABManager.purchaseSucceededEvent += PurchaseSucceeded;
 		GoogleIABManager.purchaseFailedEvent += FailedPurchase;
 		GoogleIABManager.queryInventorySucceededEvent += ProductListReceived;
 		GoogleIABManager.queryInventoryFailedEvent += ProductListRequestFailed;
@@ -58,6 +59,7 @@ public class AddDiamondsDialog : MonoBehaviour
 	void OnDisable()
 	{
 		// Removes Event Listeners
+		GoogleIABManager.purchaseSucceededEvent -= PurchaseSucceeded;
 		GoogleIABManager.purchaseFailedEvent -= FailedPurchase;
 		GoogleIABManager.queryInventorySucceededEvent -= ProductListReceived;
 		GoogleIABManager.queryInventoryFailedEvent -= ProductListRequestFailed;
@@ -135,6 +137,11 @@ public class AddDiamondsDialog : MonoBehaviour
 		HideSpinner();
 	}
 	
+	void PurchaseSucceeded (GooglePurchase purchase)
+	{
+		ProductBought(purchase.productId);
+	}
+
 	void CancelPurchase (string error)
 	{
 		HideSpinner();

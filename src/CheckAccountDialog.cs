@@ -30,7 +30,7 @@ public class CheckAccountDialog : MonoBehaviour {
 			totalHorse = horselist.Count;
 		}
 		
-		string oldProfileXml = DQData.GetOldDocumentsPath()+"profile.xml";
+		string oldProfileXml = DQData.GetOldDocumentsPath()+"profiles/profile.xml";
 		string data = string.Empty;
 		Dictionary<string,string> getUserData = DQData.getUdata();
 		getUserData.TryGetValue("migrate",out data);

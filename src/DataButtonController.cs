@@ -632,7 +632,7 @@ public class DataButtonController : MonoBehaviour
 				uData.TryGetValue("diamonds", out sDiamonds);
 				uData.TryGetValue("sessionNum", out sNum);
 				uData.TryGetValue("cheater", out sCheater);
-				uData.TryGetValue("DataUpdate", out sData);
+				uData.TryGetValue("DateCloudUpdate", out sData);
 				
 				fResult += " \n - stable Type: " + sType + 
 									" \n - stable Name: " + sName + 

@@ -77,6 +77,7 @@ public class PlayGameServicesEventListener : MonoBehaviour
 				// The ID is stored before the snapshot check so processXMLFiles can compare it
 				// with the playerID saved in the local file.
 				GameInitializer.playerID = e;
+				GameInitializer.signedIn = true;
 				DQData.UpdateUsersData ("cloudSaving", "1", "string");
 				// Delayed so the cloud snapshots are requested only after sign-in has settled.
 				StartCoroutine (checkLatestDataFileDelay ());					
@@ -90,6 +91,7 @@ public class PlayGameServicesEventListener : MonoBehaviour
 		void UserSignedOutEvent ()
 		{
 				Debug.Log ("Google Play Game Services Signed Out");
+				GameInitializer.signedIn = false;
 				// Marks cloud saving as off, then restarts from the Initializer scene.
 				DQData.UpdateUsersData ("cloudSaving", "0", "string");			
 				SceneLoader.LoadLevel ("Initializer");
@@ -236,7 +238,7 @@ public class PlayGameServicesEventListener : MonoBehaviour
 							GetUserdata.TryGetValue ("playerID", out playerID);
 						
 								Debug.Log ("New User does not own this xml");																			
-								if (playerID != id) {
+								if (playerID != id && playerID != "0") {
 										Debug.Log ("PlayerID != to LoginPlayerID.. Creating New XML ");
 										DQData.createUserXML ();
 										DQCareer.createUserCareerXML ();

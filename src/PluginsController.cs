@@ -198,6 +198,7 @@ public class PluginsController : MonoBehaviour {
 	
 	public static void CancelAllLocalNotifications()
 	{
+		EtceteraAndroid.cancelAllNotifications();
 	}
 	
 	public static void SetBadgeCount(int badgeCount)

@@ -46,6 +46,7 @@ public class PopUpMenu : MonoBehaviour {
         DSGlobals.isPopUpActive = false;
         EnableObjects(true);
         Destroy(gameObject);
+        DSGlobals.ShowMigrationDialogBox(parentContainerHolder, gameObject, string.Empty, string.Empty, MigrationDialog.Dialogs.Upgrade);
 	}
 
     void TapHelp()

@@ -29,7 +29,7 @@ public class SyncScript : MonoBehaviour
 			clanCount = horseList.Count;
 		}
 		
-		string path = DQData.GetOldDocumentsPath () + "profile.xml";
+		string path = DQData.GetOldDocumentsPath () + "profiles/profile.xml";
 		string migrateStatus = string.Empty;
 
 		Dictionary<string, string> userData = DQData.getUdata ();

@@ -18,6 +18,24 @@ public abstract class GameTest
 		if (Directory.Exists(DataFolder))
 			Directory.Delete(DataFolder, true);
 		Host.Reset(DataFolder);
+		Prime31.PlayGameServices.ResetSession();
+		GoogleIAB.approvePurchasesForTest = false;
+		EtceteraAndroid.notifications.Clear();
+		GameInitializer.signedIn = false;
+		DSGlobals.isPopUpActive = false;
+	}
+
+	/// Starts the game as Unity does: loads the boot scene and creates its objects.
+	protected static void Boot()
+	{
+		Load("Initializer");
+		BootScene.Build();
+	}
+
+	/// Starts the stand-in of the game's web services and points the game's web hosts at it.
+	protected static void StartWebServices()
+	{
+		Environment.SetEnvironmentVariable("GAME_WEB_HOST", WebServices.Start());
 	}
 
 	protected static string Documents { get { return DQData.GetOldDocumentsPath(); } }

@@ -26,9 +26,11 @@ namespace UnityEngine
 		/// Exceptions that scripts threw; Unity logs them and goes on, and so does this.
 		public static readonly List<Exception> Errors = new List<Exception>();
 
-		/// Starts clean: no objects, no routines, time zero, and a data folder of its own.
+		/// Starts clean, as a new start of the app: the objects there are destroyed, no routines,
+		/// time zero, and the given data folder (else a new one).
 		public static void Reset(string dataPath = null)
 		{
+			foreach (GameObject go in sceneObjects.Where(g => g.transform.parent == null).ToList()) DestroyNow(go);
 			sceneObjects.Clear(); prefabs.Clear(); routines.Clear(); invokes.Clear(); doomed.Clear();
 			awoken.Clear(); started.Clear(); enabledNow.Clear(); Errors.Clear();
 			pendingLevel = null; frame = 0;

@@ -41,12 +41,14 @@ namespace UnityEngine
 			if (go != null) go.transform.root.gameObject.keep = true;
 		}
 		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
+		/// Objects of the type on active game objects, in an array of that type, as Unity gives it.
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			if (typeof(GameObject).IsAssignableFrom(type))
-				return Host.sceneObjects.Where(g => g.activeInHierarchy).ToArray();
-			return Host.sceneObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.components)
-				.Where(c => type.IsInstanceOfType(c) && !(c is Behaviour b && !b.enabled)).ToArray();
+			List<Object> found = Host.sceneObjects.Where(g => g.activeInHierarchy)
+				.SelectMany(g => typeof(GameObject).IsAssignableFrom(type) ? new Object[] { g } : g.components.Where(type.IsInstanceOfType).ToArray<Object>()).ToList();
+			Array result = Array.CreateInstance(type, found.Count);
+			for (int i = 0; i < found.Count; i++) result.SetValue(found[i], i);
+			return (Object[])result;
 		}
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
