@@ -77,7 +77,8 @@ public class AccountTests : GameTest
 		DSGlobals.ShowSigninDialogBox();
 		Host.Step();
 		Object.FindObjectOfType<SignInDialog>().SendMessage("SignInGS");
-		RunUntil(() => GameInitializer.userPhoto != null && Application.loadedLevelName == "Horses");
+		RunUntil(() => GameInitializer.userPhoto != null && File.Exists(Cloud("state_data")));
+		Host.Step();
 
 		Assert.True(GameInitializer.signedIn);
 		Assert.Equal("Player One", GameInitializer.playerName);
