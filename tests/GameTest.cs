@@ -55,6 +55,23 @@ public abstract class GameTest
 		return go.AddComponent<T>();
 	}
 
+	/// A child object at the path under the parent (made as needed), with the component.
+	protected static T Child<T>(Component parent, string path) where T : Component
+	{
+		Transform at = parent.transform;
+		foreach (string name in path.Split('/'))
+		{
+			Transform next = at.Find(name);
+			if (next == null)
+			{
+				next = new GameObject(name).transform;
+				next.parent = at;
+			}
+			at = next;
+		}
+		return at.GetComponent<T>() ?? at.gameObject.AddComponent<T>();
+	}
+
 	/// The coin and diamond counters of the top bar, as every screen has them.
 	protected static void MakeCounters()
 	{
