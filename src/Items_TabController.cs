@@ -52,7 +52,7 @@ public class Items_TabController : MonoBehaviour {
 		itemSpecific.lastItemType = itemBox.itemData.itemType;
 
 		if (itemBox.itemData.itemType != ItemData.ItemType.None) {
-			itemBox.CheckDurability ();
+			StartCoroutine (itemBox.CheckDurability ());
 			// Special items skip the duplicate check, so several can be equipped together.
 			if (itemBox.itemData.itemType != ItemData.ItemType.Special) {
 				itemSpecific.CheckDuplicates ();

@@ -46,7 +46,7 @@ public class JockeyItems_TabController : MonoBehaviour {
 		itemSpecific.lastItemSlot = int.Parse(itemBox.itemData.transform.name);
 		itemSpecific.lastItemType = itemBox.itemData.itemType;		
 		if(itemBox.itemData.itemType != JockeyItemData.JockeyItemType.None){
-			itemBox.CheckDurability();		
+			StartCoroutine(itemBox.CheckDurability());		
 			itemSpecific.CheckDuplicates();		
 		}	
 	}

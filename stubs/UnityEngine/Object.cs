@@ -142,19 +142,19 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
+		/// An active object by name, or by path: "A/B" is a B whose parent is an A, anywhere;
+		/// "/A/B" starts at a root.
 		public static GameObject Find(string name)
 		{
-			if (name.Contains("/"))
-			{
-				string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-				foreach (GameObject root in Host.sceneObjects.Where(g => g.transform.parent == null && g.name == parts[0]).ToList())
-				{
-					Transform t = parts.Length > 1 ? root.transform.Find(parts[1]) : root.transform;
-					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-				}
-				return null;
-			}
-			return Host.sceneObjects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+			string[] parts = name.TrimStart('/').Split('/');
+			return Host.sceneObjects.FirstOrDefault(g => g.activeInHierarchy && Matches(g.transform, parts, name.StartsWith("/")));
+		}
+
+		static bool Matches(Transform t, string[] parts, bool fromRoot)
+		{
+			for (int i = parts.Length - 1; i >= 0; i--, t = t.parent)
+				if (t == null || t.name != parts[i]) return false;
+			return !fromRoot || t == null;
 		}
 		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
