@@ -30,6 +30,6 @@ public class BuyFood : MonoBehaviour
 
 	void OnDrop ()
 	{
-		UICursor.Clear ();
+		UICursor_Custom.Clear ();
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -181,5 +182,85 @@ public class GearTests : GameTest
 		UnityEngine.Object.FindObjectOfType<DialogBox>().SendMessage("TapYes");
 		Assert.Equal("100", DQData.getJockeyEquipmentDurability("boots", 0));
 		Assert.Equal(2000 - 225, CoinsController.GetCoins());
+	}
+}
+
+/// The jockey's looks: jacket, colour, gender and name.
+public class JockeyLooksTests : GameTest
+{
+	JockeyController Build()
+	{
+		GameObject root = new GameObject("UI Root");
+		root.SetActive(false);
+		JockeyController looks = Make<JockeyController>("Jockey", root);
+		looks.viewportJacket = new GameObject("Viewport");
+		looks.viewportJacketHolder = new GameObject("ViewportHolder");
+		looks.jockey = new GameObject("JockeyModel");
+		looks.jockey.AddComponent<SkinnedMeshRenderer>();
+		looks.ponyTail = new GameObject("PonyTail");
+		looks.jockeyMale = new Mesh { name = "male" };
+		looks.jockeyFemale = new Mesh { name = "female" };
+		looks.jockeyName = Make<UILabel>("Name");
+		looks.maleIconSprite = Make<UISprite>("Male");
+		looks.femaleIconSprite = Make<UISprite>("Female");
+		looks.sweaterCollect = new GameObject[13];
+		looks.checkDesigns = new GameObject[13];
+		looks.checkColors = new GameObject[10];
+		for (int i = 0; i < 13; i++)
+		{
+			looks.sweaterCollect[i] = new GameObject("Sweater" + i);
+			looks.sweaterCollect[i].AddComponent<MeshRenderer>();
+			looks.checkDesigns[i] = new GameObject("CheckDesign" + i);
+			if (i < 10) looks.checkColors[i] = new GameObject("CheckColor" + i);
+		}
+		root.SetActive(true);
+		Host.Run(0.1f);
+		return looks;
+	}
+
+	[Fact]
+	public void JacketColourGenderAndNameAreSavedAndLoadedAgain()
+	{
+		DQData.createUserXML();
+		JockeyController looks = Build();
+		looks.SendMessage("ClickButtonDesign4");
+		looks.SendMessage("ClickButtonColor6");
+		looks.SendMessage("ChangeGender", "Female");
+		looks.SendMessage("UpdateJockeyName", "Dusty");
+		Assert.Equal("jockey textures/jock4/3", looks.jockey.GetComponent<Renderer>().material.mainTexture.name);
+		Assert.True(looks.checkColors[5].activeSelf);
+		Assert.Equal("jockey textures/jock13/3", looks.sweaterCollect[12].GetComponent<Renderer>().material.mainTexture.name);
+		looks.gameObject.SetActive(false);
+
+		Dictionary<string, string> user = DQData.getUdata();
+		Assert.Equal(new[] { "4", "3", "Female", "Dusty" }, new[] { user["jockeyJacket"], user["jockeyColor"], user["jockeyGender"], user["jockeyName"] });
+
+		Host.Reset(DataFolder);
+		looks = Build();
+		Assert.Equal("Dusty", looks.jockeyName.text);
+		Assert.Equal("female", looks.jockey.GetComponent<SkinnedMeshRenderer>().sharedMesh.name);
+		Assert.True(looks.ponyTail.activeSelf);
+		Assert.True(looks.checkDesigns[3].activeSelf);
+		Assert.Equal("jockey textures/jock4/3", looks.jockey.GetComponent<Renderer>().material.mainTexture.name);
+	}
+
+	[Fact]
+	public void TheCentredJacketShowsItsButton()
+	{
+		GameObject grid = new GameObject("Grid");
+		UICenterOnChild centre = grid.AddComponent<UICenterOnChild>();
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject jacket = new GameObject("Jacket" + i);
+			jacket.transform.parent = grid.transform;
+			Child<UIImageButton>(jacket.transform, "Image Button");
+		}
+		JacketSelector selector = Make<JacketSelector>();
+		selector.centerItem = centre;
+		selector.uiGrid = grid;
+		Host.Step();
+		centre.Recenter();
+		Assert.True(grid.transform.Find("Jacket0/Image Button").gameObject.activeSelf);
+		Assert.False(grid.transform.Find("Jacket1/Image Button").gameObject.activeSelf);
 	}
 }

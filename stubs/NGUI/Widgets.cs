@@ -195,12 +195,3 @@ public static class NGUIMath
 		return new Bounds(trans.position, trans.lossyScale);
 	}
 }
-
-/// The sprite that follows the touch while something is dragged.
-public static class UICursor
-{
-	public static UIAtlas atlas;
-	public static string spriteName;
-	public static void Set(UIAtlas a, string sprite) { atlas = a; spriteName = sprite; }
-	public static void Clear() { atlas = null; spriteName = null; }
-}
