@@ -55,7 +55,7 @@ public class ActivitiesController : MonoBehaviour
 		string stableTypeFunc = useData ["stableType"];
 		timeFactor = stableTimeFactor [stableTypeFunc];	
 
-		activitiesUI [activityIndex - 1].Done (activityDT, timeInSeconds * timeFactor);
+		activitiesUI [activityIndex - 1].Done (activityDT, timeInSeconds / timeFactor);
 	}
 
 	void ActivityUndone (int activityIndex)

@@ -165,7 +165,7 @@ public class StableController : MonoBehaviour
 
 		if(DiamondsController.GetDiamonds() >= price)
 		{
-			DSGlobals.ShowDialogBox(this.gameObject, this.gameObject, "BuyStable", "CancelStable", "OK", 
+			DSGlobals.ShowDialogBox(this.gameObject, this.gameObject, "BuyStable", "CancelBuyStable", "OK", 
 				"Cancel", "Buy Stable", "Do you want to buy this item for " + price + " diamonds?", DialogBox.Dialogs.YesNo);
 		}
 		else

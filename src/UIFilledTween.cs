@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Fills the sprite on the same object up to a new amount over a short time; Reset empties it.
+/// Fills the sprite on the same object up to a new amount over a short time; Reset empties it
+/// so that it fills again from nothing.
 /// </summary>
 [RequireComponent(typeof(UISprite))]
 public class UIFilledTween : MonoBehaviour
@@ -25,7 +26,7 @@ public class UIFilledTween : MonoBehaviour
 	public void Reset()
 	{
 		sprite.fillAmount = 0f;
-		target = 0f;
+		enabled = true;
 	}
 
 	void Update()

@@ -72,6 +72,57 @@ public abstract class GameTest
 		return at.GetComponent<T>() ?? at.gameObject.AddComponent<T>();
 	}
 
+	/// Fills the component's unset public fields as a scene would: each object or component field
+	/// gets a child named after it (whose own fields are filled too), each serializable class
+	/// field an instance. Arrays are left to the caller.
+	protected static T Wire<T>(T component) where T : Component
+	{
+		WireFields(component, component.transform, 3);
+		return component;
+	}
+
+	static void WireFields(object target, Transform parent, int depth)
+	{
+		foreach (System.Reflection.FieldInfo f in target.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
+		{
+			object value = f.GetValue(target);
+			if (value != null && !(value is UnityEngine.Object o && !o))
+				continue;
+			Type type = f.FieldType;
+			if (type == typeof(GameObject))
+				f.SetValue(target, Child<Transform>(parent, f.Name).gameObject);
+			else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && depth > 0)
+			{
+				Transform child = Child<Transform>(parent, f.Name);
+				Component made = child.GetComponent(type) ?? child.gameObject.AddComponent(type);
+				f.SetValue(target, made);
+				WireFields(made, child, depth - 1);
+			}
+			else if (type.IsClass && type.IsSerializable && type.Namespace == null && !type.IsArray && depth > 0)
+			{
+				object made = Activator.CreateInstance(type);
+				f.SetValue(target, made);
+				WireFields(made, Child<Transform>(parent, f.Name), depth - 1);
+			}
+		}
+	}
+
+	/// A root for a screen's objects, inactive while they are made, as a scene is before it loads.
+	protected static GameObject Root()
+	{
+		GameObject root = new GameObject("UI Root");
+		root.SetActive(false);
+		return root;
+	}
+
+	/// The open dialog's button: NGUI sends the tap to the dialog.
+	protected static void Answer(string tap)
+	{
+		Host.Step();
+		UnityEngine.Object.FindObjectOfType<DialogBox>().SendMessage(tap);
+		Host.Step();
+	}
+
 	/// The coin and diamond counters of the top bar, as every screen has them.
 	protected static void MakeCounters()
 	{
