@@ -98,7 +98,7 @@ public abstract class GameTest
 				f.SetValue(target, made);
 				WireFields(made, child, depth - 1);
 			}
-			else if (type.IsClass && type.IsSerializable && type.Namespace == null && !type.IsArray && depth > 0)
+			else if (type.IsClass && type.IsSerializable && type.Namespace == null && !type.IsArray && !typeof(Delegate).IsAssignableFrom(type) && depth > 0)
 			{
 				object made = Activator.CreateInstance(type);
 				f.SetValue(target, made);
