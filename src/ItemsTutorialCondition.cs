@@ -10,7 +10,7 @@ public class ItemsTutorialCondition : TutorialCondition
     public void HasItems()
     {
         // The || stops at the first owned kind, so later lookups are skipped.
-        SetConditionResult(HasThisHorseItem("horseshoe") || HasThisHorseItem("saddle") || HasThisHorseItem("rein") || HasThisJockeyItem("helmet") || HasThisJockeyItem("boots") || HasThisJockeyItem("whip"));
+        SetConditionResult(HasThisHorseItem("horseshoe") || HasThisHorseItem("saddle") || HasThisHorseItem("rein") || HasThisJockeyItem("helmets") || HasThisJockeyItem("boots") || HasThisJockeyItem("whip"));
     }
 
     public void HasHorseItems()
@@ -20,7 +20,7 @@ public class ItemsTutorialCondition : TutorialCondition
 
     public void HasJockeyItems()
     {
-        SetConditionResult(HasThisJockeyItem("helmet") || HasThisJockeyItem("boots") || HasThisJockeyItem("whip"));
+        SetConditionResult(HasThisJockeyItem("helmets") || HasThisJockeyItem("boots") || HasThisJockeyItem("whip"));
     }
 
     public void HasHorseShoe()
@@ -40,7 +40,7 @@ public class ItemsTutorialCondition : TutorialCondition
 
     public void HasHelmet()
     {
-        SetConditionResult(HasThisJockeyItem("helmet"));
+        SetConditionResult(HasThisJockeyItem("helmets"));
     }
 
     public void HasBoots()
