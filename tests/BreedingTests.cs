@@ -195,8 +195,9 @@ public class StableTests : GameTest
 		chores.activitiesUI = new Activity[9];
 		for (int i = 0; i < 9; i++)
 		{
-			chores.activitiesUI[i] = Wire(Make<Activity>("Chore" + (i + 1), root));
+			chores.activitiesUI[i] = Make<Activity>("Chore" + (i + 1), root);
 			chores.activitiesUI[i].actController = chores;
+			Wire(chores.activitiesUI[i]);
 			chores.activitiesUI[i].activityIndex = (i + 1).ToString();
 		}
 		root.SetActive(true);

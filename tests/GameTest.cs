@@ -9,7 +9,7 @@ using Xunit;
 /// Each test starts as a fresh install: a clean engine and an empty data folder. The folder is
 /// the same for the whole run, since the game keeps its documents path in a static field.
 /// </summary>
-public abstract class GameTest
+public abstract class GameTest : IDisposable
 {
 	protected static readonly string DataFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
 
@@ -36,6 +36,12 @@ public abstract class GameTest
 	protected static void StartWebServices()
 	{
 		Environment.SetEnvironmentVariable("GAME_WEB_HOST", WebServices.Start());
+	}
+
+	/// A script that threw, as Unity would log it, fails the test.
+	public void Dispose()
+	{
+		Assert.Empty(Host.Errors);
 	}
 
 	protected static string Documents { get { return DQData.GetOldDocumentsPath(); } }

@@ -83,8 +83,10 @@ public class TrainingTests : GameTest
 		BootScene.RegisterDialogs();
 		GameObject root = Root();
 		T controller = Make<T>("Controller", root);
-		RaceHorseSoundsController sounds = Wire(Make<RaceHorseSoundsController>("Sounds", root));
+		RaceHorseSoundsController sounds = Make<RaceHorseSoundsController>("Sounds", root);
+		sounds.gallopSource = Make<AudioSource>("Gallop", root);
 		sounds.gallopSource.clip = new AudioClip { length = 1f };
+		sounds.whipSource = Make<AudioSource>("Whip", root);
 		controller.GetType().GetField("raceHorseSoundsController").SetValue(controller, sounds);
 		Wire(controller);
 		TrainingStarController stars = controller.gameObject.AddComponent<TrainingStarController>();

@@ -19,6 +19,7 @@ namespace UnityEngine
 			get { return parentTransform; }
 			set
 			{
+				if (value != null && value.IsChildOf(this)) { Debug.LogError("A transform cannot be parented under itself."); return; }
 				Vector3 pos = position;
 				Quaternion rot = rotation;
 				SetParentKeepLocal(value);

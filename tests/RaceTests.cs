@@ -1,0 +1,272 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// The campaign screen, the single-player race and the career screen. The race's track, racer
+/// prefabs and cameras are built as its scene holds them; the physics engine's part, telling
+/// a racer it passed a named trigger, is done by Triggers below.
+public class RaceTests : GameTest
+{
+	/// The track's triggers and the distance along the path where each lies.
+	static readonly (string name, float at)[] triggers = {
+		("Pre-Finish Line", 0.01f), ("Finish Line", 0.02f), ("Converge Start", 2f), ("Proceed Next Camera", 4f),
+		("Stats Start (Leader)", 8f), ("Stats Start (Competitor)", 16f), ("Stats Start (Closer)", 24f),
+		("Pre-Finish Line", 30f), ("Finish Line", 36f) };
+	readonly Dictionary<RacerController, float> passed = new Dictionary<RacerController, float>();
+	readonly Dictionary<string, Collider> colliders = new Dictionary<string, Collider>();
+
+	public RaceTests()
+	{
+		DQData.createUserXML();
+		DQCareer.createUserCareerXML();
+		Breed("Comet", "Male", 40);
+		Select("Comet");
+	}
+
+	static CampaignController Campaign()
+	{
+		Load("Race_Singleplayer");
+		GameObject root = Root();
+		CampaignController campaign = Wire(Make<CampaignController>("Campaign", root));
+		campaign.derby_images = new UISprite[6];
+		campaign.qualifier_images = new UISprite[5];
+		for (int i = 0; i < 6; i++)
+		{
+			campaign.derby_images[i] = Make<UISprite>("Derby" + i, root);
+			campaign.derby_images[i].spriteName = i + "_derby_inactive";
+			if (i < 5) campaign.qualifier_images[i] = Make<UISprite>("Qualifier" + i, root);
+			if (i < 5) campaign.qualifier_images[i].spriteName = i + "_qualifier_inactive";
+		}
+		root.SetActive(true);
+		Host.Step();
+		return campaign;
+	}
+
+	[Fact]
+	public void TheCampaignPicksTheNextRaceAndBuildsTheField()
+	{
+		SelectedHorse.UpdateHorseData("horseClass", "C");
+		CampaignController campaign = Campaign();
+		Assert.Equal("Class C Qualifier", campaign.nextRace.text);
+		Assert.Equal("2_qualifier_active", campaign.qualifier_images[2].spriteName);
+		Assert.Equal(8, RaceInitializer.preRaceData.Count);
+		Racer player = RaceInitializer.preRaceData[RaceInitializer.playerRacersIndex - 1];
+		Assert.Equal("Comet", player.horseName);
+		Assert.Equal(SelectedHorse.GetCombinedStats().starter, player.stats.starter);
+		Assert.Equal(8, RaceInitializer.preRaceData.Select(r => r.horseName).Distinct().Count());
+		campaign.SendMessage("LoadRace");
+		Host.Step();
+		Assert.Equal("betty-lamar", Application.loadedLevelName);
+
+		// A derby-class horse goes on with the first derby race it has not completed.
+		SelectedHorse.UpdateHorseData("horseClass", "Derby");
+		SelectedHorse.UpdateHorseData("lastRaceClass", "C");
+		campaign = Campaign();
+		Assert.Equal("Royal Baron Derby", campaign.nextRace.text);
+		SelectedHorse.UpdateHorseData("derbyCupQualified", "true");
+		campaign = Campaign();
+		Assert.Equal("Derby Quest Cup", campaign.nextRace.text);
+	}
+
+	static Transform RacerPrefab(string path, System.Type controller)
+	{
+		GameObject prefab = Host.Prefab(path);
+		RacerController racer = (RacerController)prefab.AddComponent(controller);
+		racer.pathFollower = prefab.GetComponent<MegaShapeFollow>();
+		RaceHorseSoundsController sounds = prefab.AddComponent<RaceHorseSoundsController>();
+		sounds.racer = racer;
+		Wire(sounds).gallopSource.clip = new AudioClip { length = 1f };
+		racer.soundController = sounds;
+		racer.animController = prefab.AddComponent<RaceAnimationController>();
+		racer.animController.racerController = racer;
+		Wire(racer.animController);
+		Wire(prefab.AddComponent<RacerTexturer>());
+		Wire(racer);
+		racer.lateralMover.thisTransform = racer.lateralMover.transform;
+		racer.horseHolder = racer.lateralMover.transform;
+		RaceTriggerAndCollisionDetectors detector = racer.lateralMover.gameObject.AddComponent<RaceTriggerAndCollisionDetectors>();
+		detector.racer = racer;
+		detector.lateralMover = racer.lateralMover;
+		return prefab.transform;
+	}
+
+	/// The race scene: track, starting field, cameras, intro, sequence, timer and the race UI.
+	GameObject RaceScene()
+	{
+		BootScene.RegisterDialogs();
+		MakeCounters();
+		Transform player = RacerPrefab("Racers/Player", typeof(PlayerController));
+		Transform ai = RacerPrefab("Racers/AI", typeof(AIController));
+		GameObject root = Root();
+		MegaShape track = Make<MegaShape>("Track", root);
+		track.splines.Add(new MegaSpline(Vector3.zero, new Vector3(0f, 0f, 40f)));
+		foreach (var trigger in triggers)
+			if (!colliders.ContainsKey(trigger.name))
+				colliders[trigger.name] = Make<BoxCollider>(trigger.name, root);
+		RaceInitializer field = Make<RaceInitializer>("Field", root);
+		field.playerPrefab = player;
+		field.aiPrefab = ai;
+		field.trackPath = track;
+
+		RaceCameraController cameras = Make<RaceCameraController>("RaceCamera", root);
+		cameras.backCameraPlacement = Wire(Make<RaceCameraPlaceholder>("BackShot", root));
+		cameras.finishCameraPlacement = Wire(Make<RaceCameraPlaceholder>("FinishShot", root));
+		Wire(cameras);
+		cameras.cameraPlacements = new RaceCameraPlaceholder[4];
+		for (int i = 0; i < 4; i++)
+			cameras.cameraPlacements[i] = Wire(Make<RaceCameraPlaceholder>("Shot" + i, root));
+		RaceIntroController intro = Wire(Make<RaceIntroController>("Intro", root));
+		intro.horseAngles = new float[8];
+		intro.raceIntroTween = Child<TweenAlpha>(intro, "IntroTween");
+		intro.namesSlideIn = Child<TweenPosition>(intro, "NamesSlideIn");
+		intro.namesFadeOut = Child<TweenAlpha>(intro, "NamesFadeOut");
+		intro.namesBGFadeOut = Child<TweenAlpha>(intro, "NamesBGFadeOut");
+		RaceSequenceController sequence = Wire(Make<RaceSequenceController>("Sequence", root));
+		sequence.raceUITween = Child<TweenAlpha>(sequence, "RaceUI");
+		sequence.finishLineFlash = Child<TweenAlpha>(sequence, "Flash");
+		sequence.timerController.enabled = false;
+		Make<TimeScaleController>("TimeScale", root);
+		ResultsController results = Wire(Make<ResultsController>("Results", root));
+		results.gameObject.AddComponent<BoxCollider>().enabled = false;
+		results.tapLabel.SetActive(false);
+		results.panelFadeTween = Child<TweenAlpha>(results, "Fade");
+		results.rows = new ResultsRow[8];
+		for (int i = 0; i < 8; i++)
+			results.rows[i] = new ResultsRow { horseName = Make<UILabel>("Name" + i, root), time = Make<UILabel>("Time" + i, root), reward = Make<UILabel>("Reward" + i, root) };
+		Wire(Make<RacePlaceController>("Place", root));
+		Wire(Make<PlayerRaceProgress>("Progress", root)).trackPath = track;
+		WhipButtonController whip = Wire(Make<WhipButtonController>("Whip", root));
+		whip.zeroWhipTween = Child<TweenScale>(whip, "ZeroWhip");
+		Make<SlowDownButton>("SlowDown", root);
+		Wire(Make<RacePauseController>("Pause", root));
+		Make<SkipIntro>("SkipIntro", root);
+		Make<LateralJoystick>("Joystick", root);
+		root.SetActive(true);
+		Host.Step();
+		return root;
+	}
+
+	/// One frame, then what the physics engine does: each racer that passed a trigger enters it.
+	void Step(float seconds = 0.1f)
+	{
+		Host.Step(seconds);
+		foreach (RacerController racer in RacerController.racers)
+		{
+			float before = passed.TryGetValue(racer, out float d) ? d : -1f;
+			float now = racer.pathFollower.distance;
+			foreach (var trigger in triggers)
+				if (before < trigger.at && trigger.at <= now)
+					racer.horseHolder.SendMessage("OnTriggerEnter", colliders[trigger.name]);
+			passed[racer] = now;
+		}
+	}
+
+	[Fact]
+	public void TheRaceRunsFromTheIntroToTheResultsAndThePlayersHorseGetsItsPrize()
+	{
+		Campaign().SendMessage("LoadRace");
+		Host.Step();
+		Assert.Equal("carlyle-classic", Application.loadedLevelName);
+		GameObject scene = RaceScene();
+		Assert.Equal(8, RaceData.racers.Count);
+		Assert.Equal(7, Object.FindObjectsOfType<AIController>().Length);
+		PlayerController player = PlayerController.instance;
+		Assert.Equal("Comet", RaceData.racers.Single(r => r.racerController == player).horseName);
+
+		// The intro shows each racer in turn; skipping it starts the gates' countdown.
+		Host.Run(3.1f);
+		Assert.Contains(RaceData.racers[1].horseName, RaceIntroController.instance.playerandHorseName.text);
+		GameObject.Find("SkipIntro").SendMessage("OnClick");
+		Host.Run(7f);
+		Assert.Equal(0f, player.pathFollower.distance);
+		Host.Run(1f);
+		Assert.True(RaceSequenceController.raceStarter);
+		Assert.True(player.speed > 0.6f);
+
+		// Steering, once the field has converged: the joystick pushed right moves the horse out.
+		for (int i = 0; i < 40; i++) Step();
+		float lane = player.lateralMover.transform.localPosition.x;
+		UICamera.currentCamera = Make<Camera>("UICamera");
+		UICamera.currentCamera.transform.position = new Vector3(0f, 0f, -10f);
+		UICamera.lastHit = new RaycastHit { point = Vector3.zero };
+		GameObject joystick = GameObject.Find("Joystick");
+		joystick.SendMessage("OnPress", true);
+		UICamera.currentTouch.pos = new Vector2(Screen.width / 2f + 300f, Screen.height / 2f);
+		joystick.SendMessage("OnDrag", Vector2.one);
+		for (int i = 0; i < 5; i++) Step();
+		Assert.True(player.lateralMover.transform.localPosition.x < lane);
+		joystick.SendMessage("OnPress", false);
+
+		// The whip gives a burst and uses a whip; slowing down takes speed off.
+		float cruising = player.speed;
+		int whips = player.whipCount;
+		GameObject.Find("Whip").SendMessage("OnClick");
+		for (int i = 0; i < 12; i++) Step();
+		Assert.True(player.speed > cruising);
+		Assert.Equal((whips - 1).ToString(), GameObject.Find("Whip").GetComponent<WhipButtonController>().whipCountLabel.text);
+		for (int i = 0; i < 40; i++) Step();
+		float before = player.speed;
+		GameObject.Find("SlowDown").SendMessage("OnClick");
+		Assert.True(player.speed < before);
+
+		// Pause and resume.
+		GameObject.Find("Pause").SendMessage("OnClick");
+		float at = player.pathFollower.distance;
+		for (int i = 0; i < 10; i++) Step();
+		Assert.Equal(at, player.pathFollower.distance);
+		GameObject.Find("Pause").SendMessage("OnClick");
+		for (int i = 0; i < 10; i++) Step();
+		Assert.True(player.pathFollower.distance > at);
+		Assert.Matches("^[1-8](st|nd|rd|th)$", GameObject.Find("Place").GetComponent<RacePlaceController>().label.text);
+		Assert.InRange(GameObject.Find("Progress").GetComponent<PlayerRaceProgress>().raceProgress.sliderValue, 0.1f, 0.9f);
+		Assert.StartsWith("00:", GameObject.Find("Sequence").GetComponent<RaceSequenceController>().timerController.label.text);
+
+		// Everyone finishes; the results list them by time with the player's prize.
+		ResultsController results = ResultsController.instance;
+		for (int i = 0; i < 6000 && !results.tapLabel.activeSelf; i++) Step();
+		Assert.True(results.tapLabel.activeSelf);
+		Assert.Equal(8, RaceData.finishedRacers);
+		float[] times = RaceData.racers.Select(r => r.raceTime).ToArray();
+		Assert.Equal(times.OrderBy(t => t), times);
+		int place = RaceData.racers.FindIndex(r => r.racerController == player) + 1;
+		Assert.Equal("Comet", results.rows[place - 1].horseName.text);
+		Assert.Equal(RacePrize.GetPrize("E", "carlyle-classic", place).ToString(), results.rows[place - 1].reward.text);
+		Dictionary<string, string> horse = DQData.getHorseDetails("Comet");
+		Assert.Equal("1", horse["raceParticipated"]);
+		Assert.Equal(place <= 3 ? "D" : "E", horse["horseClass"]);
+		Assert.Equal(1, DQCareer.CountAllTrophy(new[] { "goldtrophy", "silvertrophy", "bronzetrophy", "fourtrophy", "fivetrophy", "sixtrophy", "seventrophy", "eigthtrophy" }[place - 1]));
+		Assert.Equal((2000 + RacePrize.GetPrize("E", "carlyle-classic", place)).ToString(), DQData.getUdata()["coins"]);
+
+		results.SendMessage("OnClick");
+		Host.Step();
+		Assert.Equal("Horses", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void TheCareerScreenCountsTrophiesAndListsTheGoldOnes()
+	{
+		Breed("Dusk", "Female");
+		SelectedHorse.UpdateHorseData("racePlace", "2");
+		DQCareer.addHorseTrophy("goldtrophy", "Comet", "03/01/2026 10:15:00");
+		DQCareer.addHorseTrophy("goldtrophy", "Dusk", "03/02/2026 11:20:00");
+		DQCareer.addHorseTrophy("silvertrophy", "Comet", "03/03/2026 12:00:00");
+		Wire(Host.Prefab("HorseLogsPrefab").AddComponent<HorseLogs>());
+		Load("Career");
+		GameObject root = Root();
+		CareerController career = Wire(Make<CareerController>("Career", root));
+		career.parentGrid.gameObject.AddComponent<UIGrid>();
+		root.SetActive(true);
+		Host.Run(0.2f);
+
+		Assert.Equal("Won: 2", career.raceWon.text);
+		Assert.Equal("Won: 2", career.racePlace.text);
+		Assert.Equal("Gold Derby Trophy", career.titleDisplay.text);
+		Assert.Equal(2, career.parentGrid.childCount);
+		HorseLogs dusk = career.parentGrid.GetComponentsInChildren<HorseLogs>().Single(l => l.horseName == "Dusk");
+		Assert.Equal("femaleIcon", dusk.gender.spriteName);
+		Assert.Equal("11:20:00", dusk.time.text);
+		Assert.Equal("03/02/2026", dusk.date.text);
+	}
+}
