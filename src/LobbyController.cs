@@ -1,4 +1,5 @@
 using UnityEngine;
+using TNet;
 using System;
 
 public class LobbyController : MonoBehaviour

@@ -1,4 +1,5 @@
 using UnityEngine;
+using TNet;
 
 /// <summary>
 /// Drag handle that moves only sideways within radius of its start position; every 0.2 s its

@@ -1,4 +1,5 @@
 using UnityEngine;
+using TNet;
 using System.Collections;
 
 public class MultiplayerRaceSequenceController : MonoBehaviour

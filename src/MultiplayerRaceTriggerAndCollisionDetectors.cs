@@ -1,4 +1,5 @@
 using UnityEngine;
+using TNet;
 
 /// <summary>
 /// Reacts to track triggers and racer collisions, advancing race state and recording finishes.
