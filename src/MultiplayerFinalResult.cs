@@ -96,10 +96,7 @@ public class MultiplayerFinalResult : MonoBehaviour {
 			BroadcastController.instance.StopBroadcast();			
 			for(int i = 0; i < _name.Length; i++){				
 				ResultsController.instance.AddData(_name[i], _place[i] , _time[i], true);
-				
-				if(RaceData.racers[i].racerController is MultiplayerController){
-					SelectedHorse.AfterRace(_place[i], _time[i], true);
-				}
+				// The host's own prize was written in SendToAll.
 			}
 			
 			AdMediator.showInterstitial();			
@@ -127,7 +124,8 @@ public class MultiplayerFinalResult : MonoBehaviour {
 		if(clientFinishCount >= RaceData.racers.Count){		
 			for(int i = 0; i < name.Length; i++){				
 				ResultsController.instance.AddData(name[i], place[i] , time[i], true);	
-				if(RaceData.racers[i].racerController is MultiplayerController){
+				// The host sends its own order, so the local horse is found by its name.
+				if(name[i] == SelectedHorse.data.name){
 					SelectedHorse.AfterRace(place[i], time[i], true);
 				}
 			}

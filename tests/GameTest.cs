@@ -80,18 +80,20 @@ public abstract class GameTest : IDisposable
 
 	/// Fills the component's unset public fields as a scene would: each object or component field
 	/// gets a child named after it (whose own fields are filled too), each serializable class
-	/// field an instance. Arrays are left to the caller.
-	protected static T Wire<T>(T component) where T : Component
+	/// field an instance. Arrays, and the fields named in skip, are left to the caller.
+	protected static T Wire<T>(T component, params string[] skip) where T : Component
 	{
-		WireFields(component, component.transform, 3);
+		WireFields(component, component.transform, 3, skip);
 		return component;
 	}
 
-	static void WireFields(object target, Transform parent, int depth)
+	static void WireFields(object target, Transform parent, int depth, string[] skip)
 	{
 		foreach (System.Reflection.FieldInfo f in target.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
 		{
 			object value = f.GetValue(target);
+			if (Array.IndexOf(skip, f.Name) >= 0)
+				continue;
 			if (value != null && !(value is UnityEngine.Object o && !o))
 				continue;
 			Type type = f.FieldType;
@@ -102,13 +104,13 @@ public abstract class GameTest : IDisposable
 				Transform child = Child<Transform>(parent, f.Name);
 				Component made = child.GetComponent(type) ?? child.gameObject.AddComponent(type);
 				f.SetValue(target, made);
-				WireFields(made, child, depth - 1);
+				WireFields(made, child, depth - 1, skip);
 			}
 			else if (type.IsClass && type.IsSerializable && type.Namespace == null && !type.IsArray && !typeof(Delegate).IsAssignableFrom(type) && depth > 0)
 			{
 				object made = Activator.CreateInstance(type);
 				f.SetValue(target, made);
-				WireFields(made, Child<Transform>(parent, f.Name), depth - 1);
+				WireFields(made, Child<Transform>(parent, f.Name), depth - 1, skip);
 			}
 		}
 	}

@@ -13,12 +13,12 @@ using UnityEngine;
 
 namespace TNet
 {
-	/// TNet's list: a size and an indexer.
+	/// TNet's list: a size and an indexer over its buffer, which reads empty past the size.
 	public class List<T> : IEnumerable<T>
 	{
 		readonly System.Collections.Generic.List<T> items = new System.Collections.Generic.List<T>();
 		public int size { get { return items.Count; } }
-		public T this[int i] { get { return items[i]; } set { items[i] = value; } }
+		public T this[int i] { get { return i < items.Count ? items[i] : default(T); } set { items[i] = value; } }
 		public void Add(T item) { items.Add(item); }
 		public bool Remove(T item) { return items.Remove(item); }
 		public bool Contains(T item) { return items.Contains(item); }
@@ -65,7 +65,12 @@ namespace TNet
 		public static IPEndPoint ResolveEndPoint(string address, int port) { return new IPEndPoint(IPAddress.Loopback, port); }
 	}
 
-	public class TNUdpLobbyClient : MonoBehaviour { public int remotePort = 5129; }
+	/// The lobby link: it stays across level loads while the game is online.
+	public class TNUdpLobbyClient : MonoBehaviour
+	{
+		public int remotePort = 5129;
+		void Awake() { DontDestroyOnLoad(gameObject); }
+	}
 
 	public static class TNLobbyClient
 	{
