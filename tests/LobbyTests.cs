@@ -19,7 +19,8 @@ public class LobbyTests : GameTest
 
 	static LobbyController Lobby()
 	{
-		Load("Lobby");
+		if (Application.loadedLevelName != "Lobby")
+			Load("Lobby");
 		BootScene.RegisterDialogs();
 		Host.Prefab("JoinRaceDialog/CreatingRaceDialogPrefab").AddComponent<LobbyDialog>();
 		Host.Prefab("JoinRaceDialog/JoiningRaceDialogPrefab").AddComponent<LobbyDialog>();
@@ -168,5 +169,163 @@ public class LobbyTests : GameTest
 		Host.Step();
 		Assert.Equal("Server terminated.", LobbyConstants.gameLogMsg);
 		Assert.Equal("Lobby", Application.loadedLevelName);
+	}
+
+	Track track;
+
+	/// The networked race's scene ("m-betty-lamar"): the field from the room, the network
+	/// manager, cameras, intro, sequence, results and the race buttons.
+	GameObject NetworkRace()
+	{
+		MakeCounters();
+		Transform player = RaceTests.RacerPrefab("Racers/Local", typeof(MultiplayerController), true);
+		Transform other = RaceTests.RacerPrefab("Racers/Other", typeof(OtherMultiplayerController), true);
+		GameObject root = Root();
+		track = new Track(root, 50f, ("Pre-Finish Line", 0.01f), ("Finish Line", 0.02f), ("Converge Start", 2f),
+			("Stats Start (Leader)", 8f), ("Stats Start (Closer)", 30f), ("Pre-Finish Line", 45f), ("Finish Line", 50f));
+		MultiplayerRaceInitializer field = Make<MultiplayerRaceInitializer>("Field", root);
+		field.playerPrefab = player;
+		field.otherPrefab = other;
+		field.trackPath = track.path;
+		GameObject network = new GameObject("NetworkManager");
+		network.transform.parent = root.transform;
+		network.AddComponent<TNObject>();
+		network.AddComponent<BroadcastController>();
+		GameNetworkManager manager = network.AddComponent<GameNetworkManager>();
+
+		MultiplayerRaceCameraController cameras = Make<MultiplayerRaceCameraController>("RaceCamera", root);
+		cameras.backCameraPlacement = Wire(Make<RaceCameraPlaceholder>("BackShot", root));
+		cameras.finishCameraPlacement = Wire(Make<RaceCameraPlaceholder>("FinishShot", root));
+		Wire(cameras);
+		cameras.cameraPlacements = new RaceCameraPlaceholder[4];
+		for (int i = 0; i < 4; i++)
+			cameras.cameraPlacements[i] = Wire(Make<RaceCameraPlaceholder>("Shot" + i, root));
+		MultiplayerRaceIntroController intro = Wire(Make<MultiplayerRaceIntroController>("Intro", root));
+		intro.horseAngles = new float[8];
+		intro.raceIntroTween = Child<TweenAlpha>(intro, "IntroTween");
+		intro.namesSlideIn = Child<TweenPosition>(intro, "NamesSlideIn");
+		intro.namesFadeOut = Child<TweenAlpha>(intro, "NamesFadeOut");
+		intro.namesBGFadeOut = Child<TweenAlpha>(intro, "NamesBGFadeOut");
+		MultiplayerRaceSequenceController sequence = Make<MultiplayerRaceSequenceController>("Sequence", root);
+		sequence.gameObject.AddComponent<TNObject>();
+		Wire(sequence);
+		sequence.raceUITween = Child<TweenAlpha>(sequence, "RaceUI");
+		sequence.finishLineFlash = Child<TweenAlpha>(sequence, "Flash");
+		sequence.timerController.enabled = false;
+		manager.mrc = sequence;
+		Make<TimeScaleController>("TimeScale", root);
+		RaceTests.ResultsPanel(root);
+		Make<TNObject>("FinalResult", root).gameObject.AddComponent<MultiplayerFinalResult>();
+		MultiplayerWhipButtonController whip = Make<TNObject>("Whip", root).gameObject.AddComponent<MultiplayerWhipButtonController>();
+		Wire(whip).zeroWhipTween = Child<TweenScale>(whip, "ZeroWhip");
+		Make<TNObject>("SlowDown", root).gameObject.AddComponent<MultiplayerSlowDownButton>();
+		Make<MultiplayerLateralJoystick>("Joystick", root);
+		Wire(Make<MultiplayerRacePlaceController>("Place", root));
+		Wire(Make<MultiplayerRaceProgress>("Progress", root), "pathFollower").trackPath = track.path;
+		Make<MultiplayerSkipIntro>("SkipIntro", root);
+		root.SetActive(true);
+		Host.Step();
+		return root;
+	}
+
+	/// The host's room with a ready rival, then the race scene the start loads.
+	Player ToTheRace()
+	{
+		CreateRoom(false);
+		RoomManager room = Room();
+		Player rival = TNManager.Join("Rival");
+		room.GetComponent<TNObject>().Receive(6, rival.id, 4, "Blaze", new[] { 30, 31, 32, 33, 34, 35 }, 2, 5, 1);
+		room.GetComponent<TNObject>().Receive(1, rival.id);
+		room.SetGame();
+		Host.Step();
+		NetworkRace();
+		return rival;
+	}
+
+	[Fact]
+	public void TheNetworkedRaceStartsTogetherAndPaysEachPlaceOnce()
+	{
+		Player rival = ToTheRace();
+		Assert.Equal(2, RaceData.racers.Count);
+		Assert.Equal("Blaze", RaceData.racers.Single(r => r.racerController is OtherMultiplayerController).horseName);
+
+		// The intro is skipped; the host waits for the rival's ready call before the countdown.
+		GameObject.Find("SkipIntro").SendMessage("OnClick");
+		Host.Run(9f);
+		Assert.False(MultiplayerRaceSequenceController.raceStarter);
+		GameNetworkManager.tno.Receive((byte)RFC.Ready, rival.id);
+		Host.Run(8f);
+		Assert.True(MultiplayerRaceSequenceController.raceStarter);
+
+		// Steering, whip and slow-down go to every player; the host broadcasts the positions.
+		for (int i = 0; i < 40; i++) track.Step();
+		MultiplayerController me = MultiplayerController.instance;
+		GameObject.Find("Whip").SendMessage("OnClick");
+		GameObject.Find("SlowDown").SendMessage("OnClick");
+		Assert.Contains(GameObject.Find("Whip").GetComponent<TNObject>().sent, m => (byte)m[0] == 8 && (Target)m[1] == Target.All);
+		Assert.Contains(GameObject.Find("SlowDown").GetComponent<TNObject>().sent, m => (byte)m[0] == (byte)RFC.SlowDown);
+		Assert.Equal((me.whipCount - 1).ToString(), GameObject.Find("Whip").GetComponent<MultiplayerWhipButtonController>().whipCountLabel.text);
+		Assert.Contains(GameNetworkManager.tno.sent, m => (byte)m[0] == 7);
+
+		for (int i = 0; i < 3000 && !ResultsController.instance.tapLabel.activeSelf; i++) track.Step();
+		Assert.True(ResultsController.instance.tapLabel.activeSelf);
+		Assert.True(MultiplayerFinalResult.instance.IsGameOver());
+		int place = RaceData.racers.FindIndex(r => r.racerController is MultiplayerController) + 1;
+		Assert.Equal("Comet", ResultsController.instance.rows[place - 1].horseName.text);
+		Assert.Equal((2000 + RacePrize.GetPrize("Derby", "m-betty-lamar", place)).ToString(), DQData.getUdata()["coins"]);
+		Assert.Equal("1", DQData.getHorseDetails("Comet")["raceParticipated"]);
+		Host.Run(31f);
+		Assert.Equal("Horses", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void APlayerLeavingMidRaceReturnsTheOthersToTheLobby()
+	{
+		Player rival = ToTheRace();
+		GameObject.Find("SkipIntro").SendMessage("OnClick");
+		GameNetworkManager.tno.Receive((byte)RFC.Ready, rival.id);
+		Host.Run(10f);
+		TNManager.Leave(rival);
+		Host.Step();
+		Assert.Equal("Lobby", Application.loadedLevelName);
+		Assert.True(LobbyConstants.isGameError);
+		string message = LobbyConstants.gameLogMsg;
+		Lobby();
+		Assert.Equal(message, Object.FindObjectOfType<DialogBox>().message);
+		Assert.False(LobbyConstants.isGameError);
+	}
+
+	[Fact]
+	public void AGuestIsPaidForItsPlaceInTheHostsResults()
+	{
+		LobbyController lobby = Lobby();
+		TNServerInstance.Start(5127, 20000, "server.dat", 0);
+		TNServerInstance.serverName = "Open~2~0~0";
+		Player owner = TNManager.Join("Owner");
+		TNLobbyClient.knownServers.list[0].playerCount = 1;
+		LobbyConstants.sEnt = TNLobbyClient.knownServers.list[0];
+		lobby.roomNameUI1.text = "Guest";
+		lobby.Connect();
+		Host.Run(4f);
+		RoomManager room = Room();
+		TNObject roomLink = room.GetComponent<TNObject>();
+		roomLink.Receive(4, new[] { owner.id, 1 });
+		roomLink.Receive(4, new[] { TNManager.playerID, 2 });
+		roomLink.Receive(5, owner.id, new[] { 1, 1, 2, 1 }, new[] { 40, 40, 40, 40, 40, 40 }, "Blaze");
+		roomLink.Receive(3);
+		Host.Step();
+		Assert.Equal("m-betty-lamar", Application.loadedLevelName);
+		NetworkRace();
+
+		GameObject.Find("SkipIntro").SendMessage("OnClick");
+		GameNetworkManager.tno.Receive(4, owner.id);
+		for (int i = 0; i < 3000 && MultiplayerFinalResult.clientFinishCount < 2; i++) track.Step();
+		// The host's results come in its own order: the guest won.
+		Assert.Equal(2, MultiplayerFinalResult.clientFinishCount);
+		GameObject.Find("FinalResult").GetComponent<TNObject>().Receive(1, new[] { "Comet", "Blaze" }, new[] { 1, 2 }, new[] { 70f, 71f });
+		Host.Run(3f);
+		Assert.True(ResultsController.instance.tapLabel.activeSelf);
+		Assert.Equal("Comet", ResultsController.instance.rows[0].horseName.text);
+		Assert.Equal((2000 + RacePrize.GetPrize("Derby", "m-betty-lamar", 1)).ToString(), DQData.getUdata()["coins"]);
 	}
 }

@@ -9,13 +9,7 @@ using Object = UnityEngine.Object;
 /// a racer it passed a named trigger, is done by Triggers below.
 public class RaceTests : GameTest
 {
-	/// The track's triggers and the distance along the path where each lies.
-	static readonly (string name, float at)[] triggers = {
-		("Pre-Finish Line", 0.01f), ("Finish Line", 0.02f), ("Converge Start", 2f), ("Proceed Next Camera", 4f),
-		("Stats Start (Leader)", 8f), ("Stats Start (Competitor)", 16f), ("Stats Start (Closer)", 24f),
-		("Pre-Finish Line", 30f), ("Finish Line", 36f) };
-	readonly Dictionary<RacerController, float> passed = new Dictionary<RacerController, float>();
-	readonly Dictionary<string, Collider> colliders = new Dictionary<string, Collider>();
+	Track track;
 
 	public RaceTests()
 	{
@@ -70,11 +64,17 @@ public class RaceTests : GameTest
 		Assert.Equal("Derby Quest Cup", campaign.nextRace.text);
 	}
 
-	static Transform RacerPrefab(string path, System.Type controller)
+	/// A racer prefab: the controller on its root, the lane mover "horse-holder" with the
+	/// trigger detector, and the models under it.
+	internal static Transform RacerPrefab(string path, System.Type controller, bool multiplayer = false)
 	{
 		GameObject prefab = Host.Prefab(path);
 		RacerController racer = (RacerController)prefab.AddComponent(controller);
 		racer.pathFollower = prefab.GetComponent<MegaShapeFollow>();
+		racer.lateralMover = Child<Transform>(prefab.transform, "horse-holder").gameObject
+			.AddComponent(multiplayer ? typeof(MultiplayerHorseLateralMover) : typeof(HorseLateralMover)) as HorseLateralMover;
+		foreach (string model in new[] { "horse", "jockey", "smoke particle" })
+			Child<Transform>(racer.lateralMover.transform, model);
 		RaceHorseSoundsController sounds = prefab.AddComponent<RaceHorseSoundsController>();
 		sounds.racer = racer;
 		Wire(sounds).gallopSource.clip = new AudioClip { length = 1f };
@@ -86,9 +86,18 @@ public class RaceTests : GameTest
 		Wire(racer);
 		racer.lateralMover.thisTransform = racer.lateralMover.transform;
 		racer.horseHolder = racer.lateralMover.transform;
-		RaceTriggerAndCollisionDetectors detector = racer.lateralMover.gameObject.AddComponent<RaceTriggerAndCollisionDetectors>();
-		detector.racer = racer;
-		detector.lateralMover = racer.lateralMover;
+		if (multiplayer)
+		{
+			MultiplayerRaceTriggerAndCollisionDetectors detector = racer.lateralMover.gameObject.AddComponent<MultiplayerRaceTriggerAndCollisionDetectors>();
+			detector.racer = racer;
+			detector.lateralMover = (MultiplayerHorseLateralMover)racer.lateralMover;
+		}
+		else
+		{
+			RaceTriggerAndCollisionDetectors detector = racer.lateralMover.gameObject.AddComponent<RaceTriggerAndCollisionDetectors>();
+			detector.racer = racer;
+			detector.lateralMover = racer.lateralMover;
+		}
 		return prefab.transform;
 	}
 
@@ -100,15 +109,12 @@ public class RaceTests : GameTest
 		Transform player = RacerPrefab("Racers/Player", typeof(PlayerController));
 		Transform ai = RacerPrefab("Racers/AI", typeof(AIController));
 		GameObject root = Root();
-		MegaShape track = Make<MegaShape>("Track", root);
-		track.splines.Add(new MegaSpline(Vector3.zero, new Vector3(0f, 0f, 40f)));
-		foreach (var trigger in triggers)
-			if (!colliders.ContainsKey(trigger.name))
-				colliders[trigger.name] = Make<BoxCollider>(trigger.name, root);
+		track = new Track(root, 40f, ("Pre-Finish Line", 0.01f), ("Finish Line", 0.02f), ("Converge Start", 2f), ("Proceed Next Camera", 4f),
+			("Stats Start (Leader)", 8f), ("Stats Start (Competitor)", 16f), ("Stats Start (Closer)", 24f), ("Pre-Finish Line", 30f), ("Finish Line", 36f));
 		RaceInitializer field = Make<RaceInitializer>("Field", root);
 		field.playerPrefab = player;
 		field.aiPrefab = ai;
-		field.trackPath = track;
+		field.trackPath = track.path;
 
 		RaceCameraController cameras = Make<RaceCameraController>("RaceCamera", root);
 		cameras.backCameraPlacement = Wire(Make<RaceCameraPlaceholder>("BackShot", root));
@@ -128,15 +134,9 @@ public class RaceTests : GameTest
 		sequence.finishLineFlash = Child<TweenAlpha>(sequence, "Flash");
 		sequence.timerController.enabled = false;
 		Make<TimeScaleController>("TimeScale", root);
-		ResultsController results = Wire(Make<ResultsController>("Results", root));
-		results.gameObject.AddComponent<BoxCollider>().enabled = false;
-		results.tapLabel.SetActive(false);
-		results.panelFadeTween = Child<TweenAlpha>(results, "Fade");
-		results.rows = new ResultsRow[8];
-		for (int i = 0; i < 8; i++)
-			results.rows[i] = new ResultsRow { horseName = Make<UILabel>("Name" + i, root), time = Make<UILabel>("Time" + i, root), reward = Make<UILabel>("Reward" + i, root) };
+		ResultsPanel(root);
 		Wire(Make<RacePlaceController>("Place", root));
-		Wire(Make<PlayerRaceProgress>("Progress", root)).trackPath = track;
+		Wire(Make<PlayerRaceProgress>("Progress", root)).trackPath = track.path;
 		WhipButtonController whip = Wire(Make<WhipButtonController>("Whip", root));
 		whip.zeroWhipTween = Child<TweenScale>(whip, "ZeroWhip");
 		Make<SlowDownButton>("SlowDown", root);
@@ -148,19 +148,19 @@ public class RaceTests : GameTest
 		return root;
 	}
 
-	/// One frame, then what the physics engine does: each racer that passed a trigger enters it.
-	void Step(float seconds = 0.1f)
+	void Step() { track.Step(); }
+
+	/// The results panel with its eight rows.
+	internal static ResultsController ResultsPanel(GameObject root)
 	{
-		Host.Step(seconds);
-		foreach (RacerController racer in RacerController.racers)
-		{
-			float before = passed.TryGetValue(racer, out float d) ? d : -1f;
-			float now = racer.pathFollower.distance;
-			foreach (var trigger in triggers)
-				if (before < trigger.at && trigger.at <= now)
-					racer.horseHolder.SendMessage("OnTriggerEnter", colliders[trigger.name]);
-			passed[racer] = now;
-		}
+		ResultsController results = Wire(Make<ResultsController>("Results", root));
+		results.gameObject.AddComponent<BoxCollider>().enabled = false;
+		results.tapLabel.SetActive(false);
+		results.panelFadeTween = Child<TweenAlpha>(results, "Fade");
+		results.rows = new ResultsRow[8];
+		for (int i = 0; i < 8; i++)
+			results.rows[i] = new ResultsRow { horseName = Make<UILabel>("Name" + i, root), time = Make<UILabel>("Time" + i, root), reward = Make<UILabel>("Reward" + i, root) };
+		return results;
 	}
 
 	[Fact]
@@ -268,5 +268,43 @@ public class RaceTests : GameTest
 		Assert.Equal("femaleIcon", dusk.gender.spriteName);
 		Assert.Equal("11:20:00", dusk.time.text);
 		Assert.Equal("03/02/2026", dusk.date.text);
+	}
+}
+
+/// A straight track with its named triggers. What the physics engine does is done here: after
+/// each frame, each racer that passed a trigger enters it.
+class Track
+{
+	public readonly MegaShape path;
+	readonly (string name, float at)[] triggers;
+	readonly Dictionary<string, Collider> colliders = new Dictionary<string, Collider>();
+	readonly Dictionary<RacerController, float> passed = new Dictionary<RacerController, float>();
+
+	public Track(GameObject root, float length, params (string name, float at)[] triggers)
+	{
+		this.triggers = triggers;
+		path = new GameObject("Track").AddComponent<MegaShape>();
+		path.transform.parent = root.transform;
+		path.splines.Add(new MegaSpline(Vector3.zero, new Vector3(0f, 0f, length)));
+		foreach (var trigger in triggers)
+			if (!colliders.ContainsKey(trigger.name))
+			{
+				colliders[trigger.name] = new GameObject(trigger.name).AddComponent<BoxCollider>();
+				colliders[trigger.name].transform.parent = root.transform;
+			}
+	}
+
+	public void Step(float seconds = 0.1f)
+	{
+		Host.Step(seconds);
+		foreach (RacerController racer in RacerController.racers)
+		{
+			float before = passed.TryGetValue(racer, out float d) ? d : -1f;
+			float now = racer.pathFollower.distance;
+			foreach (var trigger in triggers)
+				if (before < trigger.at && trigger.at <= now)
+					racer.horseHolder.SendMessage("OnTriggerEnter", colliders[trigger.name]);
+			passed[racer] = now;
+		}
 	}
 }
