@@ -115,6 +115,12 @@ public abstract class GameTest : IDisposable
 		}
 	}
 
+	/// Sets a public field by name, for scripts of different types with the same fields.
+	protected static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field).SetValue(target, value);
+	}
+
 	/// A root for a screen's objects, inactive while they are made, as a scene is before it loads.
 	protected static GameObject Root()
 	{

@@ -12,11 +12,6 @@ public class GearTests : GameTest
 {
 	GameObject root;
 
-	static void Set(Component c, string field, object value)
-	{
-		c.GetType().GetField(field, BindingFlags.Public | BindingFlags.Instance).SetValue(c, value);
-	}
-
 	static Component Slot(Component parent, string name, Type box)
 	{
 		GameObject slot = new GameObject(name);

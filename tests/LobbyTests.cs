@@ -193,19 +193,7 @@ public class LobbyTests : GameTest
 		network.AddComponent<BroadcastController>();
 		GameNetworkManager manager = network.AddComponent<GameNetworkManager>();
 
-		MultiplayerRaceCameraController cameras = Make<MultiplayerRaceCameraController>("RaceCamera", root);
-		cameras.backCameraPlacement = Wire(Make<RaceCameraPlaceholder>("BackShot", root));
-		cameras.finishCameraPlacement = Wire(Make<RaceCameraPlaceholder>("FinishShot", root));
-		Wire(cameras);
-		cameras.cameraPlacements = new RaceCameraPlaceholder[4];
-		for (int i = 0; i < 4; i++)
-			cameras.cameraPlacements[i] = Wire(Make<RaceCameraPlaceholder>("Shot" + i, root));
-		MultiplayerRaceIntroController intro = Wire(Make<MultiplayerRaceIntroController>("Intro", root));
-		intro.horseAngles = new float[8];
-		intro.raceIntroTween = Child<TweenAlpha>(intro, "IntroTween");
-		intro.namesSlideIn = Child<TweenPosition>(intro, "NamesSlideIn");
-		intro.namesFadeOut = Child<TweenAlpha>(intro, "NamesFadeOut");
-		intro.namesBGFadeOut = Child<TweenAlpha>(intro, "NamesBGFadeOut");
+		RaceTests.CamerasAndIntro<MultiplayerRaceCameraController, MultiplayerRaceIntroController>(root);
 		MultiplayerRaceSequenceController sequence = Make<MultiplayerRaceSequenceController>("Sequence", root);
 		sequence.gameObject.AddComponent<TNObject>();
 		Wire(sequence);

@@ -116,19 +116,7 @@ public class RaceTests : GameTest
 		field.aiPrefab = ai;
 		field.trackPath = track.path;
 
-		RaceCameraController cameras = Make<RaceCameraController>("RaceCamera", root);
-		cameras.backCameraPlacement = Wire(Make<RaceCameraPlaceholder>("BackShot", root));
-		cameras.finishCameraPlacement = Wire(Make<RaceCameraPlaceholder>("FinishShot", root));
-		Wire(cameras);
-		cameras.cameraPlacements = new RaceCameraPlaceholder[4];
-		for (int i = 0; i < 4; i++)
-			cameras.cameraPlacements[i] = Wire(Make<RaceCameraPlaceholder>("Shot" + i, root));
-		RaceIntroController intro = Wire(Make<RaceIntroController>("Intro", root));
-		intro.horseAngles = new float[8];
-		intro.raceIntroTween = Child<TweenAlpha>(intro, "IntroTween");
-		intro.namesSlideIn = Child<TweenPosition>(intro, "NamesSlideIn");
-		intro.namesFadeOut = Child<TweenAlpha>(intro, "NamesFadeOut");
-		intro.namesBGFadeOut = Child<TweenAlpha>(intro, "NamesBGFadeOut");
+		CamerasAndIntro<RaceCameraController, RaceIntroController>(root);
 		RaceSequenceController sequence = Wire(Make<RaceSequenceController>("Sequence", root));
 		sequence.raceUITween = Child<TweenAlpha>(sequence, "RaceUI");
 		sequence.finishLineFlash = Child<TweenAlpha>(sequence, "Flash");
@@ -149,6 +137,26 @@ public class RaceTests : GameTest
 	}
 
 	void Step() { track.Step(); }
+
+	/// The race cameras with their shots and the intro with its tweens, which the single-player
+	/// and networked race scenes both hold, under their own script types.
+	internal static void CamerasAndIntro<TCameras, TIntro>(GameObject root) where TCameras : Component where TIntro : Component
+	{
+		TCameras cameras = Make<TCameras>("RaceCamera", root);
+		Set(cameras, "backCameraPlacement", Wire(Make<RaceCameraPlaceholder>("BackShot", root)));
+		Set(cameras, "finishCameraPlacement", Wire(Make<RaceCameraPlaceholder>("FinishShot", root)));
+		Wire(cameras);
+		RaceCameraPlaceholder[] shots = new RaceCameraPlaceholder[4];
+		for (int i = 0; i < 4; i++)
+			shots[i] = Wire(Make<RaceCameraPlaceholder>("Shot" + i, root));
+		Set(cameras, "cameraPlacements", shots);
+		TIntro intro = Wire(Make<TIntro>("Intro", root));
+		Set(intro, "horseAngles", new float[8]);
+		Set(intro, "raceIntroTween", Child<TweenAlpha>(intro, "IntroTween"));
+		Set(intro, "namesSlideIn", Child<TweenPosition>(intro, "NamesSlideIn"));
+		Set(intro, "namesFadeOut", Child<TweenAlpha>(intro, "NamesFadeOut"));
+		Set(intro, "namesBGFadeOut", Child<TweenAlpha>(intro, "NamesBGFadeOut"));
+	}
 
 	/// The results panel with its eight rows.
 	internal static ResultsController ResultsPanel(GameObject root)
