@@ -63,6 +63,19 @@ public class LobbyTests : GameTest
 		return room;
 	}
 
+	/// Another player's room, listed in the lobby and picked there, with the guest's name typed.
+	static Player OthersRoom(LobbyController lobby, string details)
+	{
+		TNServerInstance.Start(5127, 20000, "server.dat", 0);
+		TNServerInstance.serverName = details;
+		Player owner = TNManager.Join("Owner");
+		TNLobbyClient.knownServers.list[0].playerCount = 1;
+		lobby.UpdateList();
+		LobbyConstants.sEnt = TNLobbyClient.knownServers.list[0];
+		lobby.roomNameUI1.text = "Guest";
+		return owner;
+	}
+
 	/// The host creates a room; the lobby connects to its server and joins its channel.
 	static LobbyController CreateRoom(bool isPrivate)
 	{
@@ -139,13 +152,7 @@ public class LobbyTests : GameTest
 	public void APlayerJoinsAPublicRoomAndAPrivateOneOnlyWithItsPassword()
 	{
 		LobbyController lobby = Lobby();
-		TNServerInstance.Start(5127, 20000, "server.dat", 0);
-		TNServerInstance.serverName = "Locked~2~0~1~oats";
-		Player host = TNManager.Join("Owner");
-		TNLobbyClient.knownServers.list[0].playerCount = 1;
-		lobby.UpdateList();
-		LobbyConstants.sEnt = TNLobbyClient.knownServers.list[0];
-		lobby.roomNameUI1.text = "Guest";
+		Player host = OthersRoom(lobby, "Locked~2~0~1~oats");
 		lobby.Connect();
 		Assert.True(lobby.ep.activeSelf);
 		lobby.CheckPassword("hay");
@@ -287,12 +294,7 @@ public class LobbyTests : GameTest
 	public void AGuestIsPaidForItsPlaceInTheHostsResults()
 	{
 		LobbyController lobby = Lobby();
-		TNServerInstance.Start(5127, 20000, "server.dat", 0);
-		TNServerInstance.serverName = "Open~2~0~0";
-		Player owner = TNManager.Join("Owner");
-		TNLobbyClient.knownServers.list[0].playerCount = 1;
-		LobbyConstants.sEnt = TNLobbyClient.knownServers.list[0];
-		lobby.roomNameUI1.text = "Guest";
+		Player owner = OthersRoom(lobby, "Open~2~0~0");
 		lobby.Connect();
 		Host.Run(4f);
 		RoomManager room = Room();
