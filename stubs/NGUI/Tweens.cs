@@ -24,7 +24,6 @@ public abstract class UITweener : MonoBehaviour
 	float mFactor;
 
 	public float amountPerDelta { get { return duration > 0f ? Mathf.Abs(1f / duration) * Mathf.Sign(mAmountPerDelta) : 1000f * Mathf.Sign(mAmountPerDelta); } }
-	public float tweenFactor { get { return mFactor; } }
 
 	void Start() { Update(); }
 

@@ -10,7 +10,6 @@ public class UICamera : MonoBehaviour
 	{
 		public Vector2 pos;
 		public Vector2 delta;
-		public Vector2 totalDelta;
 		public GameObject current;
 		public GameObject pressed;
 		public ClickNotification clickNotification = ClickNotification.Always;
@@ -19,9 +18,7 @@ public class UICamera : MonoBehaviour
 	public static MouseOrTouch currentTouch = new MouseOrTouch();
 	public static Camera currentCamera;
 	public static RaycastHit lastHit;
-	public static GameObject hoveredObject;
 
-	public Camera cachedCamera { get { return GetComponent<Camera>(); } }
 
 	/// The UI camera that draws the given layer: the first active UICamera here.
 	public static UICamera FindCameraForLayer(int layer)

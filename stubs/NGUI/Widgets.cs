@@ -18,7 +18,6 @@ public class UIWidget : MonoBehaviour
 	public float alpha { get { return mColor.a; } set { mColor.a = value; } }
 	public Pivot pivot { get { return mPivot; } set { mPivot = value; } }
 	public virtual Texture mainTexture { get; set; }
-	public void MarkAsChanged() { }
 	public virtual void MakePixelPerfect() { }
 }
 
@@ -28,11 +27,7 @@ public class UIAtlas : MonoBehaviour { }
 public class UILabel : UIWidget
 {
 	[SerializeField] string mText = "";
-	public UIFont font;
 	public int lineWidth;
-	public int maxLineCount;
-	public bool supportEncoding = true;
-	public Color effectColor = Color.black;
 	public string text { get { return mText; } set { mText = value ?? ""; } }
 }
 
@@ -63,8 +58,6 @@ public class UIPanel : MonoBehaviour
 public class UISlider : MonoBehaviour
 {
 	[SerializeField] float rawValue = 1f;
-	public Transform foreground;
-	public Transform thumb;
 	public int numberOfSteps;
 	public float sliderValue
 	{
@@ -79,7 +72,6 @@ public class UIInput : MonoBehaviour
 {
 	[SerializeField] string mText = "";
 	public UILabel label;
-	public int maxChars;
 	public bool selected;
 	public virtual string text
 	{
@@ -91,10 +83,8 @@ public class UIInput : MonoBehaviour
 public class UIAnchor : MonoBehaviour
 {
 	public enum Side { BottomLeft, Left, TopLeft, Top, TopRight, Right, BottomRight, Bottom, Center }
-	public Camera uiCamera;
 	public GameObject widgetContainer;
 	public Side side = Side.Center;
-	public bool halfPixelOffset = true;
 	public Vector2 relativeOffset = Vector2.zero;
 }
 
@@ -132,7 +122,7 @@ public class UIGrid : MonoBehaviour
 public class UIImageButton : MonoBehaviour
 {
 	public UISprite target;
-	public string normalSprite, hoverSprite, pressedSprite, disabledSprite;
+	public string normalSprite, disabledSprite;
 	[SerializeField] bool mEnabled = true;
 	public bool isEnabled
 	{
@@ -149,15 +139,11 @@ public class UIImageButton : MonoBehaviour
 
 public class UISpriteAnimation : MonoBehaviour
 {
-	public int framesPerSecond = 30;
-	public string namePrefix = "";
-	public bool loop = true;
 }
 
 public class UIDraggablePanel : MonoBehaviour
 {
 	public bool iOSDragEmulation = true;
-	public void ResetPosition() { }
 }
 
 public class UIDragPanelContents : MonoBehaviour

@@ -45,9 +45,7 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60f;
-		public float orthographicSize = 5f;
 		public float depth;
-		public int cullingMask = -1;
 		public static Camera main { get { return (Camera)FindObjectOfType(typeof(Camera)); } }
 		/// A ray from the camera's position through its forward direction, offset by the screen point.
 		public Ray ScreenPointToRay(Vector3 position)
@@ -61,7 +59,6 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public bool isTrigger;
-		public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
 	}
 	public class BoxCollider : Collider { public Vector3 center, size = Vector3.one; }
 	public class SphereCollider : Collider { public Vector3 center; public float radius = 0.5f; }
@@ -69,8 +66,6 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity;
-		public bool isKinematic, useGravity = true;
 	}
 
 	public struct ContactPoint { public Vector3 point, normal; }
@@ -78,7 +73,6 @@ namespace UnityEngine
 	{
 		public Collider collider;
 		public ContactPoint[] contacts = new ContactPoint[0];
-		public Vector3 relativeVelocity;
 		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
@@ -97,7 +91,6 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 		public string playing;
 
@@ -119,7 +112,6 @@ namespace UnityEngine
 		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Set(animation); }
 		public AnimationState CrossFadeQueued(string animation) { return CrossFadeQueued(animation, 0.3f, QueueMode.CompleteOthers); }
 		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { Set(animation); return this[animation]; }
-		public AnimationState PlayQueued(string animation) { Set(animation); return this[animation]; }
 		public void Stop() { playing = null; }
 		public void Stop(string name) { if (playing == name) playing = null; }
 		void Set(string name) { playing = name; this[name].enabled = true; }
@@ -130,7 +122,7 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f, pitch = 1f, time;
-		public bool loop, mute, playOnAwake = true;
+		public bool loop, mute;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
@@ -142,8 +134,6 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public bool isPlaying { get; private set; }
-		public bool enableEmission = true;
-		public float emissionRate;
 		public int emitted;
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }

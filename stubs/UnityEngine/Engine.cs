@@ -13,8 +13,6 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
 		public static float timeScale = 1f;
-		public static float fixedDeltaTime = 0.02f;
-		public static int frameCount { get { return Host.frame; } }
 	}
 
 	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor = 7, IPhonePlayer, Android = 11, LinuxPlayer = 13 }
@@ -59,13 +57,10 @@ namespace UnityEngine
 		}
 		static void Set(string key, object value) { values[key] = value; Save(); }
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value); }
 		public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { return values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void DeleteKey(string key) { values.Remove(key); Save(); }
 		public static void DeleteAll() { values.Clear(); Save(); }
 	}
 
@@ -118,7 +113,6 @@ namespace UnityEngine
 	public class Gyroscope
 	{
 		public bool enabled;
-		public Quaternion attitude = Quaternion.identity;
 		public Vector3 rotationRate;
 	}
 
@@ -128,14 +122,11 @@ namespace UnityEngine
 		public static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
 		public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
 		public static Gyroscope gyro { get; } = new Gyroscope();
-		public static Vector3 mousePosition;
-		public static Vector3 acceleration;
 	}
 
 	public static class SystemInfo
 	{
 		public static bool supportsGyroscope { get { return false; } }
-		public static string deviceUniqueIdentifier { get { return "host-device"; } }
 	}
 
 	/// No physics: casts find nothing.
@@ -174,12 +165,10 @@ namespace UnityEngine
 	public enum QueueMode { CompleteOthers, PlayNow }
 	public enum PlayMode { StopSameLayer, StopAll = 4 }
 	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
-	public enum Space { World, Self }
 
 	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute
 	{

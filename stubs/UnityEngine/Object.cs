@@ -16,7 +16,6 @@ namespace UnityEngine
 		public virtual string name { get { return objectName; } set { objectName = value; } }
 
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
-		public int GetInstanceID() { return base.GetHashCode(); }
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override bool Equals(object other) { return other is Object o ? this == o : (other == null && destroyed); }
 
@@ -126,12 +125,6 @@ namespace UnityEngine
 			Host.Send(transform.Self().Select(t => t.gameObject).ToArray(), methodName, parameter, options);
 		}
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			var list = new List<GameObject>();
-			for (Transform t = transform; t != null; t = t.parent) list.Add(t.gameObject);
-			Host.Send(list.ToArray(), methodName, value, options);
-		}
 
 		public bool CompareTag(string t) { return tag == t; }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
@@ -156,9 +149,6 @@ namespace UnityEngine
 				if (t == null || t.name != parts[i]) return false;
 			return !fromRoot || t == null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return Host.sceneObjects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
 	}
 
 	public class Component : Object
@@ -180,7 +170,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessage(methodName, value, options); }
 		public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, options); }
 		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.BroadcastMessage(methodName, parameter, options); }
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessageUpwards(methodName, value, options); }
 		public bool CompareTag(string t) { return gameObject.tag == t; }
 
 		public Renderer renderer { get { return gameObject.renderer; } }
@@ -216,7 +205,6 @@ namespace UnityEngine
 			object[] args = m.GetParameters().Length == 0 ? new object[0] : new[] { value };
 			return Host.StartRoutine(this, (IEnumerator)m.Invoke(this, args), methodName);
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 		public void StopCoroutine(string methodName) { Host.StopRoutines(this, methodName); }
 		public void StopCoroutine(IEnumerator routine) { Host.StopRoutines(this, routine); }
 		public void StopAllCoroutines() { Host.StopRoutines(this, null); }
