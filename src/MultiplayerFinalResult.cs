@@ -94,9 +94,9 @@ public class MultiplayerFinalResult : MonoBehaviour {
 		isGameOver = true;
 		if(TNet.TNManager.isHosting){
 			BroadcastController.instance.StopBroadcast();			
+			// The host's own prize was written in SendToAll.
 			for(int i = 0; i < _name.Length; i++){				
 				ResultsController.instance.AddData(_name[i], _place[i] , _time[i], true);
-				// The host's own prize was written in SendToAll.
 			}
 			
 			AdMediator.showInterstitial();			
