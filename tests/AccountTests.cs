@@ -69,7 +69,6 @@ public class AccountTests : GameTest
 	[Fact]
 	public void SigningInWithNoCloudCopyUploadsTheLocalDataAndFetchesThePlayer()
 	{
-		StartWebServices();
 		DQData.createUserXML();
 		Breed("Comet");
 		Boot();
@@ -214,7 +213,6 @@ public class AccountTests : GameTest
 	[Fact]
 	public void AServerAccountMigratesWithTheRightPasswordOnly()
 	{
-		StartWebServices();
 		DQData.createUserXML();
 		Breed("Faraway");
 		WebServices.AddAccount("rider@mail.example", "secret", File.ReadAllText(Documents + "UserData.xml"));

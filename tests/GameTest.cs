@@ -18,6 +18,8 @@ public abstract class GameTest : IDisposable
 		if (Directory.Exists(DataFolder))
 			Directory.Delete(DataFolder, true);
 		Host.Reset(DataFolder);
+		// Every web request of the game goes to the web services stand-in on this machine.
+		Environment.SetEnvironmentVariable("GAME_WEB_HOST", WebServices.Start());
 		Prime31.PlayGameServices.ResetSession();
 		GoogleIAB.approvePurchasesForTest = false;
 		EtceteraAndroid.notifications.Clear();
@@ -30,12 +32,6 @@ public abstract class GameTest : IDisposable
 	{
 		Load("Initializer");
 		BootScene.Build();
-	}
-
-	/// Starts the stand-in of the game's web services and points the game's web hosts at it.
-	protected static void StartWebServices()
-	{
-		Environment.SetEnvironmentVariable("GAME_WEB_HOST", WebServices.Start());
 	}
 
 	/// A script that threw, as Unity would log it, fails the test.

@@ -56,7 +56,6 @@ public class MenuTests : GameTest
 	[Fact]
 	public void ASecretCodeCreditsWhatTheServerGrantsOnce()
 	{
-		StartWebServices();
 		WebServices.AddCode("DERBY7", 500, 3);
 		SettingsDialog settings = Open<SettingsDialog>("TapSettings");
 		settings.secretCodeText.text = "DERBY7";
