@@ -64,6 +64,14 @@ public class AccountTests : GameTest
 		Assert.Equal("ParentSelector", Application.loadedLevelName);
 		Assert.InRange((System.DateTime.Parse(DQData.getUdata()["cloudSavingReminder"]) - System.DateTime.Now).TotalHours, 23.9, 24.1);
 		Assert.Null(Object.FindObjectOfType<MigrationDialog>());
+
+		// When due again, its yes signs the player in.
+		DQData.UpdateUsersData("cloudSavingReminder", System.DateTime.Now.AddDays(-1).ToString(), "string");
+		Restart();
+		Host.Run(6f);
+		Object.FindObjectOfType<MigrationDialog>().SendMessage("TapYes");
+		Assert.True(PlayGameServices.isSignedIn());
+		Assert.Equal("1", DQData.getUdata()["cloudSaving"]);
 	}
 
 	[Fact]

@@ -202,5 +202,17 @@ public class MenuTests : GameTest
 		Assert.Equal("Old File not exist, unable to migrate data", Click("Migratedata").Split('\n')[0].Trim());
 		Assert.Equal("Authenticate", Click("Login"));
 		Assert.Equal("Save data to Cloud Server", Click("SaveToCloud"));
+
+		// The test login screen: a signed-in player is welcomed back and enters.
+		LoginScene login = Make<LoginScene>();
+		login.loginButtonLabel = Make<UILabel>("LoginLabel");
+		login.logindetail = Make<UILabel>("LoginDetail");
+		LoginButtonScript button = Make<LoginButtonScript>();
+		button.buttonLoginText = login.loginButtonLabel;
+		Host.Step();
+		Assert.Equal("Welcome back User", login.logindetail.text);
+		button.SendMessage("OnClick");
+		Host.Step();
+		Assert.Equal("GoogleTestFinal", Application.loadedLevelName);
 	}
 }
