@@ -55,6 +55,28 @@ public class HorsesTests : GameTest
 	}
 
 	[Fact]
+	public void TheHorseSelectorStartsOnTheSelectedHorseAndPages()
+	{
+		Breed("Comet");
+		Breed("Dusk", "Female");
+		Select("Dusk");
+		SelectedHorse.AddRemainingRestTime(2.5f);
+		Load("Feeding");
+		GameObject root = Root();
+		HorseSelector selector = Wire(Make<HorseSelector>("Selector", root));
+		selector.arrowButtons = new[] { new GameObject("Prev"), new GameObject("Next") };
+		root.SetActive(true);
+		Host.Run(1f);
+		Assert.Equal("Dusk", selector.horseName.text);
+		Assert.NotEqual(Color.white, selector.energyBarSprite.color);
+		selector.SendMessage("SelectPrevHorse");
+		Host.Run(1f);
+		Assert.Equal("Comet", SelectedHorse.data.name);
+		Assert.Equal(Color.white, selector.energyBarSprite.color);
+		Assert.Equal(1f, selector.energy.GetComponent<UISlider>().sliderValue);
+	}
+
+	[Fact]
 	public void ARestedHorseGoesToTheRaceAndATiredOneToTheCareTab()
 	{
 		Breed("Comet");
