@@ -4,8 +4,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class GooglePurchase { public string productId; public string orderId; }
-public class GoogleSkuInfo { public string productId; public string price; }
+public class GooglePurchase { public string productId; }
+public class GoogleSkuInfo { public string productId; }
 
 public static class GoogleIABManager
 {
@@ -24,7 +24,6 @@ public static class GoogleIAB
 {
 	/// Only a test sets this; nothing in the game or the start does.
 	public static bool approvePurchasesForTest;
-	static int orders;
 
 	public static void init(string publicKey) { Debug.Log("GoogleIAB.init"); }
 
@@ -37,7 +36,7 @@ public static class GoogleIAB
 
 	public static void purchaseProduct(string sku)
 	{
-		if (approvePurchasesForTest) GoogleIABManager.Bought(new GooglePurchase { productId = sku, orderId = "order-" + ++orders });
+		if (approvePurchasesForTest) GoogleIABManager.Bought(new GooglePurchase { productId = sku });
 		else GoogleIABManager.Failed("unpaid");
 	}
 }

@@ -29,8 +29,8 @@ namespace Prime31
 		public byte[] snapshotData;
 	}
 
-	public class GPGLeaderboardMetadata { public string leaderboardId; public string title; }
-	public class GPGAchievementMetadata { public string achievementId; public string name; }
+	public class GPGLeaderboardMetadata { }
+	public class GPGAchievementMetadata { }
 
 	public enum GPGSnapshotConflictPolicy { Manual, LongestPlaytime, LastKnownGood, MostRecentlyModified }
 	public enum GPGToastPlacement { Top, Bottom, Center, TopCenter }
@@ -64,7 +64,6 @@ namespace Prime31
 		/// The account that signs in on this device.
 		public static GPGPlayerInfo localPlayer = new GPGPlayerInfo { playerId = "player-0001", name = "Player One", avatarUrl = "http://photos.play-games.example/player-0001.png" };
 		static bool signedIn;
-		public static readonly Dictionary<string, long> scores = new Dictionary<string, long>();
 
 		static string Folder
 		{
@@ -130,7 +129,7 @@ namespace Prime31
 
 		public static void showLeaderboard(string leaderboardId) { Debug.Log("Leaderboard " + leaderboardId); }
 		public static void showLeaderboards() { Debug.Log("Leaderboards"); }
-		public static void submitScore(string leaderboardId, long score, string tag) { scores[leaderboardId] = score; }
+		public static void submitScore(string leaderboardId, long score, string tag) { Debug.Log("Score " + score + " to " + leaderboardId); }
 		public static void loadScoresForLeaderboard(string leaderboardId, GPGLeaderboardTimeScope timeScope, bool isSocial, bool personalCenteredScores) { Debug.Log("Scores of " + leaderboardId); }
 		public static List<GPGLeaderboardMetadata> getAllLeaderboardMetadata() { return new List<GPGLeaderboardMetadata>(); }
 		public static List<GPGAchievementMetadata> getAllAchievementMetadata() { return new List<GPGAchievementMetadata>(); }
