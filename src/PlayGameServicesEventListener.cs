@@ -12,7 +12,7 @@ public class PlayGameServicesEventListener : MonoBehaviour
 {
 		/// <summary>
 		/// Single persistent listener; a second copy created by reloading a scene destroys the
-		/// stored one in Awake.
+		/// stored one in Awake and takes its place.
 		/// </summary>
 		private static PlayGameServicesEventListener instance;
 		private string state_data, career_data;
@@ -22,13 +22,11 @@ public class PlayGameServicesEventListener : MonoBehaviour
 		void Awake ()
 		{
 			// When an instance already exists, the older object is destroyed and this one is
-			// neither stored nor marked persistent.
-			if (instance != null) {
+			// stored and kept in its place.
+			if (instance != null)
 				Destroy (instance.gameObject);
-			} else { 
-				DontDestroyOnLoad (transform.gameObject);
-				instance = this;
-			}
+			DontDestroyOnLoad (transform.gameObject);
+			instance = this;
 		}
 		// Subscribe to events from GPGManager
 		void Start ()

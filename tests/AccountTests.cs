@@ -7,7 +7,8 @@ using Xunit;
 /// Boot routing, sign-in, cloud save, logout and migration, run from the boot scene.
 public class AccountTests : GameTest
 {
-	static string Cloud(string snapshot) { return Path.Combine(DataFolder, "GooglePlayCloud", snapshot); }
+	static string Cloud(string snapshot) { return Path.Combine(DataFolder, "GooglePlayCloud", "player-0001", snapshot); }
+	static string SignedInBefore { get { return Path.Combine(DataFolder, "GooglePlayCloud", "signed-in-before"); } }
 
 	/// Steps frames of a tenth of a second, with real time in each so that HTTP answers can
 	/// arrive, until the condition holds (at most 300 frames).
@@ -105,7 +106,7 @@ public class AccountTests : GameTest
 		Directory.CreateDirectory(Path.GetDirectoryName(Cloud("x")));
 		File.Copy(Documents + "UserData.xml", Cloud("state_data"));
 		File.Copy(Documents + "Career.xml", Cloud("career_data"));
-		File.WriteAllText(Cloud("signed-in-before"), "player-0001");
+		File.WriteAllText(SignedInBefore, "player-0001");
 		DQData.createUserXML();
 		DQCareer.createUserCareerXML();
 
@@ -124,7 +125,7 @@ public class AccountTests : GameTest
 		DQData.createUserXML();
 		Breed("Comet");
 		Directory.CreateDirectory(Path.GetDirectoryName(Cloud("x")));
-		File.WriteAllText(Cloud("signed-in-before"), "player-0001");
+		File.WriteAllText(SignedInBefore, "player-0001");
 		Boot();
 		Host.Run(10f, 0.5f);
 		Assert.Equal("Horses", Application.loadedLevelName);
@@ -158,23 +159,43 @@ public class AccountTests : GameTest
 		Assert.True(bar.checkedIcon.activeSelf);
 	}
 
+	static void SignIn()
+	{
+		DSGlobals.ShowSigninDialogBox();
+		Host.Step();
+		Object.FindObjectOfType<SignInDialog>().SendMessage("SignInGS");
+		RunUntil(() => DQData.getUdata()["isSync"] == "1");
+		Host.Step();
+	}
+
 	[Fact]
-	public void LogoutUploadsSignsOutAndReturnsToTheStart()
+	public void LogoutUploadsSignsOutAndReturnsToTheStartWhereTheNextSignInIsHeard()
 	{
 		DQData.createUserXML();
 		DQCareer.createUserCareerXML();
-		Load("Horses");
-		BootScene.RegisterDialogs();
-		PlayGameServices.authenticate();
+		Breed("Comet");
+		Boot();
+		Host.Run(6f);
+		SignIn();
+		DQData.UpdateUsersData("coins", "100", "int");
 		DSGlobals.ShowPopUpMenu(null);
 		Host.Step();
 		Object.FindObjectOfType<PopUpMenu>().SendMessage("TapLogout");
 		Host.Run(7f);
 
 		Assert.False(PlayGameServices.isSignedIn());
-		Assert.True(File.Exists(Cloud("state_data")));
+		Assert.Contains("<coins>2100</coins>", File.ReadAllText(Cloud("state_data")));
 		Assert.Equal("0", DQData.getUdata()["cloudSaving"]);
 		Assert.Equal("Initializer", Application.loadedLevelName);
+
+		// The boot scene's objects come again, the boot routes on, and signing in is heard.
+		BootScene.Build();
+		Host.Run(6f);
+		Assert.Equal("Horses", Application.loadedLevelName);
+		DQData.UpdateUsersData("coins", "50", "int");
+		SignIn();
+		Assert.Equal("1", DQData.getUdata()["cloudSaving"]);
+		Assert.Contains("<coins>2150</coins>", File.ReadAllText(Cloud("state_data")));
 	}
 
 	[Fact]

@@ -1,7 +1,7 @@
 // Stand-in for Prime31's Google Play Game Services plugin (sign-in, player info, cloud
 // snapshots, leaderboards). Sign-in succeeds when the player signs in (authenticate); the silent
 // try succeeds only after an earlier sign-in on this device. Snapshots are files in a folder
-// of the stand-in (GooglePlayCloud under the data folder), so a save can be loaded again.
+// of the stand-in (GooglePlayCloud/<playerId> under the data folder), so a save can be loaded again.
 // Events fire at once, on the caller's thread.
 using System;
 using System.Collections.Generic;
@@ -75,6 +75,13 @@ namespace Prime31
 			}
 		}
 		static string Marker { get { return Path.Combine(Folder, "signed-in-before"); } }
+		/// Each account's snapshots are kept apart.
+		static string Snapshot(string snapshotName)
+		{
+			string path = Path.Combine(Folder, localPlayer.playerId);
+			Directory.CreateDirectory(path);
+			return Path.Combine(path, snapshotName);
+		}
 
 		public static void init(string clientId, bool requestAppStateScope, bool requestCloudSaveScope, bool fetchMetadataAfterAuthentication) { Debug.Log("PlayGameServices.init"); }
 		public static void enableDebugLog(bool shouldEnable) { }
@@ -111,7 +118,7 @@ namespace Prime31
 		public static void saveSnapshot(string snapshotName, bool createIfMissing, byte[] data, string description, GPGSnapshotConflictPolicy policy)
 		{
 			if (!signedIn) { GPGManager.SaveFailed("not signed in"); return; }
-			File.WriteAllBytes(Path.Combine(Folder, snapshotName), data);
+			File.WriteAllBytes(Snapshot(snapshotName), data);
 			GPGManager.Saved();
 		}
 
@@ -119,13 +126,13 @@ namespace Prime31
 		public static void loadSnapshot(string snapshotName)
 		{
 			if (!signedIn) { GPGManager.LoadFailed("not signed in"); return; }
-			string path = Path.Combine(Folder, snapshotName);
+			string path = Snapshot(snapshotName);
 			GPGSnapshot snapshot = new GPGSnapshot { snapshotData = File.Exists(path) ? File.ReadAllBytes(path) : new byte[0] };
 			snapshot.metadata.name = snapshotName;
 			GPGManager.Loaded(snapshot);
 		}
 
-		public static void deleteSnapshot(string snapshotName) { File.Delete(Path.Combine(Folder, snapshotName)); }
+		public static void deleteSnapshot(string snapshotName) { File.Delete(Snapshot(snapshotName)); }
 
 		public static void showLeaderboard(string leaderboardId) { Debug.Log("Leaderboard " + leaderboardId); }
 		public static void showLeaderboards() { Debug.Log("Leaderboards"); }
