@@ -61,6 +61,7 @@ public class PlayerController : RacerController
         	return t1.raceTime.CompareTo(t2.raceTime);
     	});
 		
+		Racer player = null;
 		for(int i = 0, count = RaceData.racers.Count; i < count; i++)
 		{
 			int pos = sortedRacers.IndexOf(RaceData.racers[i]) + 1;
@@ -69,12 +70,15 @@ public class PlayerController : RacerController
 			
 			ResultsController.instance.AddData(name, pos, time);
 			
-			// save race results if instance is a playercontroller
-			// parameters: position is place of horse in race, time is finish time of horse
 			if (RaceData.racers[i].racerController is PlayerController)
-				SelectedHorse.AfterRace(pos, time);
+				player = RaceData.racers[i];
 			
 		}
+		
+		// save race results if instance is a playercontroller, once every row is priced by the class raced in
+		// parameters: position is place of horse in race, time is finish time of horse
+		if (player != null)
+			SelectedHorse.AfterRace(sortedRacers.IndexOf(player) + 1, player.raceTime);
 		
 		Debug.Log("AdMediator showing interstitial from race result");
 		AdMediator.showInterstitial();

@@ -15,7 +15,7 @@ public class RaceTests : GameTest
 	{
 		DQData.createUserXML();
 		DQCareer.createUserCareerXML();
-		Breed("Comet", "Male", 40);
+		Breed("Comet", "Male", 100);
 		Select("Comet");
 	}
 
@@ -233,17 +233,25 @@ public class RaceTests : GameTest
 
 		// Everyone finishes; the results list them by time with the player's prize.
 		ResultsController results = ResultsController.instance;
-		for (int i = 0; i < 6000 && !results.tapLabel.activeSelf; i++) Step();
+		// Whipping on the way, the strong horse places and is promoted.
+		for (int i = 0; i < 6000 && !results.tapLabel.activeSelf; i++)
+		{
+			if (i % 30 == 0) GameObject.Find("Whip").SendMessage("OnClick");
+			Step();
+		}
 		Assert.True(results.tapLabel.activeSelf);
 		Assert.Equal(8, RaceData.finishedRacers);
 		float[] times = RaceData.racers.Select(r => r.raceTime).ToArray();
 		Assert.Equal(times.OrderBy(t => t), times);
 		int place = RaceData.racers.FindIndex(r => r.racerController == player) + 1;
 		Assert.Equal("Comet", results.rows[place - 1].horseName.text);
-		Assert.Equal(RacePrize.GetPrize("E", "carlyle-classic", place).ToString(), results.rows[place - 1].reward.text);
 		Dictionary<string, string> horse = DQData.getHorseDetails("Comet");
 		Assert.Equal("1", horse["raceParticipated"]);
-		Assert.Equal(place <= 3 ? "D" : "E", horse["horseClass"]);
+		Assert.InRange(place, 1, 3);
+		Assert.Equal("D", horse["horseClass"]);
+		// Every row is priced by the class the horse raced in, also when it was promoted.
+		for (int row = 1; row <= 8; row++)
+			Assert.Equal(RacePrize.GetPrize("E", "carlyle-classic", row).ToString(), results.rows[row - 1].reward.text);
 		Assert.Equal(1, DQCareer.CountAllTrophy(new[] { "goldtrophy", "silvertrophy", "bronzetrophy", "fourtrophy", "fivetrophy", "sixtrophy", "seventrophy", "eigthtrophy" }[place - 1]));
 		Assert.Equal((2000 + RacePrize.GetPrize("E", "carlyle-classic", place)).ToString(), DQData.getUdata()["coins"]);
 
