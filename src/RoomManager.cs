@@ -226,6 +226,8 @@ public class RoomManager : TNBehaviour
 			LobbyConstants.gameLogMsg = "Server terminated.";
 			TNManager.Disconnect();
 		}
+		else if (TNManager.isHosting)
+			SetRaceData();
 		else UpdateList();
 	}
 

@@ -131,8 +131,13 @@ public class LobbyTests : GameTest
 		RoomManager room = Room();
 		Assert.True(room.startButton.activeSelf);
 		Assert.Equal("( 1 / 3 )", room.playerCount.text);
+		// A guest who leaves the waiting room frees its lane: the host renumbers the others.
+		Player passer = TNManager.Join("Passer");
 		Player rival = TNManager.Join("Rival");
+		Assert.Equal(3, rival.laneNumber);
+		TNManager.Leave(passer);
 		Assert.Equal(2, rival.laneNumber);
+		Assert.Equal("( 2 / 3 )", room.playerCount.text);
 		// The rival's room sends its horse to the host.
 		room.GetComponent<TNObject>().Receive(6, rival.id, 4, "Blaze", new[] { 30, 31, 32, 33, 34, 35 }, 2, 5, 1);
 		Assert.Equal("Rival ( Blaze )", room.playerItemList[1].playername.text);
@@ -146,6 +151,8 @@ public class LobbyTests : GameTest
 		room.SetGame();
 		Host.Step();
 		Assert.Equal("m-betty-lamar", Application.loadedLevelName);
+		NetworkRace();
+		Assert.Equal(new[] { "Comet", "Blaze" }, RaceData.racers.Select(r => r.horseName));
 	}
 
 	[Fact]
@@ -271,6 +278,12 @@ public class LobbyTests : GameTest
 		Assert.Equal("1", DQData.getHorseDetails("Comet")["raceParticipated"]);
 		Host.Run(31f);
 		Assert.Equal("Horses", Application.loadedLevelName);
+
+		// Back in the lobby later: the stopped server left no connection behind.
+		Host.Run(4f);
+		Lobby();
+		Host.Run(7f);
+		Assert.False(TNManager.isConnected);
 	}
 
 	[Fact]

@@ -1,6 +1,7 @@
 // Stand-in for the TNet networking library and its game server (plain, one process, no
 // sockets). A server started here is listed in the lobby; connecting and joining a channel
-// succeed (a channel's password is checked) and load its level; the network callbacks go out to
+// succeed (a channel's password is checked) and load its level; stopping it drops this device's
+// connection; the network callbacks go out to
 // every object by SendMessage as TNet's do; Send calls the [RFC(id)] receivers on this machine
 // when the target includes it. The host's part plays the other players: Join adds one to the
 // room, Leave takes one out, and Receive delivers an RFC as if one of them had sent it.
@@ -97,8 +98,10 @@ namespace TNet
 
 		public static void MakePrivate() { TNLobbyClient.knownServers.list.Remove(running); }
 
+		/// Stopping drops this device's connection to it.
 		public static void Stop(string fileName)
 		{
+			if (running != null && TNManager.server == running) TNManager.Disconnect();
 			TNLobbyClient.knownServers.list.Remove(running);
 			running = null;
 			channelPassword = null;
@@ -116,7 +119,7 @@ namespace TNet
 		public static bool isHosting { get { return isInChannel && hostID == player.id; } }
 		public static int playerID { get { return player.id; } }
 		public static string playerName { get { return player.name; } set { player.name = value; } }
-		static ServerList.Entry server;
+		internal static ServerList.Entry server;
 
 		static void Notify(string message, params object[] args)
 		{
