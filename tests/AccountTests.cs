@@ -28,6 +28,16 @@ public class AccountTests : GameTest
 		Boot();
 	}
 
+	/// Signs in from the sign-in dialog and waits until the data is uploaded.
+	static void SignIn()
+	{
+		DSGlobals.ShowSigninDialogBox();
+		Host.Step();
+		Object.FindObjectOfType<SignInDialog>().SendMessage("SignInGS");
+		RunUntil(() => DQData.getUdata()["isSync"] == "1");
+		Host.Step();
+	}
+
 	[Fact]
 	public void BootGoesToBreedingWithoutHorsesToHorsesWithThemAndToMigrationForAnOldProfile()
 	{
@@ -82,11 +92,8 @@ public class AccountTests : GameTest
 		Breed("Comet");
 		Boot();
 		Host.Run(6f);
-		DSGlobals.ShowSigninDialogBox();
-		Host.Step();
-		Object.FindObjectOfType<SignInDialog>().SendMessage("SignInGS");
-		RunUntil(() => GameInitializer.userPhoto != null && File.Exists(Cloud("state_data")));
-		Host.Step();
+		SignIn();
+		RunUntil(() => GameInitializer.userPhoto != null);
 
 		Assert.True(GameInitializer.signedIn);
 		Assert.Equal("Player One", GameInitializer.playerName);
@@ -157,15 +164,6 @@ public class AccountTests : GameTest
 
 		Host.Run(20f);
 		Assert.True(bar.checkedIcon.activeSelf);
-	}
-
-	static void SignIn()
-	{
-		DSGlobals.ShowSigninDialogBox();
-		Host.Step();
-		Object.FindObjectOfType<SignInDialog>().SendMessage("SignInGS");
-		RunUntil(() => DQData.getUdata()["isSync"] == "1");
-		Host.Step();
 	}
 
 	[Fact]
