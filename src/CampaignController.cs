@@ -261,12 +261,11 @@ public class CampaignController : MonoBehaviour {
             if (i == RaceInitializer.playerRacersIndex)
             {
                 Dictionary<string, string> data = DQData.getUdata();
-                // These defaults are overwritten by TryGetValue, which sets null when the key is
-                // missing.
+                // A missing key keeps the default "1".
                 string jkt = "1";
                 string clr = "1";
-                data.TryGetValue("jockeyJacket", out jkt);
-                data.TryGetValue("jockeyColor", out clr);
+                if (!data.TryGetValue("jockeyJacket", out jkt)) jkt = "1";
+                if (!data.TryGetValue("jockeyColor", out clr)) clr = "1";
                 
                 Texture horseTexture = Resources.Load("horse textures/" + SelectedHorse.data.skin) as Texture;
                 Texture jockeyTexture = Resources.Load("jockey textures/jock" + jkt + "/" + clr) as Texture;

@@ -44,11 +44,10 @@ public class CareerController : MonoBehaviour {
 	}
 	
 	void Start(){
-		// Only the first label gets the trophy count; the other two read the selected horse's data
-		// under the same "Won: " prefix.
+		// Only the first label gets the trophy count; the other two read the selected horse's data.
 		raceWon.text = "Won: " + GetRaceWonCount().ToString();
-		racePlace.text = "Won: " + GetRacePlaceCount();
-		raceShow.text = "Won: " + GetRaceShowCount();
+		racePlace.text = "Place: " + GetRacePlaceCount();
+		raceShow.text = "Show: " + GetRaceShowCount();
 
 		StartCoroutine(CreateLogs("goldtrophy"));
 	}

@@ -82,11 +82,11 @@ public class LateralJoystick : MonoBehaviour
 				transform.position += offset;
 
 				// Contains the position within the circle
-				float magnitude = transform.localPosition.magnitude;
+				float magnitude = (transform.localPosition - center).magnitude;
 				
 				if (magnitude > radius)
 				{
-					transform.localPosition = Vector3.ClampMagnitude(transform.localPosition, radius);
+					transform.localPosition = center + Vector3.ClampMagnitude(transform.localPosition - center, radius);
 					
 				}
 				

@@ -61,7 +61,7 @@ public class LobbyConnectionManager : TNBehaviour {
 		#if (UNITY_IPHONE || UNITY_ANDROID)
 		if (Application.isPlaying || !Application.isPlaying) {
 			#else
-			if (!Application.isPlaying) {
+			if (Application.isPlaying) {
 				#endif
 			
 			LobbyConstants.sEnt = null;
@@ -187,6 +187,16 @@ public class LobbyConnectionManager : TNBehaviour {
 	void OnNetworkError (string error) {
 	}
 	
+	// A wrong password is refused by the room's channel: the player is told and may try again.
+	void OnNetworkJoinChannel (bool success, string error) {
+		if(!success && lc != null){
+			isJoining = false;
+			TNManager.Disconnect();
+			DSGlobals.ShowDialogBox(lc.popupParent, lc.gameObject, string.Empty, "OK", string.Empty, "Invalid Password.");
+			lc.ShowOverlay(false, rd.isPrivate);
+		}
+	}
+	
 	void OnNetworkPlayerRenamed (TNet.Player p, string previous) {
 	}
 	
@@ -215,10 +225,15 @@ public class LobbyConnectionManager : TNBehaviour {
 		}
 	}
 	
+	/// <summary>
+	/// The listed name carries no password: a private room keeps the one this device holds (the
+	/// host's, or the one typed to join).
+	/// </summary>
 	private void SetRoomDetails(string _rd){
 		string[] rdStr = ScriptHelper.Split(_rd, LobbyConstants.separator);
+		string password = (rd != null) ? rd.password : string.Empty;
 		rd = new RoomDetails();
-		if(rdStr.Length == 4){
+		if(rdStr[3] == "0"){
 			rd.roomName = rdStr[0];
 			rd.maxPlayers = ScriptHelper.GetInt(rdStr[1]);
 			rd.mapIndex = ScriptHelper.GetInt(rdStr[2]);
@@ -227,7 +242,7 @@ public class LobbyConnectionManager : TNBehaviour {
 			rd.maxPlayers = ScriptHelper.GetInt(rdStr[1]);
 			rd.mapIndex = ScriptHelper.GetInt(rdStr[2]);
 			rd.isPrivate = true;
-			rd.password = rdStr[4];
+			rd.password = password;
 		}
 	}
 	

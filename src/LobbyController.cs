@@ -174,9 +174,8 @@ public class LobbyController : MonoBehaviour
 			string roomDetails = roomName + LobbyConstants.separator;
 			roomDetails += maxPlayer + LobbyConstants.separator;
 			roomDetails += mapIndex + LobbyConstants.separator;
+			// The password stays on this device: the room's channel checks it when a player joins.
 			roomDetails += (isPrivate ? 1 : 0);
-			if(isPrivate) 
-				roomDetails += LobbyConstants.separator + pass1;
 			
 			lcm.rd = new RoomDetails();
 			lcm.rd.roomName = roomName;
@@ -213,10 +212,11 @@ public class LobbyController : MonoBehaviour
 	public bool AddRoomItem(TNet.ServerList.Entry ent, float yPos){ 
 		
 		string[] s = ScriptHelper.Split(ent.name, LobbyConstants.separator);
-		lcm.rd = new RoomDetails();
-		lcm.rd.roomName = s[0];
+		// Each listed room's details are its own; the room this device hosts or picked stays in lcm.rd.
+		RoomDetails rd = new RoomDetails();
+		rd.roomName = s[0];
 		
-		if(lcm.rd.roomName.Contains(filterName) || filterName == string.Empty){
+		if(rd.roomName.Contains(filterName) || filterName == string.Empty){
 			GameObject go = Instantiate(roomItemPrefab, Vector3.zero, Quaternion.identity) as GameObject;
 			go.transform.parent = serverListHolder;
 			go.transform.localPosition = new Vector3(0,yPos,0);
@@ -225,17 +225,14 @@ public class LobbyController : MonoBehaviour
 			RoomItem ri = go.GetComponent<RoomItem>();
 			ri.ent = ent;
 			
-			lcm.rd.maxPlayers = ScriptHelper.GetInt(s[1]);
-			lcm.rd.mapIndex = ScriptHelper.GetInt(s[2]);
-			lcm.rd.isPrivate = s[3] == "0" ? false : true;
-			if(lcm.rd.isPrivate) {
-				lcm.rd.password = s[4];
-			}
+			rd.maxPlayers = ScriptHelper.GetInt(s[1]);
+			rd.mapIndex = ScriptHelper.GetInt(s[2]);
+			rd.isPrivate = s[3] == "0" ? false : true;
 			
 			ri.SetRoomName(s[0]);
-			ri.SetPrivate(lcm.rd.isPrivate);
-			ri.SetMapName(LobbyConstants.mapNames[lcm.rd.mapIndex]);
-			ri.SetCapacity(lcm.rd.maxPlayers, ent.playerCount);
+			ri.SetPrivate(rd.isPrivate);
+			ri.SetMapName(LobbyConstants.mapNames[rd.mapIndex]);
+			ri.SetCapacity(rd.maxPlayers, ent.playerCount);
 			
 			return true;
 		}
@@ -250,14 +247,13 @@ public class LobbyController : MonoBehaviour
 		}
 	}
 	
+	/// <summary>
+	/// The typed password goes with the join; the room's channel refuses a wrong one.
+	/// </summary>
 	public void CheckPassword(string pass){
 		if(lcm.rd != null){
-			if(lcm.rd.password == pass){
-				TNManager.Connect(LobbyConstants.sEnt.externalAddress, LobbyConstants.sEnt.internalAddress);
-			}else{
-				DSGlobals.ShowDialogBox(popupParent, gameObject, string.Empty, "OK", string.Empty, "Invalid Password.");
-				ShowOverlay(false, lcm.rd.isPrivate);
-			}
+			lcm.rd.password = pass;
+			TNManager.Connect(LobbyConstants.sEnt.externalAddress, LobbyConstants.sEnt.internalAddress);
 		}
 	}
 	

@@ -26,7 +26,7 @@ public class MultiplayerHorseLateralMover : HorseLateralMover {
 	void MEnableUpdate(bool scriptEnable){
 		
 		if(scriptEnable){			
-			Invoke("RunScript", 0.02f);
+			InvokeRepeating("RunScript", 0.02f, 0.02f);
 		}else{			
 			CancelInvoke("RunScript");
 		}
@@ -34,7 +34,8 @@ public class MultiplayerHorseLateralMover : HorseLateralMover {
 	}
 	
 	/// <summary>
-	/// Each step lerps by deltaTime*speed, so speed 10 at 0.02 s covers 20% of the remaining gap.
+	/// Repeats every 0.02 s; each step lerps by deltaTime*speed, so speed 10 at 0.02 s covers 20%
+	/// of the remaining gap.
 	/// </summary>
 	void RunScript(){
 			currX = thisTransform.localPosition.x;

@@ -92,12 +92,13 @@ public class MultiplayerLateralJoystick : MonoBehaviour
 				offset.y = 0f;
 				transform.position += offset;
 				
-				float mag = transform.localPosition.magnitude;
+				// The handle stays within radius of its start position.
+				float mag = (transform.localPosition - center).magnitude;
 				
 				
 				if (mag > radius)
 				{
-					transform.localPosition = Vector3.ClampMagnitude(transform.localPosition,radius);
+					transform.localPosition = center + Vector3.ClampMagnitude(transform.localPosition - center,radius);
 				}
 				// Normalised to -1..1; with radius 2 and the handle at local x 1, position.x is
 				// 0.5.

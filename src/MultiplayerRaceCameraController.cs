@@ -120,9 +120,10 @@ public class MultiplayerRaceCameraController : MonoBehaviour
 	{
 		currentCameraPlacementIndex++;
 		
-		// Past the last placement the index keeps climbing but no camera changes.
+		// Past the last placement the index stays on it and no camera changes.
 		if(currentCameraPlacementIndex >= cameraPlacements.Length)
 		{
+			currentCameraPlacementIndex = cameraPlacements.Length - 1;
 			return;	
 		}
 		
@@ -139,7 +140,7 @@ public class MultiplayerRaceCameraController : MonoBehaviour
 		}
 		
 		
-		if(currentCameraPlacement.scriptToExecute != null)
+		if(cameraPlacements[currentCameraPlacementIndex].scriptToExecute != null)
 		{
 			cameraPlacements[currentCameraPlacementIndex].scriptToExecute.enabled = true;
 		}
@@ -169,6 +170,10 @@ public class MultiplayerRaceCameraController : MonoBehaviour
 				if(currentCameraPlacement.attachAfterInterpolation)
 				{
 					thisTransform.parent = currentCameraPlacement.thisTransform;
+				}
+				if(currentCameraPlacement.scriptToExecute != null)
+				{
+					currentCameraPlacement.scriptToExecute.enabled = true;
 				}
 			}
 		}

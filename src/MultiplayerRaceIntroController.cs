@@ -95,8 +95,9 @@ public class MultiplayerRaceIntroController : MonoBehaviour
 	
 	public void StartRace()
 	{
-		// Cancelling pending invokes lets the skip button and the timer share this method, but a
-		// second call still sends Ready and plays the tween again.
+		// Cancelling pending invokes lets the skip button and the timer share this method; the
+		// intro horse is hidden by the first call, so a second one sends no second Ready.
+		if(!horseObject.activeSelf) return;
 		CancelInvoke("StartRace");
 		CancelInvoke("LoadNewRacer");
 		MultiplayerRaceSequenceController.instance.SwitchCamToFront();

@@ -89,9 +89,9 @@ public class MultiplayerRaceTriggerAndCollisionDetectors : MonoBehaviour
 					break;
 			}
 		}
-		else if(! isPlayer)
+		else if(! isAI)
 		{
-			// Non-player racers converge on any trigger they enter, not only "Converge Start".
+			// Other players' racers converge on any trigger they enter, not only "Converge Start".
 			oPlayer.ConvergeStart();	
 		}
 		

@@ -42,9 +42,9 @@ public class MultiplayerWhipButtonController : MonoBehaviour {
 	void OnClick(){
 		if(whipCount > 0){
 			if(LobbyConnectionManager.instance.isOnline){
-				tno.Send(8, Target.All, TNManager.playerID);// BURST WHIP
+				tno.Send(8, Target.All, TNManager.playerID, t);// BURST WHIP
 			} else {
-				tno.SendQuickly(8, Target.All, TNManager.playerID);// BURST WHIP
+				tno.SendQuickly(8, Target.All, TNManager.playerID, t);// BURST WHIP
 			}
 		}else{
 			zeroWhipTween.Reset();
@@ -56,13 +56,16 @@ public class MultiplayerWhipButtonController : MonoBehaviour {
 		whipCountLabel.text = whipCount.ToString();
 	}
 	
+	/// <summary>
+	/// The burst's strength is the sender's whip charge, sent with the call.
+	/// </summary>
 	[RFC(8)]
-	void Burst(int playerID)
+	void Burst(int playerID, float whipCharge)
 	{
 		if(RaceData.GetRacerController(playerID) is MultiplayerController)
 		{
 			MultiplayerController myMC = (MultiplayerController)RaceData.GetRacerController(playerID);
-			myMC.Burst(t);
+			myMC.Burst(whipCharge);
 			t = Mathf.Clamp01(t - 0.3f);
 			
 			whipCount--;
@@ -73,7 +76,7 @@ public class MultiplayerWhipButtonController : MonoBehaviour {
 		else
 		{
 			OtherMultiplayerController myOMC = (OtherMultiplayerController)RaceData.GetRacerController(playerID);
-			myOMC.Burst(t);
+			myOMC.Burst(whipCharge);
 		}
 	}
 }

@@ -8,7 +8,8 @@ public class ParticleController : MonoBehaviour
 	public void Play()
 	{
 		particle.gameObject.SetActive(true);
-		InvokeRepeating("PlayParticle", UnityEngine.Random.Range(0f, particleInterval), particleInterval);
+		// The first play is scheduled once; each play schedules the next.
+		Invoke("PlayParticle", UnityEngine.Random.Range(0f, particleInterval));
 	}
 	
 	public void Stop()

@@ -121,9 +121,10 @@ public class RaceCameraController : MonoBehaviour
 	public void ProceedToNext()
 	{
 		this.currentCameraPlacementIndex++;
-		// The last entry in cameraPlacements is never selected by this method.
+		// The last entry in cameraPlacements is never selected by this method; the index stays on it.
 		if (this.currentCameraPlacementIndex >= this.cameraPlacements.Length - 1)
 		{
+			this.currentCameraPlacementIndex = this.cameraPlacements.Length - 1;
 			return;
 		}
 		if (this.cameraPlacements[this.currentCameraPlacementIndex].scriptToExecute != null)
@@ -134,7 +135,7 @@ public class RaceCameraController : MonoBehaviour
 		{
 			this.GoToPlacement(this.cameraPlacements[this.currentCameraPlacementIndex]);
 		}
-		if (this.currentCameraPlacement.scriptToExecute != null)
+		if (this.cameraPlacements[this.currentCameraPlacementIndex].scriptToExecute != null)
 		{
 			this.cameraPlacements[this.currentCameraPlacementIndex].scriptToExecute.enabled = true;
 		}
@@ -160,6 +161,10 @@ public class RaceCameraController : MonoBehaviour
 				if (this.currentCameraPlacement.attachAfterInterpolation)
 				{
 					this.thisTransform.parent = this.currentCameraPlacement.thisTransform;
+				}
+				if (this.currentCameraPlacement.scriptToExecute != null)
+				{
+					this.currentCameraPlacement.scriptToExecute.enabled = true;
 				}
 			}
 		}

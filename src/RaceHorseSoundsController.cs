@@ -32,6 +32,15 @@ public class RaceHorseSoundsController : MonoBehaviour
 		this.gallopSource.time = UnityEngine.Random.Range(0f, this.gallopSource.clip.length);
 	}
 
+	// A race scene that is unloaded takes its horses out of the list.
+	private void OnDestroy()
+	{
+		if (RaceHorseSoundsController.instances != null)
+		{
+			RaceHorseSoundsController.instances.Remove(this);
+		}
+	}
+
 	public void StartGallop()
 	{
 		this.Tween(this.gallopSource, 1f);

@@ -109,7 +109,11 @@ public class RaceIntroController : MonoBehaviour
 	public void StartRace()
 	{
 		// Also called early to skip the intro; cancelling keeps the pending calls from running
-		// afterwards.
+		// afterwards, and a second call after the intro horse is hidden does nothing.
+		if (!this.horseObject.activeSelf)
+		{
+			return;
+		}
 		base.CancelInvoke("StartRace");
 		base.CancelInvoke("LoadNewRacer");
 		RaceSequenceController.instance.SwitchCamToFront();

@@ -28,7 +28,7 @@ public class RaceTimerController : MonoBehaviour
 		float num2 = time - (float)(num * 60);
 		// 75.5 s gives "01:15:50": minutes, then seconds with the decimal point replaced by a
 		// colon.
-		string text = num2.ToString("00.00").Replace(".", ":");
+		string text = num2.ToString("00.00", System.Globalization.CultureInfo.InvariantCulture).Replace(".", ":");
 		return num.ToString("D2") + ":" + text;
 	}
 
@@ -36,7 +36,7 @@ public class RaceTimerController : MonoBehaviour
 	{
 		int num = Mathf.FloorToInt(time / 60f);
 		float num2 = time - (float)(num * 60);
-		string text = num2.ToString("00.000").Replace(".", ":");
+		string text = num2.ToString("00.000", System.Globalization.CultureInfo.InvariantCulture).Replace(".", ":");
 		return num.ToString("D2") + ":" + text;
 	}
 

@@ -332,7 +332,8 @@ public class RacerController : MonoBehaviour
 		currWhipSpeedBurst = 0f;
 		currSlowDownSpeed = 0f;
 		
-		// The override only lasts three seconds and is cleared by RemoveSpeedOveride.
+		// The override lasts three seconds from the latest one and is cleared by RemoveSpeedOveride.
+		CancelInvoke ("RemoveSpeedOveride");
 		Invoke ("RemoveSpeedOveride", 3f);
 	}
 
@@ -418,6 +419,11 @@ public class RacerController : MonoBehaviour
 	void RemoveSpeedOveride ()
 	{
 		overallOverideSpeed = 0f;
+		// A running horse takes its own speed again at once.
+		if (raceStarted)
+		{
+			UpdateSpeed ();
+		}
 	}
 
 

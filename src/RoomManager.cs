@@ -149,7 +149,7 @@ public class RoomManager : TNBehaviour
 			playerItemList[0].Cancel();
 		
 		if (players.size > 0) {
-			for (int i = 1; i <= players.size+1; i++) {
+			for (int i = 1; i <= players.size; i++) {
 				if (players[i - 1] != null) {
 					playerItemList[i].Hide(true);
 					playerItemList[i].spb[3].SetValue(players[i-1].stats[0]);

@@ -39,7 +39,7 @@ public class TrainingTimer : MonoBehaviour
 
         // Replacing the decimal point gives a minutes:seconds:hundredths form, e.g. 75.5 becomes
         // "01:15:50".
-        string secondsStr = seconds.ToString("00.00").Replace(".", ":");
+        string secondsStr = seconds.ToString("00.00", System.Globalization.CultureInfo.InvariantCulture).Replace(".", ":");
         string minutesStr = minutes.ToString("D2");
 
         return minutesStr + ":" + secondsStr;
@@ -50,7 +50,7 @@ public class TrainingTimer : MonoBehaviour
         int minutes = Mathf.FloorToInt(time / 60);
         float seconds = time - (minutes * 60);
 
-        string secondsStr = seconds.ToString("00.000").Replace(".", ":");
+        string secondsStr = seconds.ToString("00.000", System.Globalization.CultureInfo.InvariantCulture).Replace(".", ":");
         string minutesStr = minutes.ToString("D2");
 
         return minutesStr + ":" + secondsStr;

@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Net;
+using System.Reflection;
 using TNet;
 using UnityEngine;
 using Xunit;
@@ -64,11 +66,11 @@ public class LobbyTests : GameTest
 	}
 
 	/// Another player's room, listed in the lobby and picked there, with the guest's name typed.
-	static Player OthersRoom(LobbyController lobby, string details)
+	static Player OthersRoom(LobbyController lobby, string details, string password = null)
 	{
-		TNServerInstance.Start(5127, 20000, "server.dat", 0);
-		TNServerInstance.serverName = details;
-		Player owner = TNManager.Join("Owner");
+		IPEndPoint address = new IPEndPoint(IPAddress.Loopback, 5127);
+		TNLobbyClient.knownServers.list.Add(new ServerList.Entry { name = details, externalAddress = address, internalAddress = address });
+		Player owner = TNManager.Join("Owner", password);
 		TNLobbyClient.knownServers.list[0].playerCount = 1;
 		lobby.UpdateList();
 		LobbyConstants.sEnt = TNLobbyClient.knownServers.list[0];
@@ -76,8 +78,9 @@ public class LobbyTests : GameTest
 		return owner;
 	}
 
-	/// The host creates a room; the lobby connects to its server and joins its channel.
-	static LobbyController CreateRoom(bool isPrivate)
+	/// The host creates a room; the lobby connects to its server and joins its channel. Another
+	/// player's room may be listed, the list refreshing while this one is set up.
+	static LobbyController CreateRoom(bool isPrivate, bool anotherRoomListed = false)
 	{
 		LobbyController lobby = Lobby();
 		lobby.roomNameUI2.text = "Derby Night";
@@ -89,6 +92,11 @@ public class LobbyTests : GameTest
 		}
 		lobby.SetMaxPlayer(true);
 		lobby.CreateRoom();
+		if (anotherRoomListed)
+		{
+			TNLobbyClient.knownServers.list.Add(new ServerList.Entry { name = "Night Race~8~2~0", playerCount = 1 });
+			lobby.UpdateList();
+		}
 		Host.Run(4f);
 		return lobby;
 	}
@@ -121,11 +129,15 @@ public class LobbyTests : GameTest
 	[Fact]
 	public void AHostedRoomFillsAndStartsWhenEveryoneIsReady()
 	{
-		LobbyController lobby = CreateRoom(false);
+		LobbyController lobby = CreateRoom(true, true);
 		Assert.True(TNManager.isConnected);
 		Assert.True(TNManager.isHosting);
 		Assert.Equal("LobbyRoom", Application.loadedLevelName);
+		// The listed name tells the room is private but not its password.
+		Assert.Equal("Derby Night~3~0~1", TNServerInstance.serverName);
+		// The other listed room leaves this one's details alone.
 		Assert.Equal("Derby Night", LobbyConnectionManager.instance.rd.roomName);
+		Assert.Equal("Derby Night", TNManager.playerName);
 		Assert.Equal(3, LobbyConnectionManager.instance.rd.maxPlayers);
 
 		RoomManager room = Room();
@@ -159,12 +171,16 @@ public class LobbyTests : GameTest
 	public void APlayerJoinsAPublicRoomAndAPrivateOneOnlyWithItsPassword()
 	{
 		LobbyController lobby = Lobby();
-		Player host = OthersRoom(lobby, "Locked~2~0~1~oats");
+		Player host = OthersRoom(lobby, "Locked~2~0~1", "oats");
+		Assert.True(lobby.serverListHolder.GetComponentInChildren<RoomItem>().lockIcon.enabled);
 		lobby.Connect();
 		Assert.True(lobby.ep.activeSelf);
+		// The room's channel refuses a wrong password.
 		lobby.CheckPassword("hay");
+		Host.Run(4f);
 		Assert.Equal("Invalid Password.", Object.FindObjectOfType<DialogBox>().message);
 		Assert.False(TNManager.isConnected);
+		lobby.Connect();
 		lobby.CheckPassword("oats");
 		Host.Run(4f);
 		Assert.True(TNManager.isInChannel);
@@ -197,6 +213,7 @@ public class LobbyTests : GameTest
 		GameObject root = Root();
 		track = new Track(root, 50f, ("Pre-Finish Line", 0.01f), ("Finish Line", 0.02f), ("Converge Start", 2f),
 			("Stats Start (Leader)", 8f), ("Stats Start (Closer)", 30f), ("Pre-Finish Line", 45f), ("Finish Line", 50f));
+		track.path.transform.position = new Vector3(0f, 2f, 0f);
 		MultiplayerRaceInitializer field = Make<MultiplayerRaceInitializer>("Field", root);
 		field.playerPrefab = player;
 		field.otherPrefab = other;
@@ -267,6 +284,12 @@ public class LobbyTests : GameTest
 		Assert.Contains(GameObject.Find("Whip").GetComponent<TNObject>().sent, m => (byte)m[0] == 8 && (Target)m[1] == Target.All);
 		Assert.Contains(GameObject.Find("SlowDown").GetComponent<TNObject>().sent, m => (byte)m[0] == (byte)RFC.SlowDown);
 		Assert.Equal((me.whipCount - 1).ToString(), GameObject.Find("Whip").GetComponent<MultiplayerWhipButtonController>().whipCountLabel.text);
+		// The rival's whip is as strong as the rival's own charge, not this device's spent one.
+		RacerController blaze = RaceData.racers.Single(r => r.racerController is OtherMultiplayerController).racerController;
+		GameObject.Find("Whip").GetComponent<TNObject>().Receive(8, rival.id, 1f);
+		Assert.Equal(1f, (float)typeof(RacerController).GetField("currentWhipEffectiveness", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(blaze));
+		// The rival's model follows its horse at the track's height.
+		Assert.Equal(track.path.transform.position.y, GameObject.Find(blaze.name + "_follow").transform.position.y, 3);
 		Assert.Contains(GameNetworkManager.tno.sent, m => (byte)m[0] == 7);
 
 		for (int i = 0; i < 3000 && !ResultsController.instance.tapLabel.activeSelf; i++) track.Step();
@@ -293,6 +316,7 @@ public class LobbyTests : GameTest
 		GameObject.Find("SkipIntro").SendMessage("OnClick");
 		GameNetworkManager.tno.Receive((byte)RFC.Ready, rival.id);
 		Host.Run(10f);
+		RaceTests.BackViewWhileTheSequenceGoesOn(MultiplayerRaceCameraController.instance);
 		TNManager.Leave(rival);
 		Host.Step();
 		Assert.Equal("Lobby", Application.loadedLevelName);

@@ -158,6 +158,26 @@ public class RaceTests : GameTest
 		Set(intro, "namesBGFadeOut", Child<TweenAlpha>(intro, "NamesBGFadeOut"));
 	}
 
+	/// The joystick holds the back view, which eases in and then runs its script, while the
+	/// sequence goes on to shots without one and past its last; letting go returns to the sequence.
+	internal static void BackViewWhileTheSequenceGoesOn(Component cameras)
+	{
+		RaceCameraPlaceholder[] shots = (RaceCameraPlaceholder[])cameras.GetType().GetField("cameraPlacements").GetValue(cameras);
+		RaceCameraPlaceholder back = (RaceCameraPlaceholder)cameras.GetType().GetField("backCameraPlacement").GetValue(cameras);
+		back.scriptToExecute.enabled = false;
+		foreach (RaceCameraPlaceholder shot in shots)
+			shot.scriptToExecute = null;
+		GameObject joystick = GameObject.Find("Joystick");
+		joystick.SendMessage("OnPress", true);
+		Host.Run(1f);
+		Assert.True(back.scriptToExecute.enabled);
+		for (int i = 0; i <= shots.Length; i++)
+			cameras.SendMessage("ProceedToNext");
+		joystick.SendMessage("OnPress", false);
+		Host.Run(6f);
+		Assert.False(back.scriptToExecute.enabled);
+	}
+
 	/// The results panel with its eight rows.
 	internal static ResultsController ResultsPanel(GameObject root)
 	{
@@ -261,6 +281,31 @@ public class RaceTests : GameTest
 	}
 
 	[Fact]
+	public void TheCameraHoldsTheBackViewAndADraftingCapLastsThreeSecondsFromTheLatest()
+	{
+		Campaign().SendMessage("LoadRace");
+		Host.Step();
+		RaceScene();
+		BackViewWhileTheSequenceGoesOn(RaceCameraController.instance);
+
+		// Drafting caps the speed for three seconds from the latest cap; then the horse runs at its own.
+		GameObject.Find("SkipIntro").SendMessage("OnClick");
+		Host.Run(9f);
+		PlayerController player = PlayerController.instance;
+		AIController[] others = Object.FindObjectsOfType<AIController>();
+		float own = player.speed;
+		player.CollisionOnFront(others[0]);
+		Host.Run(2f);
+		float cap = others[1].speed * 0.9f;
+		player.CollisionOnFront(others[1]);
+		Host.Run(1.5f);
+		player.SendMessage("UpdateSpeed");
+		Assert.Equal(cap, player.speed);
+		Host.Run(2f);
+		Assert.Equal(own, player.speed);
+	}
+
+	[Fact]
 	public void TheCareerScreenCountsTrophiesAndListsTheGoldOnes()
 	{
 		Breed("Dusk", "Female");
@@ -277,7 +322,7 @@ public class RaceTests : GameTest
 		Host.Run(0.2f);
 
 		Assert.Equal("Won: 2", career.raceWon.text);
-		Assert.Equal("Won: 2", career.racePlace.text);
+		Assert.Equal("Place: 2", career.racePlace.text);
 		Assert.Equal("Gold Derby Trophy", career.titleDisplay.text);
 		Assert.Equal(2, career.parentGrid.childCount);
 		HorseLogs dusk = career.parentGrid.GetComponentsInChildren<HorseLogs>().Single(l => l.horseName == "Dusk");

@@ -1,10 +1,10 @@
 // Stand-in for the TNet networking library and its game server (plain, one process, no
 // sockets). A server started here is listed in the lobby; connecting and joining a channel
-// succeed (a channel's password is checked) and load its level; stopping it drops this device's
-// connection; the network callbacks go out to
-// every object by SendMessage as TNet's do; Send calls the [RFC(id)] receivers on this machine
-// when the target includes it. The host's part plays the other players: Join adds one to the
-// room, Leave takes one out, and Receive delivers an RFC as if one of them had sent it.
+// succeed and load its level (a wrong channel password is refused on the next frame); stopping it
+// drops this device's connection; the network callbacks go out to every object as TNet's do;
+// Send calls the [RFC(id)] receivers on this machine when the target includes it. The host's part
+// plays the other players: Join adds one to the room (the first sets its password), Leave takes
+// one out, and Receive delivers an RFC as if one of them had sent it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -54,7 +54,7 @@ namespace TNet
 		public class Entry
 		{
 			internal Func<string> nameOf;
-			public string name { get { return nameOf(); } }
+			public string name { get { return nameOf(); } set { nameOf = () => value; } }
 			public IPEndPoint externalAddress, internalAddress;
 			public int playerCount;
 		}
@@ -121,10 +121,21 @@ namespace TNet
 		public static string playerName { get { return player.name; } set { player.name = value; } }
 		internal static ServerList.Entry server;
 
+		/// A callback of one value or none goes by SendMessage; one of more values is called on each
+		/// script that has it with as many parameters, as TNet's broadcast does.
 		static void Notify(string message, params object[] args)
 		{
 			foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
-				go.SendMessage(message, args.Length == 0 ? null : args.Length == 1 ? args[0] : args, SendMessageOptions.DontRequireReceiver);
+			{
+				if (args.Length <= 1) { go.SendMessage(message, args.Length == 0 ? null : args[0], SendMessageOptions.DontRequireReceiver); continue; }
+				foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+				{
+					MethodInfo m = mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+						.FirstOrDefault(f => f.Name == message && f.GetParameters().Length == args.Length);
+					try { if (m != null) m.Invoke(mb, args); }
+					catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+				}
+			}
 		}
 
 		public static Player GetPlayer(int id) { return id == player.id ? player : players.FirstOrDefault(p => p.id == id); }
@@ -145,7 +156,8 @@ namespace TNet
 			if (first) TNServerInstance.channelPassword = password ?? string.Empty;
 			else if (!string.IsNullOrEmpty(TNServerInstance.channelPassword) && TNServerInstance.channelPassword != password)
 			{
-				Notify("OnNetworkJoinChannel", false, "Wrong password");
+				// The server's refusal arrives on a later frame.
+				new GameObject("TNet reply").AddComponent<Reply>().answer = () => Notify("OnNetworkJoinChannel", false, "Wrong password");
 				return;
 			}
 			isInChannel = true;
@@ -169,12 +181,13 @@ namespace TNet
 			Notify("OnNetworkDisconnect");
 		}
 
-		/// The host's part: another player joins the room (the host when the room is new).
-		public static Player Join(string name)
+		/// The host's part: another player joins the room (the host when the room is new, who sets
+		/// its channel's password).
+		public static Player Join(string name, string password = null)
 		{
 			Player other = new Player { name = name };
 			players.Add(other);
-			if (!isInChannel) hostID = other.id;
+			if (!isInChannel) { hostID = other.id; TNServerInstance.channelPassword = password; }
 			if (server != null) server.playerCount = players.size + 1;
 			Notify("OnNetworkPlayerJoin", other);
 			return other;
@@ -199,6 +212,13 @@ namespace TNet
 			TNServerInstance.Stop(null);
 			TNLobbyClient.knownServers.list.Clear();
 		}
+	}
+
+	/// A server's reply, handed on in the next frame's update as TNet does.
+	class Reply : MonoBehaviour
+	{
+		internal Action answer;
+		void Update() { Destroy(gameObject); answer(); }
 	}
 
 	public class TNObject : MonoBehaviour
