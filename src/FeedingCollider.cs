@@ -124,8 +124,12 @@ public class  FeedingCollider : MonoBehaviour
 		UICursor_Custom.Clear ();
 	}
 	
+	/// <summary>
+	/// The mood bonus follows the given treat, whether it was dropped or tapped.
+	/// </summary>
 	public void ActivateFeedEffects (TreatData.TreatType type)
 	{
+		treatType = type;
 		if (FaveFoodMatched (type))
 			starBurst.Emit (14);
 		feedEffect.GetComponent<UIPanel> ().alpha = 1f;
@@ -195,7 +199,7 @@ public class  FeedingCollider : MonoBehaviour
 	{
 		// Health points each feed adds; the displayed labels and slider steps are set separately
 		// in AddHorseCurrentHealth.
-		hayTypes.Add ("hay", 1);
+		hayTypes.Add ("hay", 10);
 		hayTypes.Add ("pellets", 20);
 		hayTypes.Add ("miniPellets", 40);
 		hayTypes.Add ("horseWafers", 60);

@@ -14,7 +14,7 @@ public class HorseSelector : MonoBehaviour
 	public UISliderTween happiness;
 	public UISliderTween health;
 	public UISprite energyBarSprite;
-	private List<HorseData> horses;
+	private List<HorseData> horses = new List<HorseData> ();
 	private GameObject parentContainerHolder;
 	public GameObject[] arrowButtons;
 
@@ -62,7 +62,6 @@ public class HorseSelector : MonoBehaviour
 		{
 			Debug.LogError("You have no horse on your profile. Please breed a new one.");
 		}
-		// With no horses the list is never created, so this line throws after the error log.
 		currentHorseIndex = Mathf.Clamp (currentHorseIndex, 0, horses.Count - 1);
 	}
 	
@@ -107,6 +106,8 @@ public class HorseSelector : MonoBehaviour
 	
 	void UpdateHorseData ()
 	{
+		// With no horses there is nothing to show.
+		if(horses.Count == 0) return;
 		SelectedHorse.data = horses[currentHorseIndex];
 		SelectedHorse.RefreshXMLData ();
 		

@@ -14,7 +14,7 @@ public class HorsesController : MonoBehaviour
 	public UISprite energyBarSprite;
 	public StatsValuesController statsController;
 	
-	private List<HorseData> horses;
+	private List<HorseData> horses = new List<HorseData>();
 	public GameObject[] arrowButtons;
 	
 	/// <summary>
@@ -55,7 +55,6 @@ public class HorsesController : MonoBehaviour
 		{
 			Debug.LogError("You have no horse on your profile. Please breed a new one.");
 		}
-		// With no horses the list is still null here, so this line throws.
 		currentHorseIndex = Mathf.Clamp(currentHorseIndex, 0, horses.Count - 1);
 	}
 	
@@ -103,7 +102,8 @@ public class HorsesController : MonoBehaviour
 	void UpdateHorseData()
 	{
 		// Reruns every 2 s to refresh the energy bar; it also refreshes SelectedHorse's XML data
-		// each time.
+		// each time. With no horses there is nothing to show.
+		if(horses.Count == 0) return;
 		SelectedHorse.data = horses[currentHorseIndex];
 		SelectedHorse.RefreshXMLData();
 		

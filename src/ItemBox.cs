@@ -214,12 +214,13 @@ public class ItemBox : MonoBehaviour {
             { 
               
                 // When an equipped item is dropped, the slot written is the one the dragged item
-                // came from.
+                // came from, and only when the two items were swapped (the same type).
                 if (draggedItem.itemStatus == ItemData.ItemStatus.Equipped)
                 {
                    // replace           
                    ReplaceItem();
-                   UpdateSlot(draggedItem.transform.name, draggedItem.id);    
+                   if (itemData.itemType == draggedItem.itemType)
+                     UpdateSlot(draggedItem.transform.name, draggedItem.id);    
                                    
                 }
                 else
@@ -268,8 +269,8 @@ public class ItemBox : MonoBehaviour {
                    }
                    else
                    {                    
-                    // equip
-                    EquipItem();
+                    // moved within the lists: it stays unequipped
+                    UnequipItem();
                    }                
                 }
           

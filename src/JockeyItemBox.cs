@@ -265,12 +265,13 @@ public class JockeyItemBox : MonoBehaviour
             if (itemData.itemType != JockeyItemData.JockeyItemType.None)
             {
                 // The item with the dragged item's id is saved to the dragged item's own slot
-                // name.
+                // name, when the two items were swapped (the same type).
                 if (draggedItem.itemStatus == JockeyItemData.JockeyItemStatus.Equipped)
                 {
                     ReplaceItem();
 
-                    UpdateSlot(draggedItem.transform.name, draggedItem.id);
+                    if (itemData.itemType == draggedItem.itemType)
+                        UpdateSlot(draggedItem.transform.name, draggedItem.id);
                 }
                 else
                 {
@@ -311,7 +312,8 @@ public class JockeyItemBox : MonoBehaviour
                     }
                     else
                     {
-                        EquipItem();
+                        // Moved within the lists: it stays unequipped.
+                        UnequipItem();
                     }
                 }
             }

@@ -204,8 +204,8 @@ public class StableController : MonoBehaviour
 	{
 		string cheatSig = "tapsy_cheat ";
 
-		// most probable last scenario is that this is text for saving stable name
-		if(stableName.StartsWith(cheatSig))
+		// The developer commands run only in the editor; anywhere else the text is the stable's name.
+		if(Application.isEditor && stableName.StartsWith(cheatSig))
 		{
 			string command = stableName.Replace(cheatSig, string.Empty);
 			string[] commands = command.Split(' ');

@@ -142,8 +142,6 @@ public class TreatController : MonoBehaviour
 				UpdateGUI ();
 				GameObject.Find ("TreatCollider").GetComponent<FeedingCollider> ().ActivateFeedEffects (treatType);
 				GameObject.Find ("TreatCollider").GetComponent<FeedingCollider> ().AnimateFeed (treatType);
-				// The mood bonus is added here directly, as well as inside ActivateFeedEffects.
-				GameObject.Find ("TreatCollider").GetComponent<FeedingCollider> ().AddHorseCurrentMood (faveFood, treatType.ToString());
 			}
 			else
 			{

@@ -183,6 +183,10 @@ public class StableTests : GameTest
 
 		stable.SendMessage("UpdateStableName", "Blue Barn");
 		Assert.Equal("Blue Barn", DQData.getUdata()["stableName"]);
+		// Outside the editor a name like a developer command is only a name.
+		stable.SendMessage("UpdateStableName", "tapsy_cheat diamond 500");
+		Assert.Equal("tapsy_cheat diamond 500", DQData.getUdata()["stableName"]);
+		Assert.Equal(105, DiamondsController.GetDiamonds());
 	}
 
 	[Fact]

@@ -82,7 +82,12 @@ public class FeedingTests : GameTest
 		Assert.StartsWith("This horse is happy", notice.message);
 		notice.SendMessage("TapYes");
 
+		// A tapped treat adds its mood once.
 		SelectedHorse.UpdateHorseData("moodMeter", "10");
+		Food("apples").SendMessage("OnClick");
+		Host.Step();
+		UnityEngine.Object.FindObjectOfType<DialogBox>().SendMessage("TapYes");
+		Assert.Equal(30, SelectedHorse.GetMood());
 		Food("carrot").SendMessage("OnClick");
 		Host.Step();
 		UnityEngine.Object.FindObjectOfType<DialogBox>().SendMessage("TapYes");
@@ -97,7 +102,7 @@ public class FeedingTests : GameTest
 	{
 		Assert.Equal(80, SelectedHorse.GetHealth());
 		Drop("hay");
-		Assert.Equal(81, SelectedHorse.GetHealth());
+		Assert.Equal(90, SelectedHorse.GetHealth());
 		Assert.Equal(2, DQData.GetHorseFoodCount("hay"));
 		Assert.Equal("+10", horse.moodAdded.text);
 

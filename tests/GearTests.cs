@@ -125,6 +125,12 @@ public class GearTests : GameTest
 		DragAndDrop(Equipped("1"), Listed("02_Saddle", 1));
 		Assert.Equal("00", DQData.getAllEqupmentSaved()["slot_1"]);
 		Assert.Equal("Champion Saddle", Listed("02_Saddle", 1).GetComponent<ItemBox>().itemData.name);
+
+		// Dropped on gear of another type, nothing is swapped and both slots keep their gear.
+		DragAndDrop(Listed("02_Saddle", 1), Equipped("1"));
+		DragAndDrop(Equipped("2"), Equipped("1"));
+		Assert.Equal("h0", DQData.getAllEqupmentSaved()["slot_2"]);
+		Assert.Equal("s2", DQData.getAllEqupmentSaved()["slot_1"]);
 	}
 
 	[Fact]
@@ -147,6 +153,15 @@ public class GearTests : GameTest
 		DragAndDrop(Listed("01_Helmet", 0), Equipped("0"));
 		Assert.Equal("h1", DQData.getAllJockeyEqupmentSaved()["slot_0"]);
 		Assert.Equal(JockeyItemData.JockeyItemStatus.Equipped, Equipped("0").GetComponent<JockeyItemBox>().itemData.itemStatus);
+
+		// Dropped on gear of another type, nothing is swapped and the helmet's slot keeps it.
+		DragAndDrop(Equipped("0"), Equipped("2"));
+		Assert.Equal("h1", DQData.getAllJockeyEqupmentSaved()["slot_0"]);
+		// Moved within its list a whip stays unequipped, so swapped in later it is saved in its slot.
+		DragAndDrop(Listed("03_Whip", 1), Listed("03_Whip", 2));
+		DragAndDrop(Listed("03_Whip", 2), Equipped("2"));
+		Assert.Equal("w0", DQData.getAllJockeyEqupmentSaved()["slot_2"]);
+		Assert.Equal("Champion Whip", Listed("03_Whip", 2).GetComponent<JockeyItemBox>().itemData.name);
 	}
 
 	[Fact]

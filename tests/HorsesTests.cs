@@ -119,6 +119,13 @@ public class HorsesTests : GameTest
 		Answer("TapYes");
 		Assert.Empty(DQData.getHorseList());
 		Assert.Equal("ParentSelector", Application.loadedLevelName);
+
+		// The back key goes to the horses screen, which runs without horses, as the feeding
+		// screen's selector does.
+		HorsesScreen();
+		HorseSelector selector = Wire(Make<HorseSelector>("Selector"));
+		selector.arrowButtons = new[] { new GameObject("Prev"), new GameObject("Next") };
+		Host.Run(3f);
 	}
 
 	[Fact]
