@@ -94,14 +94,14 @@ public static class DSGlobals {
 		
 		PopUpMenu dialogScript = dialogInstance.GetComponent<PopUpMenu>();
 		
-		// Every call creates a new instance. On alternate calls that new instance is deactivated;
-		// earlier instances are left as they are.
+		// Every call creates a new instance. On alternate calls the menus close, the new one with
+		// them, as a tap on the overlay closes a menu.
 		if(!isPopUpActive){
 		    dialogInstance.gameObject.SetActive(true);
 			isPopUpActive = true;
 		}else{
-		    dialogInstance.gameObject.SetActive(false);
-			isPopUpActive = false;
+			foreach(PopUpMenu menu in Object.FindObjectsOfType(typeof(PopUpMenu)))
+				menu.SendMessage("TapOverlay");
 		}
 	}
 

@@ -121,14 +121,16 @@ public class DataButtonController : MonoBehaviour
             
             Debug.Log(user);
             
-            // getLocalPlayerInfo may return null when not signed in, and user.ToString() would
-            // then throw.
-            ServiceDataHolder.ChangeDataDetails(user.ToString());
+            // getLocalPlayerInfo returns null when not signed in; then nothing is shown.
+            if (user != null)
+            {
+                ServiceDataHolder.ChangeDataDetails(user.ToString());
 
-            // Profile image loading is only requested on Android and only when an avatar URL is
-            // present.
-            if (Application.platform == RuntimePlatform.Android && user.avatarUrl != null)
-                PlayGameServices.loadProfileImageForUri(user.avatarUrl);
+                // Profile image loading is only requested on Android and only when an avatar URL
+                // is present.
+                if (Application.platform == RuntimePlatform.Android && user.avatarUrl != null)
+                    PlayGameServices.loadProfileImageForUri(user.avatarUrl);
+            }
         } 
 
 

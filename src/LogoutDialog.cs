@@ -66,6 +66,9 @@ public class LogoutDialog : MonoBehaviour {
 				doc.Load(xmlFile);
 				string inforStatus = doc.InnerXml;
 				
+				// A missing career is created, as the cloud check does, so the logout goes on.
+				if (DQCareer.CheckCareerXMLExist() != 1)
+					DQCareer.createUserCareerXML();
 				doc2.Load(xmlCareer );
 				string inforCareer = doc2.InnerXml;	
 

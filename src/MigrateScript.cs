@@ -60,15 +60,14 @@ public class MigrateScript : MonoBehaviour
 			clanCount = horseList.Count;
 		}
 
-		if (result == "success") {
-
+		// The game goes on to the player's horses or to breeding, also when nothing was migrated.
+		if (result == "success")
 			DQData.UpdateUsersData ("migrate", "1", "string");
 
-			if (clanCount > 0) {
-                SceneLoader.LoadLevel("Horses");
-			} else {
-				SceneLoader.LoadLevel ("ParentSelector");
-			}
+		if (clanCount > 0) {
+            SceneLoader.LoadLevel("Horses");
+		} else {
+			SceneLoader.LoadLevel ("ParentSelector");
 		}
 	}
 

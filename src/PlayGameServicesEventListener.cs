@@ -215,7 +215,9 @@ public class PlayGameServicesEventListener : MonoBehaviour
 				Debug.Log ("Game Initializer ID: " + id);
 
 				if (File.Exists (target)) {
-						if (CloudCareer == null || CloudCareer == string.Empty) {
+						// With no cloud career a local one with progress is kept; only a missing one is
+						// created.
+						if ((CloudCareer == null || CloudCareer == string.Empty) && DQCareer.CheckCareerXMLExist () != 1) {
 								Debug.Log ("Cloud Career is null");
 								DQCareer.createUserCareerXML ();
 						}
@@ -236,7 +238,7 @@ public class PlayGameServicesEventListener : MonoBehaviour
 							GetUserdata.TryGetValue ("playerID", out playerID);
 						
 								Debug.Log ("New User does not own this xml");																			
-								if (playerID != id && playerID != "0") {
+								if (playerID != id && playerID != "0" && !string.IsNullOrEmpty (playerID)) {
 										Debug.Log ("PlayerID != to LoginPlayerID.. Creating New XML ");
 										DQData.createUserXML ();
 										DQCareer.createUserCareerXML ();
@@ -365,6 +367,8 @@ public class PlayGameServicesEventListener : MonoBehaviour
 								xmlDoc.Load (target);
 								string xmldata = xmlDoc.InnerXml;								
 
+								if (DQCareer.CheckCareerXMLExist () != 1)
+										DQCareer.createUserCareerXML ();
 								xmlDocCareer.Load (careerXML);
 								string xmlCareerdata = xmlDocCareer.InnerXml;
 
@@ -405,6 +409,8 @@ public class PlayGameServicesEventListener : MonoBehaviour
 								xmlDoc.Load (target);
 								string xmldata = xmlDoc.InnerXml;	
 
+								if (DQCareer.CheckCareerXMLExist () != 1)
+										DQCareer.createUserCareerXML ();
 								xmlDocCareer.Load (careerXML);
 								string xmlCareerdata = xmlDocCareer.InnerXml;
 
@@ -527,12 +533,14 @@ public class PlayGameServicesEventListener : MonoBehaviour
 					career_data = retrievedString;
 				}
 
-				// Runs once both snapshots have arrived, even if either is empty; a later load
-				// event calls it again with the stored data.
+				// Runs once both snapshots have arrived, even if either is empty; then both are
+				// forgotten, so the next load waits for both again.
 				if (!string.IsNullOrEmpty (state_data) && !string.IsNullOrEmpty (career_data) || (state_received && career_received)) {					
 						Debug.Log("Data to process Jockey: " + state_data);
 						Debug.Log("Data to process Career: " + career_data);	
 						processXMLFiles (state_data, career_data);
+						state_received = career_received = false;
+						state_data = career_data = null;
 				}						
 		}
 	

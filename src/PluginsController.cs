@@ -40,6 +40,8 @@ public class PluginsController : MonoBehaviour {
 	
 	private void OnEnable()
 	{
+		// A copy that Awake is destroying starts nothing.
+		if (instance != this) return;
 		// Callbacks are registered before initialising, so events raised during init are handled.
 		RegisterCallbackAds();
 		RegisterCallbackEtc();	

@@ -89,7 +89,9 @@ public class AccountTests : GameTest
 	public void SigningInWithNoCloudCopyUploadsTheLocalDataAndFetchesThePlayer()
 	{
 		DQData.createUserXML();
+		DQCareer.createUserCareerXML();
 		Breed("Comet");
+		DQCareer.addHorseTrophy("goldtrophy", "Comet", "01/01/2026");
 		Boot();
 		Host.Run(6f);
 		SignIn();
@@ -100,7 +102,16 @@ public class AccountTests : GameTest
 		Assert.NotNull(GameInitializer.userPhoto);
 		Assert.Equal("1", DQData.getUdata()["cloudSaving"]);
 		Assert.Contains("Comet", File.ReadAllText(Cloud("state_data")));
+		// The career the player made before signing in is kept and uploaded.
+		Assert.Equal(1, DQCareer.CountHorseTrophy("Comet", "goldtrophy"));
+		Assert.Contains("Comet", File.ReadAllText(Cloud("career_data")));
 		Assert.Equal("Horses", Application.loadedLevelName);
+
+		// A later load of one snapshot alone (the developer screen's) is not checked with the
+		// first sign-in's other one.
+		Assert.Null(Object.FindObjectOfType<CheckAccountDialog>());
+		PlayGameServices.loadSnapshot("state_data");
+		Assert.Null(Object.FindObjectOfType<CheckAccountDialog>());
 	}
 
 	[Fact]
@@ -176,6 +187,8 @@ public class AccountTests : GameTest
 		Host.Run(6f);
 		SignIn();
 		DQData.UpdateUsersData("coins", "100", "int");
+		// A career file gone missing is made again, and the logout goes on.
+		File.Delete(Documents + "Career.xml");
 		DSGlobals.ShowPopUpMenu(null);
 		Host.Step();
 		Object.FindObjectOfType<PopUpMenu>().SendMessage("TapLogout");
@@ -186,9 +199,15 @@ public class AccountTests : GameTest
 		Assert.Equal("0", DQData.getUdata()["cloudSaving"]);
 		Assert.Equal("Initializer", Application.loadedLevelName);
 
-		// The boot scene's objects come again, the boot routes on, and signing in is heard.
+		// The boot scene's objects come again, the boot routes on, and signing in is heard. The
+		// plugins are kept from the first boot, so no start-up ad is shown again.
+		StringWriter log = new StringWriter();
+		TextWriter console = System.Console.Out;
+		System.Console.SetOut(log);
 		BootScene.Build();
 		Host.Run(6f);
+		System.Console.SetOut(console);
+		Assert.DoesNotContain("Interstitial ad", log.ToString());
 		Assert.Equal("Horses", Application.loadedLevelName);
 		DQData.UpdateUsersData("coins", "50", "int");
 		SignIn();
@@ -235,6 +254,16 @@ public class AccountTests : GameTest
 		Host.Step();
 		Assert.Equal("Oldie", DQData.getHorseList()[0]["name"]);
 		Assert.Equal("Horses", Application.loadedLevelName);
+
+		// With the old profile gone by the time the player agrees, the game goes on to breeding.
+		DQData.createUserXML();
+		Load("MigrateData");
+		Make<MigrateScript>();
+		Host.Run(0.1f);
+		File.Delete(Documents + "profiles/profile.xml");
+		Object.FindObjectOfType<MigrationDialog>().SendMessage("TapYes");
+		Host.Step();
+		Assert.Equal("ParentSelector", Application.loadedLevelName);
 	}
 
 	[Fact]

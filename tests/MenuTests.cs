@@ -80,6 +80,12 @@ public class MenuTests : GameTest
 		Assert.Equal("http://www.help-site.example/KB/Help/", EtceteraAndroid.lastWebPage);
 		Open<PopUpMenu>("TapOverlay");
 		Assert.False(DSGlobals.isPopUpActive);
+		// The menu button a second time closes the open menu.
+		DSGlobals.ShowPopUpMenu(null);
+		DSGlobals.ShowPopUpMenu(null);
+		Host.Step();
+		Assert.Null(Object.FindObjectOfType<PopUpMenu>());
+		Assert.False(DSGlobals.isPopUpActive);
 		Open<LogoutDialog>("TapLogout");
 		Assert.Equal("Initializer", Application.loadedLevelName);
 	}
@@ -200,6 +206,8 @@ public class MenuTests : GameTest
 		Assert.StartsWith("There are 3 Sire Horse(s) Found", Click("ParentHorseSire"));
 		Assert.Contains("coins: 2010", Click("GetUserData"));
 		Assert.Equal("Old File not exist, unable to migrate data", Click("Migratedata").Split('\n')[0].Trim());
+		// Not signed in, there is no player to show.
+		Assert.StartsWith("Old File not exist", Click("GetPlayerInfo"));
 		Assert.Equal("Authenticate", Click("Login"));
 		Assert.Equal("Save data to Cloud Server", Click("SaveToCloud"));
 

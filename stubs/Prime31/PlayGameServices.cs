@@ -113,7 +113,7 @@ namespace Prime31
 		/// Forgets the session (not the device's earlier sign-in), as a new start of the app does.
 		public static void ResetSession() { signedIn = false; }
 
-		public static GPGPlayerInfo getLocalPlayerInfo() { return signedIn ? localPlayer : new GPGPlayerInfo(); }
+		public static GPGPlayerInfo getLocalPlayerInfo() { return signedIn ? localPlayer : null; }
 
 		public static void saveSnapshot(string snapshotName, bool createIfMissing, byte[] data, string description, GPGSnapshotConflictPolicy policy)
 		{
