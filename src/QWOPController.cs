@@ -203,9 +203,10 @@ public class QWOPController : MonoBehaviour {
 
 	void CheckIfGameEnded()
 	{
-		//When distance > 36, set the speed to zero.
+		//When distance > 36, set the speed to zero and stop the speed ticks.
 		if (horsePlayer.GetComponent<MegaShapeFollow>().distance > 36f)
 		{
+			CancelInvoke ("UpdateSpeed");
 			horsePlayer.GetComponent<MegaShapeFollow>().speed = 0f;
 		}
 	
@@ -346,7 +347,7 @@ public class QWOPController : MonoBehaviour {
 			}
 		} else {
 			if (particleController.particle.gameObject.activeSelf) {
-				particleController.particle.Stop ();
+				particleController.Stop ();
 			}
 		}
 	}

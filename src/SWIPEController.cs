@@ -121,6 +121,9 @@ public class SWIPEController : MonoBehaviour
 		Transform startButton = theButtons.GetChild(startIndex);
 		startButton.FindChild("Active").gameObject.SetActive(true);
 	    startButton.FindChild("Inactive").gameObject.SetActive(false);
+		Transform endButton = theButtons.GetChild(endIndex);
+		endButton.FindChild("Active").gameObject.SetActive(false);
+		endButton.FindChild("Inactive").gameObject.SetActive(true);
 		
 		foreach(Transform buttonTransform in theButtons)
 		{
@@ -130,8 +133,8 @@ public class SWIPEController : MonoBehaviour
 	
 	public static float NewButtonPosition()
 	{
-		// Range(0, 9) returns 0 to 8, so case 9 is never chosen.
-		int range = Random.Range(0, 9);
+		// Range(0, 10) returns 0 to 9, one case each.
+		int range = Random.Range(0, 10);
 		float outCome = 0f;
 		
 		switch(range)
@@ -231,6 +234,7 @@ public class SWIPEController : MonoBehaviour
 		// first.
 		if(horsePlayer.GetComponent<MegaShapeFollow>().distance > 36f)
 		{
+			CancelInvoke("UpdateSpeed");
 			horsePlayer.GetComponent<MegaShapeFollow>().speed = 0f;
 		}
 		
@@ -386,7 +390,7 @@ public class SWIPEController : MonoBehaviour
 		{
 			if(particleController.particle.gameObject.activeSelf)
 			{
-				particleController.particle.Stop();
+				particleController.Stop();
 			}
 		}
 	}

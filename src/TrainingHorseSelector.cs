@@ -15,7 +15,7 @@ public class TrainingHorseSelector : MonoBehaviour {
     public Renderer horseRenderer;
     public Animation horseAnim;
 
-    List<HorseData> horses;
+    List<HorseData> horses = new List<HorseData>();
 
     /// <summary>
     /// This is static, so the last selection carries over between visits to the screen.
@@ -47,8 +47,6 @@ public class TrainingHorseSelector : MonoBehaviour {
         {
             Debug.LogError("You have no horse on your profile. Please breed a new one.");
         }
-        // When the list is empty, horses is never created, so this line throws right after the
-        // error is logged.
         currentHorseIndex = Mathf.Clamp(currentHorseIndex, 0, horses.Count - 1);
     }
 
@@ -119,6 +117,8 @@ public class TrainingHorseSelector : MonoBehaviour {
     void UpdateHorseData()
     {
         // Changing the horse here also changes SelectedHorse, which the rest of the game reads.
+        // With no horses there is nothing to show.
+        if (horses.Count == 0) return;
         SelectedHorse.data = horses[currentHorseIndex];
         SelectedHorse.RefreshXMLData();
 

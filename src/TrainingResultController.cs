@@ -444,8 +444,9 @@ public class TrainingResultController : MonoBehaviour {
 
 
 
-		// When the last star is spent, input closes and the save follows after a 3s delay.
-		if (usedStat == numOfStars) {
+		// When the last star is spent, input closes and the save follows after a 3s delay, unless
+		// that star filled every stat and the save is already on its way.
+		if (usedStat == numOfStars && !IsInvoking("TapAnywhereToContinue")) {
 			DeactivateStats();
 			Invoke("TapAnywhereToContinue", 3f);
 		}

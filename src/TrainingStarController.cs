@@ -13,17 +13,16 @@ public class TrainingStarController : MonoBehaviour {
 	
 	void Update () {
 		if (! isGameEnded) {
-			// Each star fires inside a 0.1 window of distance; a frame step bigger than that would
-			// skip the star.
-			if (horseFollow.distance >=  5f && horseFollow.distance < 5.1f) {
+			// Each star fires once its distance is passed, however far a frame steps.
+			if (horseFollow.distance >=  5f && horseFollow.distance < 10f) {
 				TriggerStar (0);
-			} else if (horseFollow.distance >= 10f && horseFollow.distance < 10.1f) {
+			} else if (horseFollow.distance >= 10f && horseFollow.distance < 15f) {
 				TriggerStar (1);
-			} else if (horseFollow.distance >= 15f && horseFollow.distance < 15.1f) {
+			} else if (horseFollow.distance >= 15f && horseFollow.distance < 22f) {
 				TriggerStar (2);
-			} else if (horseFollow.distance >= 22f && horseFollow.distance < 22.1f) {
+			} else if (horseFollow.distance >= 22f && horseFollow.distance < 29f) {
 				TriggerStar (3);
-			} else if (horseFollow.distance >= 29f && horseFollow.distance < 29.1f) {
+			} else if (horseFollow.distance >= 29f) {
 				TriggerStar (4);
 			}
 		}
@@ -31,7 +30,7 @@ public class TrainingStarController : MonoBehaviour {
 	
 	void TriggerStar (int starIndex)
 	{
-		// Several frames fall inside the window, so isTriggered stops repeat counting.
+		// Many frames fall inside each range, so isTriggered stops repeat counting.
 		if (!  trainingStars[starIndex].isTriggered) {
 			trainingStars [starIndex].ActivateStar ();
 			TrainingResultController.starPoints++;

@@ -123,7 +123,8 @@ public class TutorialSceneController : MonoBehaviour
 		{
 			if (HasRemainingSequence())
 			{
-				TutSequence thisSeq = GetCurrentSequence();
+				// The saved index already points past the step that closed.
+				TutSequence thisSeq = sequences[GetSceneTutIndex() - 1];
 				if (thisSeq != null)
 				{
 					// Only autoProceed steps move to the next step on close; other steps wait for
@@ -139,8 +140,8 @@ public class TutorialSceneController : MonoBehaviour
 		if (HasRemainingSequence())
 		{
 			bool skipThis = false;
-			// Skips every step whose condition returns false. The condition method must be public
-			// and take no arguments, or the lookup gives null.
+			// Skips every step whose condition returns false, up to the end of the steps. The
+			// condition method must be public and take no arguments, or the lookup gives null.
 			do
 			{
 				TutSequence currSeq = GetCurrentSequence();
@@ -154,8 +155,9 @@ public class TutorialSceneController : MonoBehaviour
 				}
 				else skipThis = false;
 			}
-			while (skipThis);
+			while (skipThis && HasRemainingSequence());
 			
+			if (!HasRemainingSequence()) return;
 			CheckAndCancelInvoke("ShowCurrentSequence");
 			// Delayed so the show runs on a later frame, and the cancel above keeps only one
 			// pending show.

@@ -164,6 +164,8 @@ public class TrainingTests : GameTest
 		Assert.Equal(5, TrainingResultController.starPoints);
 		Assert.InRange(TrainingTimer.timeLeft, 1f, 45f);
 		Assert.Equal("Comet", run.resultController.horseName.text);
+		// The last star fills the last stat that is not full; the result is still saved once.
+		SelectedHorse.UpdateTrainingStats(new HorseStats(18, 17, 20, 20, 20, 20));
 
 		Host.Run(5f);
 		Transform starter = run.resultController.statsParent.Find("starter");
@@ -174,8 +176,8 @@ public class TrainingTests : GameTest
 		Host.Run(3.5f);
 
 		Dictionary<string, string> horse = DQData.getHorseDetails("Comet");
-		Assert.Equal("3", horse["TrainingStat_starter"]);
-		Assert.Equal("2", horse["TrainingStat_burst"]);
+		Assert.Equal("20", horse["TrainingStat_starter"]);
+		Assert.Equal("20", horse["TrainingStat_burst"]);
 		Assert.NotEqual("0", DQData.GetTrainingActivities("1"));
 		Assert.InRange(SelectedHorse.GetRemainingRestTime(), 1f, 1.3f);
 		Assert.True(run.resultController.tapLabel.activeSelf);

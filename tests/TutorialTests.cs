@@ -33,7 +33,7 @@ public class TutorialTests : GameTest
 		ItemsTutorialCondition condition = Make<ItemsTutorialCondition>("Condition", root);
 		tutorial.sequences = new[] {
 			new TutorialSceneController.TutSequence { objectToHighlight = buttons[0], description = "Tap your horse", autoProceed = true },
-			new TutorialSceneController.TutSequence { objectToHighlight = buttons[1], description = "Your helmet", autoProceed = true,
+			new TutorialSceneController.TutSequence { objectToHighlight = buttons[1], description = "Your helmet", autoProceed = false,
 				conditionScript = condition, conditionFunctionName = "HasHelmet" },
 			new TutorialSceneController.TutSequence { objectToHighlight = buttons[2], description = "Off to the races", ENDOFTUTORIAL = true } };
 		Host.Step();
@@ -68,6 +68,15 @@ public class TutorialTests : GameTest
 		Tap(2);
 		Assert.False(Overlay.gameObject.activeSelf);
 		Assert.True(buttons[1].GetComponent<Collider>().enabled);
+
+		// A tutorial whose last step's condition fails ends after the step before it.
+		DQData.UpdateUsersData("tutorialDone", "0", "string");
+		TutorialSceneController more = Make<TutorialSceneController>("More");
+		more.id = "more";
+		more.sequences = new[] { tutorial.sequences[0], tutorial.sequences[1] };
+		Host.Step();
+		Tap(0);
+		Assert.False(Overlay.gameObject.activeSelf);
 	}
 
 	[Fact]
