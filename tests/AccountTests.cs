@@ -215,6 +215,16 @@ public class AccountTests : GameTest
 		Assert.Contains("<coins>2150</coins>", File.ReadAllText(Cloud("state_data")));
 	}
 
+	/// A new profile on the migration screen, which asks about the old one.
+	static MigrationDialog AskToMigrate()
+	{
+		DQData.createUserXML();
+		Load("MigrateData");
+		Make<MigrateScript>();
+		Host.Run(0.1f);
+		return Object.FindObjectOfType<MigrationDialog>();
+	}
+
 	[Fact]
 	public void TheOldLocalProfileIsMigratedOrLeftAsThePlayerChooses()
 	{
@@ -222,13 +232,9 @@ public class AccountTests : GameTest
 		Breed("Oldie");
 		Directory.CreateDirectory(Documents + "profiles");
 		File.Copy(Documents + "UserData.xml", Documents + "profiles/profile.xml");
-		DQData.createUserXML();
-		Load("MigrateData");
 		BootScene.RegisterDialogs();
-		Make<MigrateScript>();
-		Host.Run(0.1f);
 
-		MigrationDialog dialog = Object.FindObjectOfType<MigrationDialog>();
+		MigrationDialog dialog = AskToMigrate();
 		Assert.True(dialog.MigrationHolders[0].activeSelf);
 		dialog.SendMessage("TapYes");
 		Host.Step();
@@ -236,11 +242,7 @@ public class AccountTests : GameTest
 		Assert.Equal("Oldie", DQData.getHorseList()[0]["name"]);
 		Assert.Equal("Horses", Application.loadedLevelName);
 
-		DQData.createUserXML();
-		Load("MigrateData");
-		Make<MigrateScript>();
-		Host.Run(0.1f);
-		Object.FindObjectOfType<MigrationDialog>().SendMessage("TapNo");
+		AskToMigrate().SendMessage("TapNo");
 		Host.Step();
 		Assert.Equal("2", DQData.getUdata()["migrate"]);
 		Assert.Empty(DQData.getHorseList());
@@ -256,12 +258,9 @@ public class AccountTests : GameTest
 		Assert.Equal("Horses", Application.loadedLevelName);
 
 		// With the old profile gone by the time the player agrees, the game goes on to breeding.
-		DQData.createUserXML();
-		Load("MigrateData");
-		Make<MigrateScript>();
-		Host.Run(0.1f);
+		dialog = AskToMigrate();
 		File.Delete(Documents + "profiles/profile.xml");
-		Object.FindObjectOfType<MigrationDialog>().SendMessage("TapYes");
+		dialog.SendMessage("TapYes");
 		Host.Step();
 		Assert.Equal("ParentSelector", Application.loadedLevelName);
 	}
