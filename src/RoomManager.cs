@@ -63,7 +63,7 @@ public class RoomManager : TNBehaviour
 		
 		
 		if (!TNManager.isHosting) {
-			playerTNO.Send( (byte)6, Target.Host, new object[]{ TNManager.playerID, TNManager.player.skinIndex, TNManager.player.horseName, TNManager.player.stats, int.Parse(shirtIndex), int.Parse(colorIndex), genderInt});
+			playerTNO.Send(6, Target.Host, new object[]{ TNManager.playerID, TNManager.player.skinIndex, TNManager.player.horseName, TNManager.player.stats, int.Parse(shirtIndex), int.Parse(colorIndex), genderInt});
 		}
 		else {
 			TNManager.player.shirtIndex = int.Parse(shirtIndex);
@@ -81,7 +81,7 @@ public class RoomManager : TNBehaviour
 	void ServerTimeout()
 	{
 		if (TNManager.isHosting)
-			playerTNO.Send( (byte)7, Target.All, new object[]{ TNManager.playerID});
+			playerTNO.Send(7, Target.All, new object[]{ TNManager.playerID});
 	}
 
 	void CheckIfHosting()
@@ -259,14 +259,14 @@ public class RoomManager : TNBehaviour
 			
 			TNObject tno = GetComponent<TNObject>();
 			if (ready) {
-				tno.Send( (byte)1, Target.All, new object[]{ pID});
+				tno.Send(1, Target.All, new object[]{ pID});
 				if (pID != TNManager.hostID) {
 					ShowReadyButton(false);
 					ShowCancelButton(true);
 				}
 			}
 			else {
-				tno.Send( (byte)2, Target.All, new object[]{ pID});
+				tno.Send(2, Target.All, new object[]{ pID});
 				if (pID != TNManager.hostID) {
 					ShowReadyButton(true);
 					ShowCancelButton(false);
@@ -287,22 +287,22 @@ public class RoomManager : TNBehaviour
 		
 		TNManager.player.laneNumber = 1;
 		
-		int[] asdf = new int[2];
-		int tempValue = 2;
+		int[] laneData = new int[2];
+		int laneNumber = 2;
 		for(int i = 0; i < players.size; i++) {
-			players[i].laneNumber = tempValue;
+			players[i].laneNumber = laneNumber;
 			
-			asdf[0] = players[i].id;
-			asdf[1] = tempValue;
+			laneData[0] = players[i].id;
+			laneData[1] = laneNumber;
 			
-			playerTNO.Send( (byte)4, Target.Others, new object[]{ asdf});
-			tempValue++;
+			playerTNO.Send(4, Target.Others, new object[]{ laneData});
+			laneNumber++;
 		}
 		
-		asdf[0] = TNManager.playerID;
-		asdf[1] = TNManager.player.laneNumber;
+		laneData[0] = TNManager.playerID;
+		laneData[1] = TNManager.player.laneNumber;
 		
-		playerTNO.Send( (byte)4, Target.Others, new object[]{ asdf});
+		playerTNO.Send(4, Target.Others, new object[]{ laneData});
 		
 		SendRaceData();
 	}
@@ -324,22 +324,22 @@ public class RoomManager : TNBehaviour
 	{
 		TNet.List<TNet.Player> players = TNManager.players;
 		
-		int[] asd = new int[4];
+		int[] appearance = new int[4];
 		for(int i = 0; i < players.size; i++) {
-			asd[0] = players[i].shirtIndex;
-			asd[1] = players[i].colorIndex;
-			asd[2] = players[i].skinIndex;
-			asd[3] = players[i].gender;
+			appearance[0] = players[i].shirtIndex;
+			appearance[1] = players[i].colorIndex;
+			appearance[2] = players[i].skinIndex;
+			appearance[3] = players[i].gender;
 			
-			playerTNO.Send( (byte)5, Target.Others, new object[]{ players[i].id, asd, players[i].stats, players[i].horseName});
+			playerTNO.Send(5, Target.Others, new object[]{ players[i].id, appearance, players[i].stats, players[i].horseName});
 		}
 		
-		asd[0] = TNManager.player.shirtIndex;
-		asd[1] = TNManager.player.colorIndex;
-		asd[2] = TNManager.player.skinIndex;
-		asd[3] = TNManager.player.gender;
+		appearance[0] = TNManager.player.shirtIndex;
+		appearance[1] = TNManager.player.colorIndex;
+		appearance[2] = TNManager.player.skinIndex;
+		appearance[3] = TNManager.player.gender;
 		
-		playerTNO.Send( (byte)5, Target.Others, new object[]{ TNManager.playerID, asd, TNManager.player.stats, TNManager.player.horseName});
+		playerTNO.Send(5, Target.Others, new object[]{ TNManager.playerID, appearance, TNManager.player.stats, TNManager.player.horseName});
 		UpdateList();
 	}
 	
@@ -351,7 +351,7 @@ public class RoomManager : TNBehaviour
 	public void SetGame()
 	{
 		if (isAllReady && TNManager.players.size != 0) {
-			playerTNO.Send( (byte)3, Target.All, new object[]{});
+			playerTNO.Send(3, Target.All, new object[]{});
 		}
 		else {
 			DSGlobals.ShowDialogBox(popupParent, gameObject, string.Empty, "OK", "Start Game", "Waiting for other players");
@@ -365,7 +365,7 @@ public class RoomManager : TNBehaviour
 	
 	#region rfc
 	
-	[RFC((byte)1)]
+	[RFC(1)]
 	void MakeReady (int playerID)
 	{
 		TNet.Player p = TNManager.GetPlayer(playerID);
@@ -374,7 +374,7 @@ public class RoomManager : TNBehaviour
 		UpdateList();
 	}
 	
-	[RFC((byte)2)]
+	[RFC(2)]
 	void CancelReady (int playerID)
 	{
 		TNet.Player p = TNManager.GetPlayer(playerID);
@@ -383,21 +383,21 @@ public class RoomManager : TNBehaviour
 		UpdateList();
 	}
 	
-	[RFC((byte)3)]
+	[RFC(3)]
 	void StartGame()
 	{
 		if (LobbyConnectionManager.instance.rd != null)
 			Application.LoadLevel(LobbyConstants.mapLevelNames[LobbyConnectionManager.instance.rd.mapIndex]);
 	}
 	
-	[RFC((byte)4)]
+	[RFC(4)]
 	void RaceData(int[] collection)
 	{
 		TNet.Player p = TNManager.GetPlayer(collection[0]);
 		p.laneNumber = collection[1];
 	}
 	
-	[RFC((byte)5)]
+	[RFC(5)]
 	void AssignTextures(int playerID, int[] collection, int[] stats, string horseName)
 	{
 		if (playerID == TNManager.playerID) {
@@ -421,7 +421,7 @@ public class RoomManager : TNBehaviour
 		UpdateList();
 	}
 	
-	[RFC((byte)6)]
+	[RFC(6)]
 	void SetRaceData(int playerID, int skinIndex, string horseName, int[] stats, int jacket, int color, int gender)
 	{
 		TNet.Player p = TNManager.GetPlayer(playerID);
@@ -436,7 +436,7 @@ public class RoomManager : TNBehaviour
 		SetRaceData();
 	}
 	
-	[RFC((byte)7)]
+	[RFC(7)]
 	void ServerTimeout(int playerID)
 	{
 		LobbyConstants.isGameError = true;
