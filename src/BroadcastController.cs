@@ -22,8 +22,7 @@ public class BroadcastController : MonoBehaviour {
 	
 	public void StartBroadcast(){		
 		// 1/50 s gives a 0.02 s interval, so 50 status messages per second.
-		float time = 1/50.0f;		
-		InvokeRepeating("BroadcastRacerStatus", 0.02f, time);
+		InvokeRepeating("BroadcastRacerStatus", 0.02f, 1/50.0f);
 	}
 	
 	/// <summary>
@@ -66,9 +65,9 @@ public class BroadcastController : MonoBehaviour {
 		float currRaceTime = RaceTimerController.raceTime;
 		// Online uses Send, the reliable path. Otherwise SendQuickly is used.
 		if(LobbyConnectionManager.instance.isOnline){
-			GameNetworkManager.tno.Send((byte)7, TNet.Target.All, playerID, distanceCollect, xposCollect, speedCollect, currRaceTime);			
+			GameNetworkManager.tno.Send(7, TNet.Target.All, playerID, distanceCollect, xposCollect, speedCollect, currRaceTime);			
 		}else{
-			GameNetworkManager.tno.SendQuickly((byte)7, TNet.Target.All, playerID, distanceCollect, xposCollect, speedCollect, currRaceTime);			
+			GameNetworkManager.tno.SendQuickly(7, TNet.Target.All, playerID, distanceCollect, xposCollect, speedCollect, currRaceTime);			
 		}
 		
 	}

@@ -125,7 +125,7 @@ public class GameNetworkManager : TNBehaviour {
 	/// <summary>
 	/// RFC ids must match the ids senders use; BroadcastController sends 7.
 	/// </summary>
-	[RFC(1)]
+	[RFC((byte)RFC.Move)]
 	void MoveRight(int playerID, float positionX){			  
 		if(RaceData.GetRacerController(playerID) is MultiplayerController){
 			MultiplayerController racer = (MultiplayerController)RaceData.GetRacerController(playerID);
@@ -137,7 +137,7 @@ public class GameNetworkManager : TNBehaviour {
 				
 	}
 	
-	[RFC(2)]
+	[RFC((byte)RFC.MoveReverse)]
 	void MoveLeft(int playerID, float positionX){		
 		if(RaceData.GetRacerController(playerID) is MultiplayerController){
 			MultiplayerController racer = (MultiplayerController)RaceData.GetRacerController(playerID);
@@ -152,7 +152,7 @@ public class GameNetworkManager : TNBehaviour {
 	/// Each player reports once. When the count equals playerSize, RFC 4 starts the race for all,
 	/// so with 4 players the fourth report does it.
 	/// </summary>
-	[RFC(3)]
+	[RFC((byte)RFC.Ready)]
 	void CheckPlayerCompleted(int playerID){		
 		playerCompleteCount++;		
 		if(playerCompleteCount == playerSize){			
@@ -171,7 +171,7 @@ public class GameNetworkManager : TNBehaviour {
 		}
 	}
 	
-	[RFC(5)]
+	[RFC((byte)RFC.StopMove)]
 	void StopLateral(int playerID){
 		
 		if(RaceData.GetRacerController(playerID) is MultiplayerController){
@@ -187,7 +187,7 @@ public class GameNetworkManager : TNBehaviour {
 	/// racerIDs needs at least two entries. The racer in entry 0 gets CollisionOnFront with the
 	/// racer in entry 1.
 	/// </summary>
-	[RFC(6)]
+	[RFC((byte)RFC.Collision)]
 	void CollisionOnFront(int[] racerIDs){		
 				
 		RacerController home = RaceData.GetRacerController(racerIDs[0]);
