@@ -10,9 +10,9 @@ public class MultiplayerFinalResult : MonoBehaviour {
 	/// </summary>
 	public static int clientFinishCount = 0;
 	
-	string[] name;
-	int[] place;
-	float[] time;
+	string[] racerNames;
+	int[] racerPlaces;
+	float[] racerTimes;
 	
 	bool isGameOver;
 	public static MultiplayerFinalResult instance;
@@ -59,32 +59,32 @@ public class MultiplayerFinalResult : MonoBehaviour {
 		
 		if(RaceData.finishedRacers >= racerSize){
 			
-			List<Racer> temp = RaceData.racers;			
+			List<Racer> sortedRacers = RaceData.racers;			
 			// Ascending race time, so place 1 is the fastest.
-			temp.Sort((Racer t1, Racer t2)=>{
+			sortedRacers.Sort((Racer t1, Racer t2)=>{
 				return t1.raceTime.CompareTo(t2.raceTime);
 			});
-			string[] name_ = new string[racerSize];
-			int[] place_ = new int[racerSize];
-			float[] time_ = new float[racerSize];			
+			string[] names = new string[racerSize];
+			int[] places = new int[racerSize];
+			float[] times = new float[racerSize];			
 			for(int i =0; i < racerSize; i++){
 				// Place is the 1-based position in the sorted list, so list index 0 is place 1.
-				int index = temp.IndexOf(RaceData.racers[i]) + 1;
-				string nameH = RaceData.racers[i].horseName;
-				float timeH = RaceData.racers[i].raceTime;				
-				ResultsController.instance.AddData(nameH, index , timeH, true);
-				place_[i] = index;
-				name_[i] = nameH;
-				time_[i] = timeH;
+				int place = sortedRacers.IndexOf(RaceData.racers[i]) + 1;
+				string horseName = RaceData.racers[i].horseName;
+				float raceTime = RaceData.racers[i].raceTime;				
+				ResultsController.instance.AddData(horseName, place , raceTime, true);
+				places[i] = place;
+				names[i] = horseName;
+				times[i] = raceTime;
 				
 				if(RaceData.racers[i].racerController is MultiplayerController){
-					SelectedHorse.AfterRace(index, timeH, true);
+					SelectedHorse.AfterRace(place, raceTime, true);
 				}
 								
 			}			
 			
 			// Target.All includes the sender, so the host also receives RFC 1.
-			tno.Send(1, TNet.Target.All, name_, place_, time_);			
+			tno.Send(1, TNet.Target.All, names, places, times);			
 		}
 	}
 	
@@ -105,9 +105,9 @@ public class MultiplayerFinalResult : MonoBehaviour {
 			Invoke("ReturnToStable", 30);
 			
 		}else{
-			name = _name;
-			place = _place;
-			time = _time;		
+			racerNames = _name;
+			racerPlaces = _place;
+			racerTimes = _time;		
 			AdMediator.showInterstitial();
 			// Clients poll every 0.5 s until clientFinishCount reaches the racer count.
 			Invoke("RacerFinished", 0.5f);
@@ -122,11 +122,11 @@ public class MultiplayerFinalResult : MonoBehaviour {
 	void RacerFinished(){
 		
 		if(clientFinishCount >= RaceData.racers.Count){		
-			for(int i = 0; i < name.Length; i++){				
-				ResultsController.instance.AddData(name[i], place[i] , time[i], true);	
+			for(int i = 0; i < racerNames.Length; i++){				
+				ResultsController.instance.AddData(racerNames[i], racerPlaces[i] , racerTimes[i], true);	
 				// The host sends its own order, so the local horse is found by its name.
-				if(name[i] == SelectedHorse.data.name){
-					SelectedHorse.AfterRace(place[i], time[i], true);
+				if(racerNames[i] == SelectedHorse.data.name){
+					SelectedHorse.AfterRace(racerPlaces[i], racerTimes[i], true);
 				}
 			}
 			ResultsController.instance.Show();
