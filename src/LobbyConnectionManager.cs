@@ -229,18 +229,18 @@ public class LobbyConnectionManager : TNBehaviour {
 	/// The listed name carries no password: a private room keeps the one this device holds (the
 	/// host's, or the one typed to join).
 	/// </summary>
-	private void SetRoomDetails(string _rd){
-		string[] rdStr = ScriptHelper.Split(_rd, LobbyConstants.separator);
+	private void SetRoomDetails(string listedName){
+		string[] details = ScriptHelper.Split(listedName, LobbyConstants.separator);
 		string password = (rd != null) ? rd.password : string.Empty;
 		rd = new RoomDetails();
-		if(rdStr[3] == "0"){
-			rd.roomName = rdStr[0];
-			rd.maxPlayers = ScriptHelper.GetInt(rdStr[1]);
-			rd.mapIndex = ScriptHelper.GetInt(rdStr[2]);
+		if(details[3] == "0"){
+			rd.roomName = details[0];
+			rd.maxPlayers = ScriptHelper.GetInt(details[1]);
+			rd.mapIndex = ScriptHelper.GetInt(details[2]);
 		}else{
-			rd.roomName = rdStr[0];
-			rd.maxPlayers = ScriptHelper.GetInt(rdStr[1]);
-			rd.mapIndex = ScriptHelper.GetInt(rdStr[2]);
+			rd.roomName = details[0];
+			rd.maxPlayers = ScriptHelper.GetInt(details[1]);
+			rd.mapIndex = ScriptHelper.GetInt(details[2]);
 			rd.isPrivate = true;
 			rd.password = password;
 		}

@@ -3,9 +3,9 @@ using TNet;
 
 public class LobbyConstants
 {
-    public static Color c41 = new Color (0.161f, 0.161f, 0.161f);
-	public static Color c72 = new Color (0.282f, 0.282f, 0.282f);
-	public static Color c2551020 = new Color(1f, 0.40f, 0f);
+    public static Color deselectedColor = new Color (0.161f, 0.161f, 0.161f);
+	public static Color deselectedIconColor = new Color (0.282f, 0.282f, 0.282f);
+	public static Color selectedColor = new Color(1f, 0.40f, 0f);
 	public static RoomItem selectedRI;
 	public static ServerList.Entry sEnt;//Selected room
 	

@@ -27,19 +27,19 @@ public class RoomItem : MonoBehaviour {
 			LobbyConstants.selectedRI.Deselect();
 		
 		//Set color of selected item.
-		roomName.color = LobbyConstants.c2551020;
-		mapName.color = LobbyConstants.c2551020;
-		capacity.color = LobbyConstants.c2551020;
-		lockIcon.color = LobbyConstants.c2551020;
+		roomName.color = LobbyConstants.selectedColor;
+		mapName.color = LobbyConstants.selectedColor;
+		capacity.color = LobbyConstants.selectedColor;
+		lockIcon.color = LobbyConstants.selectedColor;
 		//set to new RoomItem, RoomItem which was SELECTED.
 		LobbyConstants.selectedRI = gameObject.GetComponent<RoomItem>();
 	}
 	
 	public void Deselect(){
-		roomName.color = LobbyConstants.c41;
-		mapName.color = LobbyConstants.c41;
-		capacity.color = LobbyConstants.c41;
-		lockIcon.color = LobbyConstants.c72;
+		roomName.color = LobbyConstants.deselectedColor;
+		mapName.color = LobbyConstants.deselectedColor;
+		capacity.color = LobbyConstants.deselectedColor;
+		lockIcon.color = LobbyConstants.deselectedIconColor;
 	}
 	
 	public void SetPrivate(bool _private) {
