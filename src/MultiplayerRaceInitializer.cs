@@ -111,8 +111,8 @@ public class MultiplayerRaceInitializer : MonoBehaviour
 	{
 		// Textures come from Resources by index, such as "horse textures/3" or "jockey
 		// textures/jock2/4"; a missing asset yields null.
-		Texture horseSkinClone = (Texture)Resources.Load("horse textures/"+ skinIndex) as Texture;
-		Texture jockeyTextureClone = (Texture)Resources.Load("jockey textures/jock"+shirtIndex+"/"+colorIndex) as Texture;
+		Texture horseSkinClone = Resources.Load("horse textures/"+ skinIndex) as Texture;
+		Texture jockeyTextureClone = Resources.Load("jockey textures/jock"+shirtIndex+"/"+colorIndex) as Texture;
 		
 		AddPreRaceData(horseName, playerName, horseSkinClone, jockeyTextureClone, stats, playerID);
 		
@@ -132,7 +132,7 @@ public class MultiplayerRaceInitializer : MonoBehaviour
 		controller.pathFollower.Targets[0].shape = trackPath;
 		
 		// Saddle texture follows spawn order i, not the player.
-		Texture saddleTextureClone = (Texture)Resources.Load("saddle texture/"+i) as Texture;
+		Texture saddleTextureClone = Resources.Load("saddle texture/"+i) as Texture;
 		RacerTexturer texturer = racer.GetComponent<RacerTexturer>();
 		texturer.jockeyTex = jockeyTex;
 		texturer.horseTex = horseTex;
