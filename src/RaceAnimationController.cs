@@ -67,23 +67,23 @@ public class RaceAnimationController : MonoBehaviour
 		if (this.racerController.speed > this.trotSpeed)
 		{
 			this.CheckCurrentAnimIf(RaceAnimationController.CurrentPlayingAnim.Gallop);
-			float num = this.racerController.speed / this.normalSpeed;
-			this.horseAnimation[this.gallopAnimName].speed = num;
-			this.jockeyAnimation[this.gallopAnimName].speed = num;
+			float playbackSpeed = this.racerController.speed / this.normalSpeed;
+			this.horseAnimation[this.gallopAnimName].speed = playbackSpeed;
+			this.jockeyAnimation[this.gallopAnimName].speed = playbackSpeed;
 		}
 		else if (this.racerController.speed < this.trotSpeed && this.racerController.speed > this.walkSpeed)
 		{
 			this.CheckCurrentAnimIf(RaceAnimationController.CurrentPlayingAnim.Trot);
-			float num2 = this.racerController.speed / this.trotSpeed;
-			this.horseAnimation[this.trotAnimName].speed = num2;
-			this.jockeyAnimation[this.trotAnimName].speed = num2;
+			float playbackSpeed = this.racerController.speed / this.trotSpeed;
+			this.horseAnimation[this.trotAnimName].speed = playbackSpeed;
+			this.jockeyAnimation[this.trotAnimName].speed = playbackSpeed;
 		}
 		else
 		{
 			this.CheckCurrentAnimIf(RaceAnimationController.CurrentPlayingAnim.Walk);
-			float num3 = this.racerController.speed / this.walkSpeed;
-			this.horseAnimation[this.walkAnimName].speed = num3;
-			this.jockeyAnimation[this.trotAnimName].speed = num3;
+			float playbackSpeed = this.racerController.speed / this.walkSpeed;
+			this.horseAnimation[this.walkAnimName].speed = playbackSpeed;
+			this.jockeyAnimation[this.trotAnimName].speed = playbackSpeed;
 		}
 	}
 

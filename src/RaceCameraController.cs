@@ -151,10 +151,10 @@ public class RaceCameraController : MonoBehaviour
 			this.thisTransform.position = Vector3.Lerp(this.previousPos, this.currentCameraPlacement.thisTransform.position, this.interpolationT);
 			this.raceCamera.fieldOfView = Mathf.Lerp(this.previousFOV, this.currentCameraPlacement.fieldOfView, this.interpolationT);
 			// LerpAngle per axis takes the short way round, so 350° to 10° turns 20° and not 340°.
-			float num = Mathf.LerpAngle(this.previousAngles.x, this.currentCameraPlacement.thisTransform.eulerAngles.x, this.interpolationT);
-			float num2 = Mathf.LerpAngle(this.previousAngles.y, this.currentCameraPlacement.thisTransform.eulerAngles.y, this.interpolationT);
-			float num3 = Mathf.LerpAngle(this.previousAngles.z, this.currentCameraPlacement.thisTransform.eulerAngles.z, this.interpolationT);
-			this.thisTransform.eulerAngles = new Vector3(num, num2, num3);
+			float lerpedX = Mathf.LerpAngle(this.previousAngles.x, this.currentCameraPlacement.thisTransform.eulerAngles.x, this.interpolationT);
+			float lerpedY = Mathf.LerpAngle(this.previousAngles.y, this.currentCameraPlacement.thisTransform.eulerAngles.y, this.interpolationT);
+			float lerpedZ = Mathf.LerpAngle(this.previousAngles.z, this.currentCameraPlacement.thisTransform.eulerAngles.z, this.interpolationT);
+			this.thisTransform.eulerAngles = new Vector3(lerpedX, lerpedY, lerpedZ);
 			if (this.interpolationT >= 1f)
 			{
 				this.interpolating = false;

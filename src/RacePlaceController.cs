@@ -17,24 +17,24 @@ public class RacePlaceController : MonoBehaviour
 	{
 		// Sorts all racers by distance along the path, furthest first.
 		RacerController.racersPlace.Sort((RacerController racer1, RacerController racer2) => racer2.pathFollower.distance.CompareTo(racer1.pathFollower.distance));
-		int num = RacerController.racersPlace.IndexOf(this.racerToCheck) + 1;
-		string text = num.ToString();
+		int place = RacerController.racersPlace.IndexOf(this.racerToCheck) + 1;
+		string placeText = place.ToString();
 		// Places run from 1 to 8, so "th" covers 4th and beyond.
-		switch (num)
+		switch (place)
 		{
 		case 1:
-			text += "st";
+			placeText += "st";
 			break;
 		case 2:
-			text += "nd";
+			placeText += "nd";
 			break;
 		case 3:
-			text += "rd";
+			placeText += "rd";
 			break;
 		default:
-			text += "th";
+			placeText += "th";
 			break;
 		}
-		this.label.text = text;
+		this.label.text = placeText;
 	}
 }

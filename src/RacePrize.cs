@@ -91,68 +91,68 @@ public class RacePrize
 	{
 		// The track name only decides whether it is the Derby track; unknown tracks count as class
 		// E.
-		string text;
+		string trackClass;
 		switch (mapName)
 		{
 		case "carlyle-classic":
-			text = "E";
+			trackClass = "E";
 			break;
 		case "ocala-oaks":
-			text = "D";
+			trackClass = "D";
 			break;
 		case "betty-lamar":
-			text = "C";
+			trackClass = "C";
 			break;
 		case "royal-baron":
-			text = "B";
+			trackClass = "B";
 			break;
 		case "johnwhitney-stakes":
-			text = "A";
+			trackClass = "A";
 			break;
 		case "derby-cup":
-			text = "Derby";
+			trackClass = "Derby";
 			break;
 		default:
-			text = "E";
+			trackClass = "E";
 			break;
 		}
-		int[] array;
+		int[] prizes;
 		switch (horseClass)
 		{
 		case "Derby":
-			array = RacePrize.classDerby;
+			prizes = RacePrize.classDerby;
 			break;
 		case "A":
-			array = RacePrize.classA;
+			prizes = RacePrize.classA;
 			break;
 		case "B":
-			array = RacePrize.classB;
+			prizes = RacePrize.classB;
 			break;
 		case "C":
-			array = RacePrize.classC;
+			prizes = RacePrize.classC;
 			break;
 		case "D":
-			array = RacePrize.classD;
+			prizes = RacePrize.classD;
 			break;
 		case "E":
-			array = RacePrize.classE;
+			prizes = RacePrize.classE;
 			break;
 		default:
-			array = RacePrize.classE;
+			prizes = RacePrize.classE;
 			break;
 		}
 		// Places past the table length get the last entry; the table has 10 places.
-		if (raceStanding > array.Length)
+		if (raceStanding > prizes.Length)
 		{
-			raceStanding = array.Length;
+			raceStanding = prizes.Length;
 		}
 		// raceStanding is 1-based; a value below 1 throws.
-		int num = array[raceStanding - 1];
+		int prize = prizes[raceStanding - 1];
 		// A Derby-class horse earns half off the Derby track: 2nd place pays 350 / 2 = 175.
-		if (text != "Derby" && horseClass == "Derby")
+		if (trackClass != "Derby" && horseClass == "Derby")
 		{
-			num /= 2;
+			prize /= 2;
 		}
-		return num;
+		return prize;
 	}
 }

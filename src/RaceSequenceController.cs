@@ -47,10 +47,10 @@ public class RaceSequenceController : MonoBehaviour
 	public void PreFinishLine()
 	{
 		RaceCameraController.instance.FinishLineView();
-		int num = RacerController.racersPlace.IndexOf(PlayerController.instance);
+		int placeIndex = RacerController.racersPlace.IndexOf(PlayerController.instance);
 		this.raceUITween.Play(false);
 		// Top three gets a stronger slow-motion, 0.2 against 0.5.
-		if (num < 3)
+		if (placeIndex < 3)
 		{
 			TimeScaleController.instance.SetTimeScale(0.2f);
 		}

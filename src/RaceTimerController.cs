@@ -24,26 +24,26 @@ public class RaceTimerController : MonoBehaviour
 
 	public static string ConvertToReadableStr(float time)
 	{
-		int num = Mathf.FloorToInt(time / 60f);
-		float num2 = time - (float)(num * 60);
+		int minutes = Mathf.FloorToInt(time / 60f);
+		float seconds = time - (minutes * 60);
 		// 75.5 s gives "01:15:50": minutes, then seconds with the decimal point replaced by a
 		// colon.
-		string text = num2.ToString("00.00", System.Globalization.CultureInfo.InvariantCulture).Replace(".", ":");
-		return num.ToString("D2") + ":" + text;
+		string secondsText = seconds.ToString("00.00", System.Globalization.CultureInfo.InvariantCulture).Replace(".", ":");
+		return minutes.ToString("D2") + ":" + secondsText;
 	}
 
 	public static string ConvertToReadableStrDetailed(float time)
 	{
-		int num = Mathf.FloorToInt(time / 60f);
-		float num2 = time - (float)(num * 60);
-		string text = num2.ToString("00.000", System.Globalization.CultureInfo.InvariantCulture).Replace(".", ":");
-		return num.ToString("D2") + ":" + text;
+		int minutes = Mathf.FloorToInt(time / 60f);
+		float seconds = time - (minutes * 60);
+		string secondsText = seconds.ToString("00.000", System.Globalization.CultureInfo.InvariantCulture).Replace(".", ":");
+		return minutes.ToString("D2") + ":" + secondsText;
 	}
 
 	public static string ConvertToReadableMinSec(float time)
 	{
-		int num = Mathf.FloorToInt(time / 60f);
-		int num2 = Mathf.FloorToInt(time - (float)(num * 60));
-		return num.ToString("D2") + ":" + num2.ToString("D2");
+		int minutes = Mathf.FloorToInt(time / 60f);
+		int seconds = Mathf.FloorToInt(time - (minutes * 60));
+		return minutes.ToString("D2") + ":" + seconds.ToString("D2");
 	}
 }
