@@ -95,8 +95,8 @@ public class RaceHorseSoundsController : MonoBehaviour
 		// Throws if no instance has run Start yet.
 		foreach (RaceHorseSoundsController current in RaceHorseSoundsController.instances)
 		{
-			current.gallopSource.volume = (float)((!enable) ? 0 : 1);
-			current.whipSource.volume = (float)((!enable) ? 0 : 1);
+			current.gallopSource.volume = ((!enable) ? 0 : 1);
+			current.whipSource.volume = ((!enable) ? 0 : 1);
 		}
 	}
 }

@@ -73,9 +73,9 @@ public class RaceIntroController : MonoBehaviour
 		for (int i = 0; i < RaceData.racers.Count; i++)
 		{
 			// One racer every 3 s, with the race starting 3 s after the last one.
-			base.Invoke("LoadNewRacer", (float)i * this.introInterval);
+			base.Invoke("LoadNewRacer", i * this.introInterval);
 		}
-		base.Invoke("StartRace", (float)RaceData.racers.Count * this.introInterval);
+		base.Invoke("StartRace", RaceData.racers.Count * this.introInterval);
 	}
 
 	private void LoadNewRacer()
@@ -90,12 +90,12 @@ public class RaceIntroController : MonoBehaviour
 		this.horse.material.mainTexture = RaceData.racers[this.currentRacerIndex].horseTexture;
 		this.saddle.material.mainTexture = RaceData.racers[this.currentRacerIndex].saddleTexture;
 		// Stats are treated as percentages; 45 fills 45% of the bar.
-		this.burstFactor = (float)RaceData.racers[this.currentRacerIndex].stats.burst * 0.01f;
-		this.starterFactor = (float)RaceData.racers[this.currentRacerIndex].stats.starter * 0.01f;
-		this.competitorFactor = (float)RaceData.racers[this.currentRacerIndex].stats.competitor * 0.01f;
-		this.leaderFactor = (float)RaceData.racers[this.currentRacerIndex].stats.leader * 0.01f;
-		this.closerFactor = (float)RaceData.racers[this.currentRacerIndex].stats.closer * 0.01f;
-		this.enduranceFactor = (float)RaceData.racers[this.currentRacerIndex].stats.endurance * 0.01f;
+		this.burstFactor = RaceData.racers[this.currentRacerIndex].stats.burst * 0.01f;
+		this.starterFactor = RaceData.racers[this.currentRacerIndex].stats.starter * 0.01f;
+		this.competitorFactor = RaceData.racers[this.currentRacerIndex].stats.competitor * 0.01f;
+		this.leaderFactor = RaceData.racers[this.currentRacerIndex].stats.leader * 0.01f;
+		this.closerFactor = RaceData.racers[this.currentRacerIndex].stats.closer * 0.01f;
+		this.enduranceFactor = RaceData.racers[this.currentRacerIndex].stats.endurance * 0.01f;
 		this.playerandHorseName.text = RaceData.racers[this.currentRacerIndex].playerName + "\n" + RaceData.racers[this.currentRacerIndex].horseName;
 		this.nameBgAdjuster.UpdateStretch();
 		this.namesSlideIn.Reset();
@@ -147,8 +147,8 @@ public class RaceIntroController : MonoBehaviour
 
 	private void Swap(float[] arr, int id1, int id2)
 	{
-		float num = arr[id1];
+		float temp = arr[id1];
 		arr[id1] = arr[id2];
-		arr[id2] = num;
+		arr[id2] = temp;
 	}
 }
