@@ -34,15 +34,15 @@ public class AIController : RacerController
 	{
 		if (convergeStart) {
 			
-			bool raycastFront = !RaycastFront();
+			bool frontClear = !RaycastFront();
 			bool faster = false;
-			if (!raycastFront)
+			if (!frontClear)
 				faster = IsFasterThanFront();
 				
-			bool raycastLeft = !RaycastLeft();
-			bool raycastRight = !RaycastRight();
+			bool leftClear = !RaycastLeft();
+			bool rightClear = !RaycastRight();
 			
-			if (commitToOvertakeOnRight && raycastRight) {
+			if (commitToOvertakeOnRight && rightClear) {
 				MoveRight();
 				if (!faster) {
 					commitToOvertakeOnRight = false;
@@ -51,8 +51,8 @@ public class AIController : RacerController
 					Invoke("UnfreezeLateral", 6);
 				}
 			}
-			else if (!raycastFront && faster) {
-				if (raycastRight) {
+			else if (!frontClear && faster) {
+				if (rightClear) {
 					commitToOvertakeOnRight = true;
 					MoveRight();
 				}
@@ -61,7 +61,7 @@ public class AIController : RacerController
 					StopLateralMovement();
 				}
 			}
-			else if (raycastLeft && !IsInInnerMostLane() && !freezelateral) {
+			else if (leftClear && !IsInInnerMostLane() && !freezelateral) {
 				MoveLeft();
 			}
 			else
@@ -90,10 +90,10 @@ public class AIController : RacerController
 	
 	void SetupWhipInterval()
 	{
-		float f = pathFollower.Targets[0].shape.splines[0].length;
-		float z = f / baseSpeed;
+		float trackLength = pathFollower.Targets[0].shape.splines[0].length;
+		float runTime = trackLength / baseSpeed;
 		
-		whipInterval = (z / whipCount);
+		whipInterval = (runTime / whipCount);
 		
 		whipRecycleMultiplier = 1f / whipRecycleTime;
 		
