@@ -163,46 +163,46 @@ public class CampaignController : MonoBehaviour {
     /// also leaves out the intro.
     /// </summary>
     string showTrackDescription(int id, int isQualifier = 0) {
-        string desc = string.Empty, desc1 = string.Empty;
+        string description = string.Empty, intro = string.Empty;
         switch (id) { 
             case 0: 
                 if (isQualifier == 0) {
-                    desc1 = "Carlyle Classic, the host for the season’s kick-off is located 30miles North of Tapsy City. \n \n";
+                    intro = "Carlyle Classic, the host for the season’s kick-off is located 30miles North of Tapsy City. \n \n";
                 }
-                desc = desc1 + "- 1-mile oval \n- Homestretch: 90 feet wide \n- Backstretch: 80 feet wide \n- 5% banking on turns \n- Distance from the start/finish line to the first turn: 330 feet \n- Surface: sandy loam"; 
+                description = intro + "- 1-mile oval \n- Homestretch: 90 feet wide \n- Backstretch: 80 feet wide \n- 5% banking on turns \n- Distance from the start/finish line to the first turn: 330 feet \n- Surface: sandy loam"; 
                 break;
             case 1:
                 if (isQualifier == 0) {
-                    desc1 = "Ocala Oaks, a race track with a very generous stabling facility is located 15miles West of Tapsy City. \n \n";
+                    intro = "Ocala Oaks, a race track with a very generous stabling facility is located 15miles West of Tapsy City. \n \n";
                 }
-                desc = desc1 + "- 1-mile oval (2 furlong, 7 furlong chutes) \n- 85 feet wide \n- 6% banking on turns \n- Distance from 6 furlong start to first turn: 1,650 feet \n- Distance from final turn to finish line: 975 feet \n- Surface: Polytrack"; 
+                description = intro + "- 1-mile oval (2 furlong, 7 furlong chutes) \n- 85 feet wide \n- 6% banking on turns \n- Distance from 6 furlong start to first turn: 1,650 feet \n- Distance from final turn to finish line: 975 feet \n- Surface: Polytrack"; 
                 break;
             case 2:
                 if (isQualifier == 0) {
-                    desc1 = "Betty Lamar, rated as one of the best surface racing track is located 20miles North-West of Tapsy City. \n \n";
+                    intro = "Betty Lamar, rated as one of the best surface racing track is located 20miles North-West of Tapsy City. \n \n";
                 }
-                desc = desc1 + "- 1-mile oval with a one mile chute \n- 75 feet wide \n- 4 1/2% banking on turns \n- Distance from final turn to finish line: 976 feet \n- Surface: sandy loam"; 
+                description = intro + "- 1-mile oval with a one mile chute \n- 75 feet wide \n- 4 1/2% banking on turns \n- Distance from final turn to finish line: 976 feet \n- Surface: sandy loam"; 
                 break;
             case 3:
                 if (isQualifier == 0) {
-                    desc1 = "Royal Baron located 50miles South-East of Tapsy City. Consistently regarded as the greenest horse racing track. \n \n";
+                    intro = "Royal Baron located 50miles South-East of Tapsy City. Consistently regarded as the greenest horse racing track. \n \n";
                 }
-                desc = desc1 + "- 1-mile oval \n- 75 feet wide \n- 4% banking on turns \n- Distance from final turn to finish line: 930 feet \n- Surface: Polytrack"; 
+                description = intro + "- 1-mile oval \n- 75 feet wide \n- 4% banking on turns \n- Distance from final turn to finish line: 930 feet \n- Surface: Polytrack"; 
                 break;
             case 4:
                 if (isQualifier == 0) {
-                    desc1 = "Johnwhitney Stakes is located 10 miles North-East of Tapsy City. This horse race track is the venue for the final tournament before the Derby Cup. \n \n";
+                    intro = "Johnwhitney Stakes is located 10 miles North-East of Tapsy City. This horse race track is the venue for the final tournament before the Derby Cup. \n \n";
                 }
-                desc = desc1 + "- 1-mile oval with a one mile chute \n- Homestretch: 92 feet wide \n- Backstretch: 92 feet wide \n- 4 1/2% banking on turns \n- Distance from final turn to finish line: 1,028 feet \n- Surface: loose Polytrack"; 
+                description = intro + "- 1-mile oval with a one mile chute \n- Homestretch: 92 feet wide \n- Backstretch: 92 feet wide \n- 4 1/2% banking on turns \n- Distance from final turn to finish line: 1,028 feet \n- Surface: loose Polytrack"; 
                 break;
             case 5:
                 if (isQualifier == 0) {
-                    desc1 = "Derby Cup, a horse racing track located at the heart of Tapsy City, where the final racing event of the year are held. \n \n";
+                    intro = "Derby Cup, a horse racing track located at the heart of Tapsy City, where the final racing event of the year are held. \n \n";
                 }
-                desc = desc1 + "- 1-mile oval with a one mile chute \n- Homestretch: 80 feet wide \n- Backstretch: 80 feet wide \n- 4% banking on turns \n- Distance from 1-1⁄16 mile start to first turn: 485 feet \n- Distance from 1-1/8 mile start to first turn: 815 feet \n- Distance from final turn to finish line: 1,235 feet \n- Surface: sandy loam"; 
+                description = intro + "- 1-mile oval with a one mile chute \n- Homestretch: 80 feet wide \n- Backstretch: 80 feet wide \n- 4% banking on turns \n- Distance from 1-1⁄16 mile start to first turn: 485 feet \n- Distance from 1-1/8 mile start to first turn: 815 feet \n- Distance from final turn to finish line: 1,235 feet \n- Surface: sandy loam"; 
                 break;
         }
-        return desc;
+        return description;
     }
 
     bool StringToBool(string str) {
@@ -279,7 +279,7 @@ public class CampaignController : MonoBehaviour {
                 // racersCount - 1 names in the list.
                 string aiName = aiNames[Random.Range(0, aiNames.Count)];
                 aiNames.Remove(aiName);
-                string data = string.Empty;
+                string aiPlayerName = string.Empty;
                 // Integer Random.Range does not include the upper bound, so horse skins are 1 to
                 // 14, jackets 1 to 13, and colours 1 to 10.
                 Texture horseTexture = Resources.Load("horse textures/" + Random.Range(1, 15)) as Texture;
@@ -311,7 +311,7 @@ public class CampaignController : MonoBehaviour {
                 horseCombinedStats = HorseStats.CombineStats(horseCombinedStats, aiFeedStats);
                 horseCombinedStats = HorseStats.CombineStats(horseCombinedStats, aiStats);
 
-                RaceInitializer.AddPreRaceData(aiName, data, horseTexture, jockeyTexture, new RaceStats(horseCombinedStats), i);
+                RaceInitializer.AddPreRaceData(aiName, aiPlayerName, horseTexture, jockeyTexture, new RaceStats(horseCombinedStats), i);
             }
         }
     }

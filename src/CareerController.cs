@@ -75,21 +75,21 @@ public class CareerController : MonoBehaviour {
 		
 	}
 
-	IEnumerator CreateLogs( string trophy1 ){
+	IEnumerator CreateLogs( string trophy ){
 		
-		UpdateTrophySprite(trophy1);
+		UpdateTrophySprite(trophy);
 		raceWonGUI.text = GetRaceWonCount().ToString();
 		
-		Dictionary<string,string> GetGoldRecords = DQCareer.getTrophyData(trophy1);
+		Dictionary<string,string> goldRecords = DQCareer.getTrophyData(trophy);
 		// Same halving as GetRaceWonCount: one record per "{i}_name"/"{i}_time" pair.
-		int totalRecords = GetGoldRecords.Count/2;
+		int totalRecords = goldRecords.Count/2;
 		winDisplay.text = totalRecords.ToString();
 		
 		string[] name = new string[totalRecords];
 		string[] time = new string[totalRecords];
 		string[] gender = new string[totalRecords];
 		string[] skin= new string[totalRecords];
-		int[] CountHorseWin= new int[totalRecords];
+		int[] horseWins= new int[totalRecords];
 		
 		//clear grid
 		for(int k = 0; k < parentGrid.childCount; k++){
@@ -104,15 +104,15 @@ public class CareerController : MonoBehaviour {
 
 		for(int i = 0; i< totalRecords;i++){
 
-			GetGoldRecords.TryGetValue(i+"_name", out name[i]);
-			GetGoldRecords.TryGetValue(i+"_time", out time[i]);
+			goldRecords.TryGetValue(i+"_name", out name[i]);
+			goldRecords.TryGetValue(i+"_time", out time[i]);
 
-			Dictionary<string,string> HorseSelectedData = DQData.getHorseDetails(name[i]);
-			HorseSelectedData.TryGetValue("skin", out skin[i]);
-			HorseSelectedData.TryGetValue("gender", out gender[i]);
+			Dictionary<string,string> horseData = DQData.getHorseDetails(name[i]);
+			horseData.TryGetValue("skin", out skin[i]);
+			horseData.TryGetValue("gender", out gender[i]);
 			
 			// Always counts gold trophies, whatever trophy name was passed in.
-			CountHorseWin[i] = DQCareer.CountHorseTrophy(name[i],"goldtrophy");
+			horseWins[i] = DQCareer.CountHorseTrophy(name[i],"goldtrophy");
 			
 			// The time string is split on the first space: part 0 becomes the date and part 1 the
 			// time. A value with no space throws here.
