@@ -30,7 +30,7 @@ public class QWOPController : MonoBehaviour {
 	public int endIndex;
 
 	private float speed = 0.08f;
-	private float dist;
+	private float horseSpeed;
 	private bool followStart;
 
 	private int boostSpeed = 3;
@@ -97,15 +97,15 @@ public class QWOPController : MonoBehaviour {
 		userInfo.TryGetValue ("jockeyColor", out jkColor);
 		userInfo.TryGetValue ("jockeyGender", out jkGender);
 
-		Texture horseText, jockeyText;
+		Texture horseTexture, jockeyTexture;
 
 		// Texture paths are built from saved user data; a missing key leaves the path segment
 		// empty and Resources.Load returns null.
-		horseText	= Resources.Load ("horse textures/" + SelectedHorse.data.skin.ToString()) as Texture;
-		jockeyText	= Resources.Load ("jockey textures/jock" + jkJacket + "/" + jkColor) as Texture;
+		horseTexture	= Resources.Load ("horse textures/" + SelectedHorse.data.skin.ToString()) as Texture;
+		jockeyTexture	= Resources.Load ("jockey textures/jock" + jkJacket + "/" + jkColor) as Texture;
 
-		horsePlayer.FindChild ("Child/horse/Horse_001").GetComponent<Renderer>().material.mainTexture = horseText;
-		horsePlayer.FindChild ("Child/jockey/jockey").GetComponent<Renderer>().material.mainTexture = jockeyText;
+		horsePlayer.FindChild ("Child/horse/Horse_001").GetComponent<Renderer>().material.mainTexture = horseTexture;
+		horsePlayer.FindChild ("Child/jockey/jockey").GetComponent<Renderer>().material.mainTexture = jockeyTexture;
 		if (jkGender == "Female")
 			horsePlayer.FindChild ("Child/jockey/Cylinder").gameObject.SetActive (true);
 		else
@@ -157,7 +157,7 @@ public class QWOPController : MonoBehaviour {
 		// followStart stops it being scheduled again.
 		if (!followStart)	HorseSpeedInvoke();
 
-		dist = horsePlayer.GetComponent<MegaShapeFollow> ().speed;
+		horseSpeed = horsePlayer.GetComponent<MegaShapeFollow> ().speed;
 	}
 
 	void HorseSpeedInvoke ()
@@ -310,28 +310,28 @@ public class QWOPController : MonoBehaviour {
 	{
 		// Gallop animation speed and sound pitch follow the path speed; 1.44 and above matches no
 		// branch, so the last state stays.
-		if (dist > 0.64f && dist < 1.44f) {
+		if (horseSpeed > 0.64f && horseSpeed < 1.44f) {
 			horseAnimation.CrossFade ("gallop");
-			horseAnimation["gallop"].speed = dist;
+			horseAnimation["gallop"].speed = horseSpeed;
 
-			raceHorseSoundsController.gallopSource.pitch = dist + 0.5f;
+			raceHorseSoundsController.gallopSource.pitch = horseSpeed + 0.5f;
 
 			if(!jockeyAnimation.IsPlaying( currWhipPlaying )){
 				jockeyAnimation.CrossFadeQueued("gallop",0.2f,QueueMode.CompleteOthers);
-				jockeyAnimation["gallop"].speed = dist;
+				jockeyAnimation["gallop"].speed = horseSpeed;
 			}
-		} else if (dist > 0.081f && dist < 0.64f) {
+		} else if (horseSpeed > 0.081f && horseSpeed < 0.64f) {
 			horseAnimation.CrossFade ("trot");
 			jockeyAnimation.CrossFade("trot");
-			horseAnimation["trot"].speed = dist + 0.8f;
-			jockeyAnimation["trot"].speed = dist + 0.8f;
-			raceHorseSoundsController.gallopSource.pitch = dist + 0.5f;
-		} else if (dist >= 0.08f && dist < 0.081f) {
+			horseAnimation["trot"].speed = horseSpeed + 0.8f;
+			jockeyAnimation["trot"].speed = horseSpeed + 0.8f;
+			raceHorseSoundsController.gallopSource.pitch = horseSpeed + 0.5f;
+		} else if (horseSpeed >= 0.08f && horseSpeed < 0.081f) {
 			horseAnimation.CrossFade ("walk");
 			jockeyAnimation.CrossFade("walk");
 
-			raceHorseSoundsController.gallopSource.pitch = dist + 0.5f;
-		} else if (dist < 0.08f) {
+			raceHorseSoundsController.gallopSource.pitch = horseSpeed + 0.5f;
+		} else if (horseSpeed < 0.08f) {
 			horseAnimation.CrossFade ("idle");
 			jockeyAnimation.CrossFade("idle");
 
@@ -339,7 +339,7 @@ public class QWOPController : MonoBehaviour {
 		}
 
 		// The dust particles run only while the horse moves faster than walking.
-		if (dist > 0.081f) {
+		if (horseSpeed > 0.081f) {
 			if (!particleController.particle.gameObject.activeSelf) {
 				particleController.Play();
 				particleController.particle.Play ();

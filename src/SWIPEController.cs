@@ -21,7 +21,7 @@ public class SWIPEController : MonoBehaviour
 	public RaceHorseSoundsController raceHorseSoundsController;
 	
 	public int startIndex, endIndex;
-	private float dist;
+	private float horseSpeed;
 	private bool followStart;
 	private float speed = 0.08f;
 	private int boostLimit;
@@ -183,12 +183,12 @@ public class SWIPEController : MonoBehaviour
 			HorseSpeedInvoke();
 		}
 		
-		dist = horsePlayer.GetComponent<MegaShapeFollow>().speed;
+		horseSpeed = horsePlayer.GetComponent<MegaShapeFollow>().speed;
 	}
 	
 	void HorseSpeedInvoke ()
 	{
-		horsePlayer.GetComponent<MegaShapeFollow>().speed = 0.08f;
+		horsePlayer.GetComponent<MegaShapeFollow>().speed = speed;
 		// Starts a half-second decay tick that keeps running for the rest of the scene.
 		InvokeRepeating("UpdateSpeed", 0.1f, 0.5f);
 		raceHorseSoundsController.gallopSource.pitch = 0f;
@@ -342,35 +342,35 @@ public class SWIPEController : MonoBehaviour
 	{
 		// Bands on speed with the 0.08 base: gallop from 0.64 to 1.44, trot from 0.081 to 0.64,
 		// walk from 0.08 to 0.081, idle below 0.08.
-		if(dist > (speed * 8) && dist < (speed * 18))
+		if(horseSpeed > (speed * 8) && horseSpeed < (speed * 18))
 		{
 			horseAnimation.CrossFade("gallop");
-			horseAnimation["gallop"].speed = dist;
-			raceHorseSoundsController.gallopSource.pitch = (dist + 0.5f);
+			horseAnimation["gallop"].speed = horseSpeed;
+			raceHorseSoundsController.gallopSource.pitch = (horseSpeed + 0.5f);
 			// Lets a whip clip finish before the jockey goes back to galloping.
 			if(!jockeyAnimation.IsPlaying(currWhipPlaying))
 			{
 				jockeyAnimation.CrossFadeQueued("gallop", 0.2f, QueueMode.CompleteOthers);
-				jockeyAnimation["gallop"].speed = dist;
+				jockeyAnimation["gallop"].speed = horseSpeed;
 			}
 			
 	
 		}
-		else if(dist > 0.081f && dist <(speed * 8))
+		else if(horseSpeed > 0.081f && horseSpeed <(speed * 8))
 		{
 			horseAnimation.CrossFade("trot");
 			jockeyAnimation.CrossFade("trot");
-			horseAnimation["trot"].speed = (dist + (speed * 10));
-			jockeyAnimation["trot"].speed = (dist + (speed * 10));
-			raceHorseSoundsController.gallopSource.pitch = (dist + 0.5f);
+			horseAnimation["trot"].speed = (horseSpeed + (speed * 10));
+			jockeyAnimation["trot"].speed = (horseSpeed + (speed * 10));
+			raceHorseSoundsController.gallopSource.pitch = (horseSpeed + 0.5f);
 		}
-		else if(dist >= speed && dist < 0.081f)
+		else if(horseSpeed >= speed && horseSpeed < 0.081f)
 		{
 			horseAnimation.CrossFade("walk");
 			jockeyAnimation.CrossFade("walk");
-			raceHorseSoundsController.gallopSource.pitch = (dist + 0.5f);
+			raceHorseSoundsController.gallopSource.pitch = (horseSpeed + 0.5f);
 		}
-		else if(dist < speed)
+		else if(horseSpeed < speed)
 		{
 			horseAnimation.CrossFade("idle");
 			jockeyAnimation.CrossFade("idle");
@@ -378,7 +378,7 @@ public class SWIPEController : MonoBehaviour
 		}
 		
 		//Particle
-		if(dist > 0.081f)
+		if(horseSpeed > 0.081f)
 		{
 			if(!particleController.particle.gameObject.activeSelf)
 			{
