@@ -38,13 +38,12 @@ public class CooldownController : MonoBehaviour {
 
 	public bool IsCompleted() {
 		if (done) {
-			DateTime d2 = DateTime.Now;
-			DateTime d1 = doneTime.AddSeconds(coolDownTime);
-			int c = DateTime.Compare(d1, d2);
+			DateTime now = DateTime.Now;
+			DateTime readyTime = doneTime.AddSeconds(coolDownTime);
 
 			// Counts as finished once coolDownTime seconds have passed since doneTime; it always
 			// returns false before Done has been called.
-			if (c <= 0) {
+			if (DateTime.Compare(readyTime, now) <= 0) {
 				return true;
 			}
 		}
@@ -69,9 +68,9 @@ public class CooldownController : MonoBehaviour {
 	}
 
 	void UpdateCDDisplay() {
-		DateTime d2 = DateTime.Now;
-		DateTime d1 = doneTime.AddSeconds(coolDownTime);
-		TimeSpan difference = d1.Subtract(d2);
+		DateTime now = DateTime.Now;
+		DateTime readyTime = doneTime.AddSeconds(coolDownTime);
+		TimeSpan difference = readyTime.Subtract(now);
 
         trainingProgress.gameObject.SetActive(true);
 		// Shows the fraction of time remaining, going from 1 down to 0 over the cooldown.

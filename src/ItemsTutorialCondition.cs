@@ -55,9 +55,8 @@ public class ItemsTutorialCondition : TutorialCondition
 
     private bool HasThisHorseItem(string itemType)
     {
-        List<Dictionary<string, string>> data = new List<Dictionary<string, string>>();
         // Ownership counts any purchase record, whatever its durability.
-        data = DQData.getPurchasedData(itemType);
+        List<Dictionary<string, string>> data = DQData.getPurchasedData(itemType);
         if (data.Count > 0)
         {
             return true;
@@ -73,8 +72,7 @@ public class ItemsTutorialCondition : TutorialCondition
     /// </summary>
     private bool HasThisJockeyItem(string itemType)
     {
-        List<Dictionary<string, string>> data = new List<Dictionary<string, string>>();
-        data = DQData.getJockeyPurchasedData(itemType);
+        List<Dictionary<string, string>> data = DQData.getJockeyPurchasedData(itemType);
         if (data.Count > 0)
         {
             return true;

@@ -47,9 +47,9 @@ public class QWOPControl : MonoBehaviour {
             Transform child = qwopController.theButtons.GetChild(thisButton);
             child.FindChild("Active").gameObject.SetActive(false);
             child.FindChild("Inactive").gameObject.SetActive(true);
-            Transform nextButton = qwopController.theButtons.GetChild(next);
-            nextButton.FindChild("Active").gameObject.SetActive(true);
-            nextButton.FindChild("Inactive").gameObject.SetActive(false);
+            Transform nextChild = qwopController.theButtons.GetChild(next);
+            nextChild.FindChild("Active").gameObject.SetActive(true);
+            nextChild.FindChild("Inactive").gameObject.SetActive(false);
         }
     }
 }
