@@ -90,29 +90,29 @@ public class TrainingManager : MonoBehaviour {
     void LoadTrainingDetails(GameObject theGameObject)
     {
         string id = string.Empty;
-        bool trig = false;
-        Transform GO = theGameObject.transform;
+        bool isLocked = false;
+        Transform item = theGameObject.transform;
 
         // Resets the scale tween on every sibling so only the chosen item stays enlarged.
-        foreach (Transform child in GO.parent.transform) {
-            if (GO.name != child.name) {
+        foreach (Transform child in item.parent.transform) {
+            if (item.name != child.name) {
                 child.GetComponent<TweenScale>().Reset();
             }
         }
 
         // An item is locked when its "Locked" child is active; a locked item shows a placeholder
         // and hides the Train button.
-        if (!GO.FindChild("Locked").gameObject.activeSelf)
+        if (!item.FindChild("Locked").gameObject.activeSelf)
         {
-            id = GO.name;
-            trig = false;
+            id = item.name;
+            isLocked = false;
         }
         else 
         {
-            trig = true;
+            isLocked = true;
         }
 
-        if (!trig)
+        if (!isLocked)
         {
             foreach (Dictionary<string, string> data in levels)
             {
@@ -128,14 +128,14 @@ public class TrainingManager : MonoBehaviour {
             // If no level has a matching ID, trainingData keeps its earlier value.
             if (!IsDone(trainingData["id"]))
             {
-                GO.GetComponent<TweenScale>().Play(true);
+                item.GetComponent<TweenScale>().Play(true);
                 if (!trainingDescriptionHolder.gameObject.activeSelf)
                 {
                     trainingDescriptionHolder.gameObject.SetActive(true);
                 }
             } 
 
-            GO.GetComponent<TweenScale>().Play(true);
+            item.GetComponent<TweenScale>().Play(true);
             ToggleTrainButton(true);
             trainingDescriptionHolder.FindChild("Title").GetComponent<UILabel>().text = trainingData["name"];
             trainingDescriptionHolder.FindChild("Description").GetComponent<UILabel>().text = trainingData["details"];
@@ -152,9 +152,9 @@ public class TrainingManager : MonoBehaviour {
     }
 
     void ShowTrainingUnavailable(string message) {
-        GameObject MainAnchor = GameObject.Find("Main.anchor.center");
+        GameObject mainAnchor = GameObject.Find("Main.anchor.center");
         string title = "Training Unavailable";
-        DSGlobals.ShowDialogBox(MainAnchor, gameObject, "TrainingUnavailable", "Ok", title, message);
+        DSGlobals.ShowDialogBox(mainAnchor, gameObject, "TrainingUnavailable", "Ok", title, message);
     }
 
     void ToggleTrainButton(bool trigger) {
@@ -201,10 +201,10 @@ public class TrainingManager : MonoBehaviour {
     void DeductEnergy() 
     {
         // Adds a quarter of the full resting time back onto the remaining rest.
-        float r = SelectedHorse.restingTime * 0.25f;
-        print(r);
+        float restTimeToAdd = SelectedHorse.restingTime * 0.25f;
+        print(restTimeToAdd);
         print(SelectedHorse.GetRemainingRestTime());
-        SelectedHorse.AddRemainingRestTime(r);
+        SelectedHorse.AddRemainingRestTime(restTimeToAdd);
         print(SelectedHorse.GetRemainingRestTime());
         SelectedHorse.UpdateHorseData("energyShotUsed", "false");
     }
@@ -220,10 +220,10 @@ public class TrainingManager : MonoBehaviour {
                 if (child.name == itemID) 
                 {
                     float cdTime;
-                    CooldownController CDController = child.FindChild("Unlocked").GetComponent<CooldownController>();
+                    CooldownController cooldownController = child.FindChild("Unlocked").GetComponent<CooldownController>();
                     // If "time" cannot be parsed, the cooldown becomes 0.
                     float.TryParse(data["time"], out cdTime);
-                    CDController.coolDownTime = cdTime;
+                    cooldownController.coolDownTime = cdTime;
                     break;
                 }
             }
@@ -262,8 +262,8 @@ public class TrainingManager : MonoBehaviour {
     void TrainingDone (int cooldownIndex) {
         string strData = DQData.GetTrainingActivities(cooldownIndex.ToString());
         // This uses the current culture both when saving and when parsing.
-        DateTime keep = DateTime.Parse(strData);
-        trainingCooldownUI[cooldownIndex - 1].Done(keep);
+        DateTime doneTime = DateTime.Parse(strData);
+        trainingCooldownUI[cooldownIndex - 1].Done(doneTime);
     }
 
     void TrainingUndone(int cooldownIndex)
