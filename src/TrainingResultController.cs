@@ -268,12 +268,12 @@ public class TrainingResultController : MonoBehaviour {
 	{
 		UpdateCombinedStats();
 
-		burstTrainingFilled.Go		(horseTrainingStats.burst 		/ 20f);
-		leaderTrainingFilled.Go		(horseTrainingStats.leader 		/ 20f);
-		closerTrainingFilled.Go		(horseTrainingStats.closer 		/ 20f);
-		starterTrainingFilled.Go	(horseTrainingStats.starter 	/ 20f);
-		enduranceTrainingFilled.Go	(horseTrainingStats.endurance 	/ 20f);
-		competitorTrainingFilled.Go	(horseTrainingStats.competitor 	/ 20f);
+		burstTrainingFilled.Go		(horseTrainingStats.burst 		/ (float)maxTrainingStats);
+		leaderTrainingFilled.Go		(horseTrainingStats.leader 		/ (float)maxTrainingStats);
+		closerTrainingFilled.Go		(horseTrainingStats.closer 		/ (float)maxTrainingStats);
+		starterTrainingFilled.Go	(horseTrainingStats.starter 	/ (float)maxTrainingStats);
+		enduranceTrainingFilled.Go	(horseTrainingStats.endurance 	/ (float)maxTrainingStats);
+		competitorTrainingFilled.Go	(horseTrainingStats.competitor 	/ (float)maxTrainingStats);
 
 		// The tap hint appears only while unspent stars remain, or the full-stats message if
 		// nothing can be raised.
@@ -307,7 +307,7 @@ public class TrainingResultController : MonoBehaviour {
 
 				AnimateAddStat(theStat.transform); 
 
-				starterTrainingFilled.Go		(horseCombinedStats.starter		/ 20f);
+				starterTrainingFilled.Go		(horseCombinedStats.starter		/ (float)maxTrainingStats);
 				
 				message	+= "[f9e310]" + horseCombinedStats.starter + "[-] / 20";
 			} else {
@@ -323,7 +323,7 @@ public class TrainingResultController : MonoBehaviour {
 
 				AnimateAddStat(theStat.transform);
 
-				closerTrainingFilled.Go			(horseCombinedStats.closer		/ 20f);
+				closerTrainingFilled.Go			(horseCombinedStats.closer		/ (float)maxTrainingStats);
 				
 				message	+= "[f9e310]" + horseCombinedStats.closer + "[-] / 20";
 			} else {
@@ -339,7 +339,7 @@ public class TrainingResultController : MonoBehaviour {
 
 				AnimateAddStat(theStat.transform);
 
-				leaderTrainingFilled.Go			(horseCombinedStats.leader		/ 20f);
+				leaderTrainingFilled.Go			(horseCombinedStats.leader		/ (float)maxTrainingStats);
 				
 				message	+= "[f9e310]" + horseCombinedStats.leader + "[-] / 20";
 			} else {
@@ -355,7 +355,7 @@ public class TrainingResultController : MonoBehaviour {
 
 				AnimateAddStat(theStat.transform);
 
-				enduranceTrainingFilled.Go		(horseCombinedStats.endurance	/ 20f);
+				enduranceTrainingFilled.Go		(horseCombinedStats.endurance	/ (float)maxTrainingStats);
 				
 				message	+= "[f9e310]" + horseCombinedStats.endurance + "[-] / 20";
 			} else {
@@ -371,7 +371,7 @@ public class TrainingResultController : MonoBehaviour {
 
 				AnimateAddStat(theStat.transform);
 
-				competitorTrainingFilled.Go		(horseCombinedStats.competitor	/ 20f);
+				competitorTrainingFilled.Go		(horseCombinedStats.competitor	/ (float)maxTrainingStats);
 				
 				message	+= "[f9e310]" + horseCombinedStats.competitor + "[-] / 20";
 			} else {
@@ -386,7 +386,7 @@ public class TrainingResultController : MonoBehaviour {
 
 				AnimateAddStat(theStat.transform);
 
-				burstTrainingFilled.Go			(horseCombinedStats.burst		/ 20f);
+				burstTrainingFilled.Go			(horseCombinedStats.burst		/ (float)maxTrainingStats);
 				
 				message	+= "[f9e310]" + horseCombinedStats.burst + "[-] / 20";
 			} else {
