@@ -158,7 +158,6 @@ public class ItemController : MonoBehaviour
 		levels[ivalue].TryGetValue("icon", out itemicon);
 		SpriteItemIcon.spriteName = itemicon;
 
-		originalScale = new Vector3();
 		// Kept so horseshoe icons can be restored in ShowItemDetails, which divides the shared
 		// icon scale for every other type.
 		originalScale = itemDetailHolder.FindChild("SelectedIcon").localScale;
@@ -203,24 +202,24 @@ public class ItemController : MonoBehaviour
 		// Always "0" since ivalue is fixed at 0.
 		string itemIdValue = ivalue == 0 ? "0" : "1";
 
-		ShopController.getActiveItem(itemIdValue);
+		ShopController.setActiveItem(itemIdValue);
 		parentWindow.ActiveItem = itemIdValue;
 
 		string itemname = string.Empty;
 		levels[ivalue].TryGetValue("name", out itemname);
-		ShopController.getActiveItemName(itemname);
+		ShopController.setActiveItemName(itemname);
 
-		string g_itemicon = string.Empty;
-		levels[ivalue].TryGetValue("icon", out g_itemicon);
+		string itemicon = string.Empty;
+		levels[ivalue].TryGetValue("icon", out itemicon);
 
 		string itemcost = string.Empty;
 		levels[ivalue].TryGetValue("pricedetails", out itemcost);
-		ShopController.getActiveItemCost(itemcost);
+		ShopController.setActiveItemCost(itemcost);
 		
 		string itemprice = string.Empty;
 		levels[ivalue].TryGetValue("price", out itemprice);
 		// int.Parse throws if price is missing or not a whole number.
-		ShopController.getActiveItemPrice(int.Parse(itemprice));
+		ShopController.setActiveItemPrice(int.Parse(itemprice));
 
 		string itemdetails = string.Empty;
 		levels[ivalue].TryGetValue("details", out itemdetails);
@@ -230,32 +229,32 @@ public class ItemController : MonoBehaviour
 		ShopController.selectedItem["pricetype"] = itempricetype;
 		
 		string itemtype = string.Empty;
-		string g_itemcategory = string.Empty;
-		string g_Icons = string.Empty;
+		string itemcategory = string.Empty;
+		string itemstats = string.Empty;
 		
 		// Misc items carry their own type and category per item, overwriting the tab-level values;
 		// horse and jockey items keep the tab's itemtype.
 		if ((string)ShopController.selectedItem["itemparent"] == "misc") {
-			levels[ivalue].TryGetValue("category", out g_itemcategory);
+			levels[ivalue].TryGetValue("category", out itemcategory);
 			levels[ivalue].TryGetValue("itemtype", out itemtype);
 			
 			ShopController.selectedItem["itemtype"] = itemtype;
-			ShopController.selectedItem["category"] = g_itemcategory;
+			ShopController.selectedItem["category"] = itemcategory;
 			
 			// Only special misc items have stats; other misc items pass a null stats string, which
 			// ShowItemDetails never splits for them.
 			if (itemtype == "special") {
-				levels[ivalue].TryGetValue("itemStats", out g_Icons);
+				levels[ivalue].TryGetValue("itemStats", out itemstats);
 			}
 		}
 		else {
-			levels[ivalue].TryGetValue("itemStats", out g_Icons);
+			levels[ivalue].TryGetValue("itemStats", out itemstats);
 		}
 
 		// Must run before ShowItemDetails, which may set the quantity label and buy button again
 		// for misc items.
 		CheckIfAlreadyOwned(itemIdValue);
-		ShowItemDetails(itemIdValue, itemname, g_itemicon, itemcost, itemdetails, itempricetype, g_Icons, itemtype, g_itemcategory);
+		ShowItemDetails(itemIdValue, itemname, itemicon, itemcost, itemdetails, itempricetype, itemstats, itemtype, itemcategory);
 	}
 		
 	void OnClick()
@@ -263,23 +262,23 @@ public class ItemController : MonoBehaviour
 		int ivalue = int.Parse(transform.name);
 		string itemid = transform.name;
 
-		ShopController.getActiveItem(itemid);
+		ShopController.setActiveItem(itemid);
 		parentWindow.ActiveItem = itemid;
 
 		string itemname = string.Empty;
 		levels[ivalue].TryGetValue("name", out itemname);
-		ShopController.getActiveItemName(itemname);
+		ShopController.setActiveItemName(itemname);
 		
-		string theIcon = string.Empty;
-		levels[ivalue].TryGetValue("icon", out theIcon);
+		string itemicon = string.Empty;
+		levels[ivalue].TryGetValue("icon", out itemicon);
 
 		string itemcost = string.Empty;
 		levels[ivalue].TryGetValue("pricedetails", out itemcost);
-		ShopController.getActiveItemCost(itemcost);
+		ShopController.setActiveItemCost(itemcost);
 		
 		string itemprice = string.Empty;
 		levels[ivalue].TryGetValue("price", out itemprice);
-		ShopController.getActiveItemPrice(int.Parse(itemprice));
+		ShopController.setActiveItemPrice(int.Parse(itemprice));
 		
 		string itemdetails = string.Empty;
 		levels[ivalue].TryGetValue("details", out itemdetails);
@@ -290,7 +289,7 @@ public class ItemController : MonoBehaviour
 		
 		string itemtype = string.Empty;
 		string itemcategory = string.Empty;
-		string theItemsIcons = string.Empty;
+		string itemstats = string.Empty;
 		
 		if ((string)ShopController.selectedItem["itemparent"] == "misc") {
 			levels[ivalue].TryGetValue("category", out itemcategory);
@@ -300,34 +299,34 @@ public class ItemController : MonoBehaviour
 			ShopController.selectedItem["category"] = itemcategory;
 			
 			if (itemtype == "special") {
-				levels[ivalue].TryGetValue("itemStats", out theItemsIcons);
+				levels[ivalue].TryGetValue("itemStats", out itemstats);
 			}
 		}
 		else {
-			levels[ivalue].TryGetValue("itemStats", out theItemsIcons);
+			levels[ivalue].TryGetValue("itemStats", out itemstats);
 		}
 
 		CheckIfAlreadyOwned(itemid);
-		ShowItemDetails(itemid, itemname, theIcon, itemcost, itemdetails, itempricetype, theItemsIcons, itemtype, itemcategory);
+		ShowItemDetails(itemid, itemname, itemicon, itemcost, itemdetails, itempricetype, itemstats, itemtype, itemcategory);
 	}
 
 	/// <summary>
 	/// Fills the shared detail panel. Stats strings are split only for non-misc or special items.
 	/// </summary>
-	void ShowItemDetails(string ItemID, string ItemName, string GetItemIcon, string ItemCost, string GetDetails, string GetPriceType, string GetStats, string GetShopItemType, string GetShopItemCategory)
+	void ShowItemDetails(string itemId, string itemName, string itemIcon, string itemCost, string itemDetails, string priceType, string itemStats, string shopItemType, string shopItemCategory)
 	{
 		bool stopEnableBuyButton = false;
 		string uniqueString = "pc.";
 		// Update the itemDetails UI
 		
 		// Pass itemDetailHolder to the Purchase Controller script
-		ShopController.getActiveDetailHolder(itemDetailHolder);
+		ShopController.setActiveDetailHolder(itemDetailHolder);
 		
-		itemDetailHolder.FindChild("SelectedItemName").GetComponent<UILabel>().text = ItemName.ToString();
-		itemDetailHolder.FindChild("SelectedIcon").GetComponent<UISprite>().spriteName = GetItemIcon;
-		itemDetailHolder.FindChild("ItemCost").GetComponent<UILabel>().text = ItemCost.ToString();
-		itemDetailHolder.FindChild("SelectedDetails").GetComponent<UILabel>().text = GetDetails.ToString();
-		itemDetailHolder.FindChild("ImageCoins").GetComponent<UISprite>().spriteName = GetPriceType;
+		itemDetailHolder.FindChild("SelectedItemName").GetComponent<UILabel>().text = itemName.ToString();
+		itemDetailHolder.FindChild("SelectedIcon").GetComponent<UISprite>().spriteName = itemIcon;
+		itemDetailHolder.FindChild("ItemCost").GetComponent<UILabel>().text = itemCost.ToString();
+		itemDetailHolder.FindChild("SelectedDetails").GetComponent<UILabel>().text = itemDetails.ToString();
+		itemDetailHolder.FindChild("ImageCoins").GetComponent<UISprite>().spriteName = priceType;
 
 		if ((string)ShopController.selectedItem["itemtype"] != "horseshoe") {
 			itemDetailHolder.FindChild("SelectedIcon").GetComponent<UISprite>().MakePixelPerfect();
@@ -339,8 +338,8 @@ public class ItemController : MonoBehaviour
 			}
 
 			if ((string)ShopController.selectedItem["itemparent"] == "misc") {
-				if (GetShopItemCategory == "feeds") {
-					if (GetShopItemType == "hay") {
+				if (shopItemCategory == "feeds") {
+					if (shopItemType == "hay") {
 						scale = 2f;
 					}
 					else {
@@ -348,7 +347,7 @@ public class ItemController : MonoBehaviour
 					}
 				}
 
-				if (GetShopItemType == "special") {
+				if (shopItemType == "special") {
 					scale = 1f;
 				}
 			}
@@ -366,8 +365,8 @@ public class ItemController : MonoBehaviour
 			itemDetailHolder.FindChild("statIcons").gameObject.SetActive(false);
 			ActivateHeart(false);
 
-			if (GetShopItemType != string.Empty) {
-				if (GetShopItemType == "energyShots") {
+			if (shopItemType != string.Empty) {
+				if (shopItemType == "energyShots") {
 					Dictionary<string, string> getData = DQData.getUdata();
 					string getValue = string.Empty;
 					getData.TryGetValue("energyShots", out getValue);
@@ -377,20 +376,20 @@ public class ItemController : MonoBehaviour
 					itemDetailHolder.FindChild("SelectedQtyLabel").GetComponent<UILabel>().text = getValue + " " + uniqueString;
 
 				}
-				else if (GetShopItemType == "special") {
+				else if (shopItemType == "special") {
 					// Special items follow the owned check alone, so the button is not re-enabled
 					// here.
 					stopEnableBuyButton = true;
-					ActivateStats(GetStats);
+					ActivateStats(itemStats);
 				}
 				else {
 					// Count of 0 or 1 reads "pc.", e.g. 3 reads "3 pcs.".
-					uniqueString = DQData.GetHorseFoodCount(GetShopItemType) <= 1 ? "pc." : "pcs.";
-					itemDetailHolder.FindChild("SelectedQtyLabel").GetComponent<UILabel>().text = DQData.GetHorseFoodCount(GetShopItemType).ToString() + " " + uniqueString;
+					uniqueString = DQData.GetHorseFoodCount(shopItemType) <= 1 ? "pc." : "pcs.";
+					itemDetailHolder.FindChild("SelectedQtyLabel").GetComponent<UILabel>().text = DQData.GetHorseFoodCount(shopItemType).ToString() + " " + uniqueString;
 					itemDetailHolder.FindChild("SelectedDurLabel").GetComponent<UILabel>().text = "N/A";
 					
-					if (GetShopItemCategory == "feeds") {
-						ActivateHeart(true, GetShopItemType);
+					if (shopItemCategory == "feeds") {
+						ActivateHeart(true, shopItemType);
 					}
 					else {
 						ActivateHeart(false);
@@ -403,7 +402,7 @@ public class ItemController : MonoBehaviour
 			}
 		}
 		else {
-			ActivateStats(GetStats);
+			ActivateStats(itemStats);
 		}
 
 	}
@@ -460,14 +459,14 @@ public class ItemController : MonoBehaviour
 			string[] itemStats = theStats.Split('-');
 
 			Transform statIcons = itemDetailHolder.FindChild("statIcons");
-			float transformFatLong = 15f;
+			float maxStatValue = 15f;
 			// Fill is value / 15, e.g. "6" gives 0.4; values above 15 exceed a full bar.
-			statIcons.FindChild("burst/fill").GetComponent<UISprite>().fillAmount = (float.Parse(itemStats[0]) / transformFatLong);
-			statIcons.FindChild("closer/fill").GetComponent<UISprite>().fillAmount = (float.Parse(itemStats[1]) / transformFatLong);
-			statIcons.FindChild("competitor/fill").GetComponent<UISprite>().fillAmount = (float.Parse(itemStats[2]) / transformFatLong);
-			statIcons.FindChild("endurance/fill").GetComponent<UISprite>().fillAmount = float.Parse(itemStats[3]) / transformFatLong;
-			statIcons.FindChild("leader/fill").GetComponent<UISprite>().fillAmount = float.Parse(itemStats[4]) / transformFatLong;
-			statIcons.FindChild("starter/fill").GetComponent<UISprite>().fillAmount = float.Parse(itemStats[5]) / transformFatLong;
+			statIcons.FindChild("burst/fill").GetComponent<UISprite>().fillAmount = (float.Parse(itemStats[0]) / maxStatValue);
+			statIcons.FindChild("closer/fill").GetComponent<UISprite>().fillAmount = (float.Parse(itemStats[1]) / maxStatValue);
+			statIcons.FindChild("competitor/fill").GetComponent<UISprite>().fillAmount = (float.Parse(itemStats[2]) / maxStatValue);
+			statIcons.FindChild("endurance/fill").GetComponent<UISprite>().fillAmount = float.Parse(itemStats[3]) / maxStatValue;
+			statIcons.FindChild("leader/fill").GetComponent<UISprite>().fillAmount = float.Parse(itemStats[4]) / maxStatValue;
+			statIcons.FindChild("starter/fill").GetComponent<UISprite>().fillAmount = float.Parse(itemStats[5]) / maxStatValue;
 	}
 
 	/// <summary>

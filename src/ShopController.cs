@@ -111,33 +111,33 @@ public class ShopController : MonoBehaviour {
 		}
 	}
 	
-	//Get active item in shop
-	public static void getActiveItem(string ActiveItem)
+	//Set active item in shop
+	public static void setActiveItem(string ActiveItem)
 	{
 		ActiveItemClicked = ActiveItem;
 	}
 
-	public static void getActiveItemType(string ActiveItemType)
+	public static void setActiveItemType(string ActiveItemType)
 	{
 		currentEquipmentType = ActiveItemType;
 	}
 
-	public static void getActiveItemName(string ActiveItemName)
+	public static void setActiveItemName(string ActiveItemName)
 	{
 		currentItemName = ActiveItemName;
 	}
 
-	public static void getActiveItemCost(string ActiveItemCost)
+	public static void setActiveItemCost(string ActiveItemCost)
 	{
 		currentItemCost = ActiveItemCost;
 	}
 
-	public static void getActiveItemPrice(int ActiveItemPrice)
+	public static void setActiveItemPrice(int ActiveItemPrice)
 	{
 		currentItemPrice = ActiveItemPrice;
 	}
 
-	public static void getActiveDetailHolder(Transform ActiveItemDetailHolder)
+	public static void setActiveDetailHolder(Transform ActiveItemDetailHolder)
 	{
 		currentItemDetailHolder = ActiveItemDetailHolder;
 	}

@@ -39,7 +39,7 @@ public class ToggleShopItems : MonoBehaviour
 				// Only item-type tabs change the active id; parent-group tabs keep the current
 				// selection.
 				ShopController.selectedItem["itemtype"] = currentEquipmentTab;
-				ShopController.getActiveItem(ActiveItem);
+				ShopController.setActiveItem(ActiveItem);
 				break;
 		}
 	}
