@@ -334,16 +334,16 @@ public class ItemBox : MonoBehaviour {
         string name = itemData.name;
         string description = itemData.description;
         ItemData.ItemType itemType = itemData.itemType;
-        int currentHorseShoeID = itemData.id;
+        int itemId = itemData.id;
         int itemPrice = itemData.price;
         string itemDura = itemData.durability;
         Color itemBoxColor = itemData.background.color;
         ItemData.ItemStats[] itemStats = new ItemData.ItemStats[6];
-        int[] value = new int[6];
+        int[] statValues = new int[6];
         
         for (int i = 0; i < 6; i++)
         {
-          value[i] = itemData.stats_value[i];
+          statValues[i] = itemData.stats_value[i];
         }
         
         draggedItem.image.enabled = true;
@@ -369,14 +369,14 @@ public class ItemBox : MonoBehaviour {
         draggedItem.itemType = itemType;
         draggedItem.name = name;
         draggedItem.description = description;
-        draggedItem.id = currentHorseShoeID;
+        draggedItem.id = itemId;
         draggedItem.durability = itemDura;
         draggedItem.price = itemPrice;
         draggedItem.background.color = itemBoxColor;
         
         for (int i = 0; i < 6; i++)
         {
-          draggedItem.stats_value[i] = value[i];
+          draggedItem.stats_value[i] = statValues[i];
         }
         }
     }

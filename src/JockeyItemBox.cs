@@ -381,7 +381,7 @@ public class JockeyItemBox : MonoBehaviour
         JockeyItemData.JockeyItemType tempType = itemData.itemType;
         int tempId = itemData.id;
         int tempPrice = itemData.price;
-        string temDurability = itemData.durability;
+        string tempDurability = itemData.durability;
         // The background tint is swapped too, so each item keeps its durability colour.
         Color tempColor = itemData.background.color;
         int[] tempStatValues = new int[6];
@@ -422,7 +422,7 @@ public class JockeyItemBox : MonoBehaviour
             draggedItem.description = tempDesc;
             draggedItem.id = tempId;
             draggedItem.price = tempPrice;
-            draggedItem.durability = temDurability;
+            draggedItem.durability = tempDurability;
             draggedItem.background.color = tempColor;
         }
     }

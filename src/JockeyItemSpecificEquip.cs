@@ -77,10 +77,10 @@ public class JockeyItemSpecificEquip : MonoBehaviour
         // gives the type.
         if (itemIndex.Count > 0)
         {
-            string[] name = null;
-            name = itemIndex[0].ToString().Split('-');
+            string[] split = null;
+            split = itemIndex[0].ToString().Split('-');
 
-            System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, string>> listData = DQData.getJockeyPurchasedData(name[1]);
+            System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, string>> listData = DQData.getJockeyPurchasedData(split[1]);
 
             for (int s = 0; s < listData.Count; s++)
             {
@@ -90,10 +90,10 @@ public class JockeyItemSpecificEquip : MonoBehaviour
                 // Shows the purchased copy that has the same id and reloads its details from XML.
                 if (id == int.Parse(itemID))
                 {
-                    itemsPurchased[int.Parse(name[0])].EnableItem(s, true);
+                    itemsPurchased[int.Parse(split[0])].EnableItem(s, true);
                     // LoadXMLData uses the id as a list index into the item XML.
-                    itemsPurchased[int.Parse(name[0])].LoadXMLData(itemBox[slotIndex].itemData.id, s);
-                    itemsPurchased[int.Parse(name[0])].itemBox[s].UpdateColor();
+                    itemsPurchased[int.Parse(split[0])].LoadXMLData(itemBox[slotIndex].itemData.id, s);
+                    itemsPurchased[int.Parse(split[0])].itemBox[s].UpdateColor();
                 }
             }
 

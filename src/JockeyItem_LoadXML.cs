@@ -177,12 +177,12 @@ public class JockeyItem_LoadXML : MonoBehaviour
         itemBox.itemData.id = id;
         itemBox.itemData.price = int.Parse(price.ToString());
 
-        string itemType2 = jockeyType.ToString().ToLower();
+        string durabilityKey = jockeyType.ToString().ToLower();
 
-        if (itemType2 == "helmet")
-        { itemType2 = "helmets"; }
+        if (durabilityKey == "helmet")
+        { durabilityKey = "helmets"; }
 
-        itemBox.itemData.durability = DQData.getJockeyEquipmentDurability(itemType2.ToString().ToLower(), id);
+        itemBox.itemData.durability = DQData.getJockeyEquipmentDurability(durabilityKey.ToString().ToLower(), id);
 
         //flag stat values
         for (int i = 0; i < 6; i++)

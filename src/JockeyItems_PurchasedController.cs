@@ -251,12 +251,12 @@ public class JockeyItems_PurchasedController : MonoBehaviour
         itemBox[index].itemData.id = int.Parse(ID.ToString());
         itemBox[index].itemData.price = int.Parse(price.ToString());
 
-        string itemType2 = type.ToString().ToLower();
+        string durabilityKey = type.ToString().ToLower();
 
-        if (itemType2 == "helmet")
-        { itemType2 = "helmets"; }
+        if (durabilityKey == "helmet")
+        { durabilityKey = "helmets"; }
 
-        itemBox[index].itemData.durability = DQData.getJockeyEquipmentDurability(itemType2.ToString().ToLower(), int.Parse(ID.ToString()));
+        itemBox[index].itemData.durability = DQData.getJockeyEquipmentDurability(durabilityKey.ToString().ToLower(), int.Parse(ID.ToString()));
 
         //flag stat values
         for (int i = 0; i < 6; i++)
