@@ -179,11 +179,11 @@ public class  FeedingCollider : MonoBehaviour
 	public void UpdateHealthMoodSliders ()
 	{
 		currentMoodValue = SelectedHorse.GetMood ();
-		float t = Mathf.Clamp (oldMoodValue / 100f, 0f, 1f);
-		float s = Mathf.Clamp (currentMoodValue / 100f, 0f, 1f);
+		float oldFill = Mathf.Clamp (oldMoodValue / 100f, 0f, 1f);
+		float newFill = Mathf.Clamp (currentMoodValue / 100f, 0f, 1f);
 		
 		// Mood is eased toward the current value each frame rather than set directly.
-		moodSlider.sliderValue = Mathf.Lerp (t, s, Time.deltaTime / 20);
+		moodSlider.sliderValue = Mathf.Lerp (oldFill, newFill, Time.deltaTime / 20);
 		oldMoodValue = currentMoodValue;
 	}
 
@@ -334,7 +334,7 @@ public class  FeedingCollider : MonoBehaviour
 	float ComputeStatsValue (float hmValue, int horseHealthMood)
 	{
 		float computedValue = 0;
-		computedValue = (float)hmValue * (float)horseHealthMood / 100f;  
+		computedValue = hmValue * horseHealthMood / 100f;  
 		computedValue = Mathf.Clamp (computedValue, 0, hmValue);
 		
 		return computedValue;

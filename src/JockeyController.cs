@@ -66,7 +66,7 @@ public class JockeyController : MonoBehaviour
 		this.jockeyName.text = jockeyName;
 		// Stored jacket and colour must be integer strings; a missing key leaves null and
 		// int.Parse throws. Jacket is clamped to 1..13.
-		selectedDesign = Mathf.Clamp(int.Parse (jockeyJacket), 1, 13);
+		selectedDesign = Mathf.Clamp(int.Parse (jockeyJacket), 1, noShirtDesigns);
 		selectedPalette = Mathf.Clamp(int.Parse (jockeyColor), 1, 13);
 		PopulateSweater();
 		GetJockeyGender ();

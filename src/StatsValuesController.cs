@@ -25,25 +25,25 @@ public class StatsValuesController : MonoBehaviour
 	{
 		for(int iStatType = 0; iStatType < 6; iStatType++)
 		{
-			StatValues obj;
+			StatValues statValue;
 
 			switch(iStatType)
 			{
-			case 0: obj = statValues_Base;				break;
-			case 1: obj = statValues_Training; 		break;
-			case 2: obj = statValues_Mood;			break;
-			case 3: obj = statValues_Health;   		break;
-			case 4: obj = statValues_JockeyItems;		break;
-			case 5: obj = statValues_HorseItems; 		break;
-			default: obj = null;						break;
+			case 0: statValue = statValues_Base;				break;
+			case 1: statValue = statValues_Training; 		break;
+			case 2: statValue = statValues_Mood;			break;
+			case 3: statValue = statValues_Health;   		break;
+			case 4: statValue = statValues_JockeyItems;		break;
+			case 5: statValue = statValues_HorseItems; 		break;
+			default: statValue = null;						break;
 			} 
 			
-			obj.starter.Reset();
-			obj.leader.Reset();
-			obj.closer.Reset();
-			obj.burst.Reset();
-			obj.endurance.Reset();
-			obj.competitor.Reset();
+			statValue.starter.Reset();
+			statValue.leader.Reset();
+			statValue.closer.Reset();
+			statValue.burst.Reset();
+			statValue.endurance.Reset();
+			statValue.competitor.Reset();
 		}
 	}
 
@@ -59,52 +59,52 @@ public class StatsValuesController : MonoBehaviour
 		for(int iStatType = 0; iStatType < 6; iStatType++)
 		{
 			HorseStats stats;
-			StatValues obj;
+			StatValues statValue;
 
 			switch(iStatType)
 			{
 			case 0: 
 				stats = baseStats;
-				obj = statValues_Base;				
+				statValue = statValues_Base;				
 				break;
 
 			case 1: 
 				stats = trainingStats;
-				obj = statValues_Training; 		
+				statValue = statValues_Training; 		
 				break;
 
 			case 2:
 				stats = moodStats;		
-				obj = statValues_Mood;			
+				statValue = statValues_Mood;			
 				break;
 
 			case 3:  
 				stats = healthStats;  		
-				obj = statValues_Health;   		
+				statValue = statValues_Health;   		
 				break;
 
 			case 4:
 				stats = jockeyEquipStats;		
-				obj = statValues_JockeyItems;		
+				statValue = statValues_JockeyItems;		
 				break;
 
 			case 5: 
 				stats = horseEquipStats;		
-				obj = statValues_HorseItems; 		
+				statValue = statValues_HorseItems; 		
 				break;
 
 			default: 
 				stats = null;						
-				obj = null;						
+				statValue = null;						
 				break;
 			} 
 			
-			obj.starter.Go((float)stats.starter / 100);
-			obj.leader.Go((float)stats.leader / 100);
-			obj.closer.Go((float)stats.closer / 100);
-			obj.burst.Go((float)stats.burst / 100);
-			obj.endurance.Go((float)stats.endurance / 100);
-			obj.competitor.Go((float)stats.competitor / 100);
+			statValue.starter.Go((float)stats.starter / 100);
+			statValue.leader.Go((float)stats.leader / 100);
+			statValue.closer.Go((float)stats.closer / 100);
+			statValue.burst.Go((float)stats.burst / 100);
+			statValue.endurance.Go((float)stats.endurance / 100);
+			statValue.competitor.Go((float)stats.competitor / 100);
 		}
 	}
 }

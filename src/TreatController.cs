@@ -52,7 +52,7 @@ public class TreatController : MonoBehaviour
 	void OnClick ()
 	{
 		// The enum's zero value counts as an empty slot, which neither prompts nor drags.
-		if((int) treatData.treatType != 0)
+		if(treatData.treatType != TreatData.TreatType.none)
 		{
 			string thisItem = String.Empty;
 			switch (treatData.treatType)
@@ -193,7 +193,7 @@ public class TreatController : MonoBehaviour
 
 	void  OnDrag (Vector2 delta)
 	{
-		if((int)treatData.treatType != 0)
+		if(treatData.treatType != TreatData.TreatType.none)
 		{
 			hasItemToEquip = true;
 			draggedTreat = treatData;
