@@ -22,11 +22,11 @@ public class SyncScript : MonoBehaviour
 
 	void checkSyncScript ()
 	{
-		// Gets clanCount.
+		// Gets horseCount.
 		var horseList = DQData.getHorseList ();
-		int clanCount = 0;
+		int horseCount = 0;
 		if (horseList != null) {
-			clanCount = horseList.Count;
+			horseCount = horseList.Count;
 		}
 		
 		string path = DQData.GetOldDocumentsPath () + "profiles/profile.xml";
@@ -39,7 +39,7 @@ public class SyncScript : MonoBehaviour
 			
 			SceneLoader.LoadLevel ("MigrateData");
 			Debug.Log ("Migrate Data");
-		} else if (clanCount > 0) {
+		} else if (horseCount > 0) {
 			SceneLoader.LoadLevel ("Horses");
 			Debug.Log ("Horses scene");
 		} else {
