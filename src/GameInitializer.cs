@@ -17,7 +17,7 @@ public class GameInitializer : MonoBehaviour
 	
 	private void Start () 
 	{
-		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		CheckIfFirstRun();
 		CheckUserXML();
 		CheckCareerXML();
@@ -122,10 +122,10 @@ public class GameInitializer : MonoBehaviour
 		if (Directory.Exists(directoryPath))
 		{
 			String path 				= 	DQData.GetOldDocumentsPath() + "profiles/profile.xml";
-			string 					CheckMigrated = 	string.Empty;
-			Dictionary<string, string> 	GetUserdata  =  DQData.getUdata();
-			GetUserdata.TryGetValue("migrate", out CheckMigrated);		
-			if(File.Exists(path) && CheckMigrated == "0")
+			string 					migrated = 	string.Empty;
+			Dictionary<string, string> 	userdata  =  DQData.getUdata();
+			userdata.TryGetValue("migrate", out migrated);		
+			if(File.Exists(path) && migrated == "0")
 			{
 				SceneLoader.LoadLevel("MigrateData");
 			}

@@ -40,12 +40,12 @@ public class LogoutDialog : MonoBehaviour {
 	public static void checkLogoutData()
 	{
 		Prime31.GPGPlayerInfo currentUser = Prime31.PlayGameServices.getLocalPlayerInfo();
-		string userData = currentUser.playerId;
+		string signedInPlayerID = currentUser.playerId;
 		
 		string docPath = DQData.GetOldDocumentsPath();
 		string xmlFile = docPath + "UserData.xml";
 		string xmlCareer = docPath + "Career.xml";
-		Debug.Log ("Upload Data to cloud:" + userData);
+		Debug.Log ("Upload Data to cloud:" + signedInPlayerID);
 		if(File.Exists(xmlFile))
 		{
 			Dictionary<string, string> udata = DQData.getUdata ();
@@ -54,11 +54,11 @@ public class LogoutDialog : MonoBehaviour {
 			udata.TryGetValue("playerID", out playerID);
 			// A playerID of "0" means no owner yet, so the profile is bound to the current player
 			// and the upload goes ahead.
-			if(playerID=="0"){ DQData.UpdateUsersData ("playerID", userData, "string"); playerID=userData;}
-			if(userData == playerID)
+			if(playerID=="0"){ DQData.UpdateUsersData ("playerID", signedInPlayerID, "string"); playerID=signedInPlayerID;}
+			if(signedInPlayerID == playerID)
 			{
 				XmlDocument doc = new XmlDocument();
-				XmlDocument doc2 = new XmlDocument();
+				XmlDocument careerDoc = new XmlDocument();
 				
 				string dateUpdated = DQData.getCurrentSystemtime();
 				DQData.UpdateUsersData("DateCloudUpdate", dateUpdated, "string");
@@ -69,8 +69,8 @@ public class LogoutDialog : MonoBehaviour {
 				// A missing career is created, as the cloud check does, so the logout goes on.
 				if (DQCareer.CheckCareerXMLExist() != 1)
 					DQCareer.createUserCareerXML();
-				doc2.Load(xmlCareer );
-				string inforCareer = doc2.InnerXml;	
+				careerDoc.Load(xmlCareer );
+				string inforCareer = careerDoc.InnerXml;	
 
 				// Snapshots are saved asynchronously; the events subscribed in OnEnable only log
 				// the outcome.

@@ -19,11 +19,11 @@ public class MigrateScript : MonoBehaviour
 
 	public void checkOldData ()
 	{
-		// Gets clanCount.
+		// Gets horseCount.
 		var horseList = DQData.getHorseList ();
-		int clanCount = 0;
+		int horseCount = 0;
 		if (horseList != null) {
-			clanCount = horseList.Count;
+			horseCount = horseList.Count;
 		}
 		
 		string path = DQData.GetOldDocumentsPath () + "profiles/profile.xml";
@@ -42,7 +42,7 @@ public class MigrateScript : MonoBehaviour
 
 			DSGlobals.ShowMigrationDialogBox(parentContainerHolder, this.gameObject, "DisplayMyBoxYes", "DisplayMyBoxNo",MigrationDialog.Dialogs.StartOver);
 
-		} else if (clanCount > 0) {
+		} else if (horseCount > 0) {
 			SceneLoader.LoadLevel ("Horses");
 		} else {
 			SceneLoader.LoadLevel ("ParentSelector");
@@ -55,16 +55,16 @@ public class MigrateScript : MonoBehaviour
 
 		string result = DQData.migrateOldDataFiles ();
 		var horseList = DQData.getHorseList ();
-		int clanCount = 0;
+		int horseCount = 0;
 		if (horseList != null) {
-			clanCount = horseList.Count;
+			horseCount = horseList.Count;
 		}
 
 		// The game goes on to the player's horses or to breeding, also when nothing was migrated.
 		if (result == "success")
 			DQData.UpdateUsersData ("migrate", "1", "string");
 
-		if (clanCount > 0) {
+		if (horseCount > 0) {
             SceneLoader.LoadLevel("Horses");
 		} else {
 			SceneLoader.LoadLevel ("ParentSelector");
@@ -76,14 +76,14 @@ public class MigrateScript : MonoBehaviour
 
 		DQData.UpdateUsersData ("migrate", "2", "string");
 
-		// Gets clanCount.
+		// Gets horseCount.
 		var horseList = DQData.getHorseList ();
-		int clanCount = 0;
+		int horseCount = 0;
 		if (horseList != null) {
-			clanCount = horseList.Count;
+			horseCount = horseList.Count;
 		}
 
-		if (clanCount > 0) {
+		if (horseCount > 0) {
             SceneLoader.LoadLevel("Horses");
             Debug.Log("Horses scene");
         } else {

@@ -144,11 +144,11 @@ public class PlayGameServicesEventListener : MonoBehaviour
 						// A further 30 second wait before deciding on the reminder or starting
 						// periodic uploads.
 						yield return new WaitForSeconds (30f);
-						Dictionary<string, string> GetUserdata = DQData.getUdata ();
+						Dictionary<string, string> userdata = DQData.getUdata ();
 						string cloudSaving = string.Empty; 				
 						string checkCloudreminder = string.Empty;
-						GetUserdata.TryGetValue ("cloudSaving", out cloudSaving);		
-						GetUserdata.TryGetValue ("cloudSavingReminder", out checkCloudreminder);
+						userdata.TryGetValue ("cloudSaving", out cloudSaving);		
+						userdata.TryGetValue ("cloudSavingReminder", out checkCloudreminder);
 						GameObject popupParent = UICamera.FindCameraForLayer (31).gameObject;
 						
 						// DateTime.Parse throws if cloudSavingReminder is missing or malformed
@@ -231,11 +231,11 @@ public class PlayGameServicesEventListener : MonoBehaviour
 						// No cloud state: recreate local files if they belong to another player,
 						// then upload and open a scene.
 						if (data == null || data == string.Empty) {
-						 	Dictionary<string, string> GetUserdata = DQData.getUdata ();
+						 	Dictionary<string, string> userdata = DQData.getUdata ();
 							string updateCount = string.Empty; 				
 							string playerID = string.Empty;
-							GetUserdata.TryGetValue ("updateCount", out updateCount);
-							GetUserdata.TryGetValue ("playerID", out playerID);
+							userdata.TryGetValue ("updateCount", out updateCount);
+							userdata.TryGetValue ("playerID", out playerID);
 						
 								Debug.Log ("New User does not own this xml");																			
 								if (playerID != id && playerID != "0" && !string.IsNullOrEmpty (playerID)) {
@@ -254,17 +254,17 @@ public class PlayGameServicesEventListener : MonoBehaviour
 								writer.WriteLine (data);		
 								writer.Close ();									
 							
-								Dictionary<string, string> GetCloudUserdata = DQData.getUdataBackupCloud ("CloudUserData");
+								Dictionary<string, string> cloudUserdata = DQData.getUdataBackupCloud ("CloudUserData");
 								string Cloudupdatecount = string.Empty; 				
 								string Cloudplayerid = string.Empty;
-								GetCloudUserdata.TryGetValue ("updateCount", out Cloudupdatecount);
-								GetCloudUserdata.TryGetValue ("playerID", out Cloudplayerid);
+								cloudUserdata.TryGetValue ("updateCount", out Cloudupdatecount);
+								cloudUserdata.TryGetValue ("playerID", out Cloudplayerid);
 																																 				
-								Dictionary<string, string> GetLocalUserdata = DQData.getUdata ();
+								Dictionary<string, string> localUserdata = DQData.getUdata ();
 								string localupdateCount = string.Empty; 				
 								string localplayerID = string.Empty;
-								GetLocalUserdata.TryGetValue ("updateCount", out localupdateCount);
-								GetLocalUserdata.TryGetValue ("playerID", out localplayerID);
+								localUserdata.TryGetValue ("updateCount", out localupdateCount);
+								localUserdata.TryGetValue ("playerID", out localplayerID);
 							
 							// Local file has no owner yet; it is claimed for the signed-in player
 							// before comparing with the cloud.
@@ -321,8 +321,7 @@ public class PlayGameServicesEventListener : MonoBehaviour
 									 UploadXMLToCloud();		
 									 DSGlobals.ShowCheckingAccountDialogBox();	
 								} else if (int.Parse (localupdateCount) < int.Parse (Cloudupdatecount)) {
-										   string target1 = path + "UserData.xml";		 
-										   writer = File.CreateText (target1);
+										   writer = File.CreateText (target);
 										   writer.WriteLine (data);		
 										   writer.Close ();
 										   Debug.Log ("Overwrite local file data 3");			 
@@ -439,13 +438,13 @@ public class PlayGameServicesEventListener : MonoBehaviour
 				if (Directory.Exists(RestoreProfileInfoPath)) {					
 						string Profiletarget = DQData.GetOldDocumentsPath () + "profiles/profile.xml";
 				
-						Dictionary<string, string> GetUserdata = DQData.getUdata ();
+						Dictionary<string, string> userdata = DQData.getUdata ();
 						string CheckMigrateStatus = string.Empty; 				
 						string cloudSaving = string.Empty; 				
 						string checkCloudreminder = string.Empty;
-						GetUserdata.TryGetValue ("migrate", out CheckMigrateStatus);
-						GetUserdata.TryGetValue ("cloudSaving", out cloudSaving);		
-						GetUserdata.TryGetValue ("cloudSavingReminder", out checkCloudreminder);
+						userdata.TryGetValue ("migrate", out CheckMigrateStatus);
+						userdata.TryGetValue ("cloudSaving", out cloudSaving);		
+						userdata.TryGetValue ("cloudSavingReminder", out checkCloudreminder);
 				
 						// Migration runs only when profile.xml exists and the migrate flag is
 						// still "0".

@@ -37,10 +37,10 @@ public class SyncDialog : MonoBehaviour
 		if (Directory.Exists(directoryPath))
 		{
 			String path 				= 	DQData.GetOldDocumentsPath() + "profiles/profile.xml";
-			string 					CheckMigrated = 	string.Empty;
-			Dictionary<string, string> 	GetUserdata  =  DQData.getUdata();
-			GetUserdata.TryGetValue("migrate", out CheckMigrated);		
-			if(File.Exists(path) && CheckMigrated == "0")
+			string 					migrated = 	string.Empty;
+			Dictionary<string, string> 	userdata  =  DQData.getUdata();
+			userdata.TryGetValue("migrate", out migrated);		
+			if(File.Exists(path) && migrated == "0")
 			{
 				SceneLoader.LoadLevel("MigrateData");
 				Debug.Log("Migrate Data");
@@ -79,12 +79,12 @@ public class SyncDialog : MonoBehaviour
 	private void FreezeColliders(bool isFreeze)
 	{
 		//This will freeze all the collider objects including popups.
-		Collider[] Components = FindObjectsOfType(typeof(Collider)) as Collider[];
-		foreach (Collider component in Components){
-			if(component.tag == "tagPopup" && component.transform.gameObject.activeInHierarchy){
-				component.enabled = true;
+		Collider[] colliders = FindObjectsOfType(typeof(Collider)) as Collider[];
+		foreach (Collider col in colliders){
+			if(col.tag == "tagPopup" && col.transform.gameObject.activeInHierarchy){
+				col.enabled = true;
 			} else {
-				component.enabled = !isFreeze;
+				col.enabled = !isFreeze;
 			}
 		}
 	}// end of FreezeColliders

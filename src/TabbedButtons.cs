@@ -63,13 +63,13 @@ public class TabbedButtons : MonoBehaviour
 	{
 		if (Prime31.PlayGameServices.isSignedIn())
 		{
-			string NotSync = string.Empty;
+			string isSync = string.Empty;
 			
 			Dictionary<string, string> getUData = DQData.getUdata();
 			
-			getUData.TryGetValue("isSync", out NotSync);
+			getUData.TryGetValue("isSync", out isSync);
 			
-			if (NotSync == "0")
+			if (isSync == "0")
 			{		
 				checkedIcon.SetActive(true);	
 				LogoutDialog.checkLogoutData();
@@ -83,13 +83,13 @@ public class TabbedButtons : MonoBehaviour
 	
 	private void checkDataisSync()
 	{
-		string NotSync = string.Empty;
+		string isSync = string.Empty;
 		
 		Dictionary<string, string> getUData = DQData.getUdata();
 		
-		getUData.TryGetValue("isSync", out NotSync);
+		getUData.TryGetValue("isSync", out isSync);
 		
-		if (NotSync == "0")
+		if (isSync == "0")
 		{		
 			checkedIcon.SetActive(false);	
 		}
