@@ -52,8 +52,8 @@ public class ActivitiesController : MonoBehaviour
 		int timeFactor = 1;
 
 		Dictionary<string, string> useData = DQData.getUdata ();
-		string stableTypeFunc = useData ["stableType"];
-		timeFactor = stableTimeFactor [stableTypeFunc];	
+		string stableType = useData ["stableType"];
+		timeFactor = stableTimeFactor [stableType];	
 
 		activitiesUI [activityIndex - 1].Done (activityDT, timeInSeconds / timeFactor);
 	}

@@ -5,12 +5,12 @@ public class ActivitiesReward : MonoBehaviour
 	public TweenWorldPosition rewardTween;
 	int coinsToReward;
 
-	public void Reward (Vector3 pos1, Vector3 pos2, int reward)
+	public void Reward (Vector3 startPos, Vector3 endPos, int reward)
 	{
 		coinsToReward += reward;
-		rewardTween.to = pos2;
+		rewardTween.to = endPos;
 		rewardTween.to.z = transform.position.z;
-		rewardTween.from = pos1;
+		rewardTween.from = startPos;
 		rewardTween.from.z = transform.position.z;
 		rewardTween.gameObject.SetActive (true);
 		rewardTween.Reset ();

@@ -75,11 +75,11 @@ public class DQCareer : MonoBehaviour
 				if(ctr == 0)
 				{
 					XmlElement root = xmlDocument.DocumentElement;			
-					XmlElement elmSkin = xmlDocument.CreateElement("data");
+					XmlElement elmData = xmlDocument.CreateElement("data");
 			
-					elmSkin.SetAttribute("name",HorseName.ToString());
-					elmSkin.InnerText = TimeStamp.ToString();					
-					node.AppendChild(elmSkin);
+					elmData.SetAttribute("name",HorseName.ToString());
+					elmData.InnerText = TimeStamp.ToString();					
+					node.AppendChild(elmData);
 					break;
 				}
 				ctr++;
@@ -131,7 +131,7 @@ public class DQCareer : MonoBehaviour
 	public static int CountHorseTrophy(string horseName, string TrophyType)
 	{
 		string profilepath = profileDirPath + string.Empty + dataPath+ ".xml";
-		int hct = 0;
+		int trophyCount = 0;
 		XmlDocument xmlDocument = new XmlDocument();
 		xmlDocument.XmlResolver = null;
 		if(File.Exists(profilepath))
@@ -147,19 +147,19 @@ public class DQCareer : MonoBehaviour
 					
 					if(h_name == horseName)
 					{
-						hct++;
+						trophyCount++;
 					}
 				}				
 			}
 		}
 		
-		return hct;
+		return trophyCount;
 	}
 	
 	public static int CountAllTrophy(string TrophyType)
 	{
 		string profilepath = profileDirPath + string.Empty + dataPath+ ".xml";
-		int ct = 0;
+		int trophyCount = 0;
 		XmlDocument xmlDocument = new XmlDocument();
 		xmlDocument.XmlResolver = null;
 		if(File.Exists(profilepath))
@@ -171,11 +171,11 @@ public class DQCareer : MonoBehaviour
 			{
 				foreach (XmlNode datanode in node)
 				{
-					ct++;
+					trophyCount++;
 				}				
 			}
 		}
 		
-		return ct;
+		return trophyCount;
 	}
 }

@@ -668,14 +668,14 @@ public class DataButtonController : MonoBehaviour
 			// Nine slots, "1" to "9", each get a random equipment value from 0 to 8. Only the
 			// first slot's save result is shown.
 			string resultSave = DQData.UpdateHorseEqupmentSlot("1", Random.Range(0, 9).ToString());
-			string result2ave = DQData.UpdateHorseEqupmentSlot("2", Random.Range(0, 9).ToString());
-			string result3ave = DQData.UpdateHorseEqupmentSlot("3", Random.Range(0, 9).ToString());
-			string result4ave = DQData.UpdateHorseEqupmentSlot("4", Random.Range(0, 9).ToString());
-			string result5ave = DQData.UpdateHorseEqupmentSlot("5", Random.Range(0, 9).ToString());
-			string result6ave = DQData.UpdateHorseEqupmentSlot("6", Random.Range(0, 9).ToString());
-			string result7ave = DQData.UpdateHorseEqupmentSlot("7", Random.Range(0, 9).ToString());
-			string result8ave = DQData.UpdateHorseEqupmentSlot("8", Random.Range(0, 9).ToString());
-			string result9ave = DQData.UpdateHorseEqupmentSlot("9", Random.Range(0, 9).ToString());
+			string resultSave2 = DQData.UpdateHorseEqupmentSlot("2", Random.Range(0, 9).ToString());
+			string resultSave3 = DQData.UpdateHorseEqupmentSlot("3", Random.Range(0, 9).ToString());
+			string resultSave4 = DQData.UpdateHorseEqupmentSlot("4", Random.Range(0, 9).ToString());
+			string resultSave5 = DQData.UpdateHorseEqupmentSlot("5", Random.Range(0, 9).ToString());
+			string resultSave6 = DQData.UpdateHorseEqupmentSlot("6", Random.Range(0, 9).ToString());
+			string resultSave7 = DQData.UpdateHorseEqupmentSlot("7", Random.Range(0, 9).ToString());
+			string resultSave8 = DQData.UpdateHorseEqupmentSlot("8", Random.Range(0, 9).ToString());
+			string resultSave9 = DQData.UpdateHorseEqupmentSlot("9", Random.Range(0, 9).ToString());
 		
 			Dictionary<string, string> saveSlot;
 			saveSlot = DQData.getAllEqupmentSaved();
@@ -931,23 +931,23 @@ public class DataButtonController : MonoBehaviour
 		
 		if (gameObjName == "GetGoldRecords")
         {
-            Dictionary<string, string> rResult = DQCareer.getTrophyData("goldtrophy");
+            Dictionary<string, string> goldRecords = DQCareer.getTrophyData("goldtrophy");
 			// The trophy data holds two entries per record, x_name and x_time, so halving the
 			// count gives the records: 6 entries make 3 records, indexed 0 to 2.
-			int qResult = rResult.Count / 2;
+			int recordCount = goldRecords.Count / 2;
 
 			string records =  string.Empty;
 			
-			string[] hName = new string[qResult];
-			string[] hTime = new string[qResult];
-			string[] hGender = new string[qResult];
-			string[] hSkin = new string[qResult];
-			int[] trophyWon = new int[qResult];
+			string[] hName = new string[recordCount];
+			string[] hTime = new string[recordCount];
+			string[] hGender = new string[recordCount];
+			string[] hSkin = new string[recordCount];
+			int[] trophyWon = new int[recordCount];
 			
-			for(int x =0; x < qResult; x++){
+			for(int x =0; x < recordCount; x++){
 				
-                rResult.TryGetValue(x.ToString() + "_name", out hName[x]);
-                rResult.TryGetValue(x.ToString() + "_time", out hTime[x]);
+                goldRecords.TryGetValue(x.ToString() + "_name", out hName[x]);
+                goldRecords.TryGetValue(x.ToString() + "_time", out hTime[x]);
 				
 				Dictionary<string, string> horseDetails;
 				

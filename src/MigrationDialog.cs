@@ -33,27 +33,27 @@ public class MigrationDialog : MonoBehaviour
         FreezeColliders (false);
 		// Only the holder matching dialog is switched on; holders with other names are hidden,
 		// while the three known holders that don't match keep their current state.
-		foreach (GameObject migrationOns in MigrationHolders) 
+		foreach (GameObject holder in MigrationHolders) 
 		{
-			switch (migrationOns.name) {
+			switch (holder.name) {
 				case "UpgradeExistingData":
 					if (dialog == Dialogs.StartOver) {
-						migrationOns.SetActive (true);
+						holder.SetActive (true);
 					}
 					break;
 				case "UpgradeFromS3":
 					if (dialog == Dialogs.Upgrade) {
-						migrationOns.SetActive (true);
+						holder.SetActive (true);
 					}
 					break;
                 case "EnableCloudSave":
                     if (dialog == Dialogs.Enable)
                     {
-                        migrationOns.SetActive(true);
+                        holder.SetActive(true);
                     }
                     break;
                 default:
-					migrationOns.SetActive (false);
+					holder.SetActive (false);
 					break;
 			}
 		}
@@ -158,8 +158,7 @@ public class MigrationDialog : MonoBehaviour
 		
 		DQData.migrateOldDataFilesFromBackup("profileS3");
 		DQData.UpdateUsersData ("S3migration", "1", "string");
-		String result = "success";
-		return result;
+		return "success";
 	}
 	
 	public static void DeleteProfileXML()

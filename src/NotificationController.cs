@@ -45,8 +45,8 @@ public class NotificationController : MonoBehaviour
         PluginsController.ScheduleLocalNotification(30 * 24 * 60 * 60, "Your stable is ready for more racing action!");
 
         // check if the UserData.xml file exists, get the horse names in it, and set a notification for each horse
-        int UserData = DQData.CheckUserXMLExist();
-		if (UserData != 1)
+        int userXmlExist = DQData.CheckUserXMLExist();
+		if (userXmlExist != 1)
 			return;
 		
 		List<Dictionary<string,string>> horseList = DQData.getHorseList();

@@ -13,17 +13,13 @@ public class ScriptHelper
 	
 	public static string[] Split(string str, string separator)
 	{
-		string[] myStrings;
-
 		string[] split = new string[] {separator};
 
-		myStrings = str.Split(split, StringSplitOptions.None);
-		return myStrings;
+		return str.Split(split, StringSplitOptions.None);
 	}
 	
 	public static int GetInt(string str)
 	{
-		int num = int.Parse(str);
-		return num;
+		return int.Parse(str);
 	}
 }
