@@ -26,29 +26,29 @@ public class Racer
 
 	public string playerName = string.Empty;
 
-	public Racer(RacerController rc, string hName, string pName, Texture h, Texture jt, Texture st, RaceStats s, int pID)
+	public Racer(RacerController racerController, string hName, string pName, Texture horseTex, Texture jockeyTex, Texture saddleTex, RaceStats stats, int playerID)
 	{
 		this.horseName = hName;
 		this.playerName = pName;
-		this.horseTexture = h;
-		this.jockeyTexture = jt;
-		this.saddleTexture = st;
-		this.stats = s;
-		this.racerController = rc;
-		this.playerID = pID;
+		this.horseTexture = horseTex;
+		this.jockeyTexture = jockeyTex;
+		this.saddleTexture = saddleTex;
+		this.stats = stats;
+		this.racerController = racerController;
+		this.playerID = playerID;
 	}
 
 	/// <summary>
 	/// Pre-race entry with no controller; the saddle texture is assigned later by slot.
 	/// </summary>
-	public Racer(string hName, string pName, Texture h, Texture jt, Texture st, RaceStats s, int pID)
+	public Racer(string hName, string pName, Texture horseTex, Texture jockeyTex, Texture saddleTex, RaceStats stats, int playerID)
 	{
 		this.horseName = hName;
 		this.playerName = pName;
-		this.horseTexture = h;
-		this.jockeyTexture = jt;
-		this.saddleTexture = st;
-		this.stats = s;
-		this.playerID = pID;
+		this.horseTexture = horseTex;
+		this.jockeyTexture = jockeyTex;
+		this.saddleTexture = saddleTex;
+		this.stats = stats;
+		this.playerID = playerID;
 	}
 }
